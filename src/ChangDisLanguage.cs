@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+using VRPlayer.i18n;
+
+public class ChangDisLanguage : MonoBehaviour {
+    void Awake() {
+        GetComponent<Text>().text = Translation.GetLanguage("SCREEN_DIS");
+    }
+}

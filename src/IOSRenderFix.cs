@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class IOSRenderFix : MonoBehaviour
+{
+    private void Start()
+    {
+
+    }
+
+    private void Update()
+    {
+    }
+}

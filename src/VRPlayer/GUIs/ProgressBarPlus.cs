@@ -1,0 +1,29 @@
+using UnityEngine;
+using VRStandardAssets.Utils;
+
+namespace VRPlayer.GUIs {
+    public class ProgressBarPlus : MonoBehaviour {
+        public BaseProgressBar ProgressBar;
+        private VRVideoGUIInteractiveItem interactive;
+
+        private void Awake() {
+            if (ProgressBar == null) {
+                throw new MissingComponentException("ProgressBar not attached");
+            }
+            interactive = GetComponent<VRVideoGUIInteractiveItem>();
+        }
+
+        private void OnEnable() {
+            interactive.OnClick += PlusValue;
+        }
+
+        private void OnDisable() {
+            interactive.OnClick -= PlusValue;
+        }
+
+        public void PlusValue() {
+            ProgressBar.ChangeValue(0.1f);
+            MedaiPlayer.VideoControllerUIStateWrapper.Instance.ActivateUIInteractive();
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using VRPlayer.Constants;
+using VRPlayer.Utils;
+using VRPlayer.GUIs;
+using VRPlayer.ViewModels;
+using UnityEngine.UI;
+
+namespace VRPlayer.GUIs
+{
+	public class VideoProjectionButton :MonoBehaviour {
+
+	
+		public  VideoProjectionType ProjectionType;
+	}
+}

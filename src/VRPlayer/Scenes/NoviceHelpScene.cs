@@ -1,0 +1,8 @@
+using VRPlayer;
+
+namespace VRPlayer.Scenes
+{
+	public class NoviceHelpScene : VRInteractionScene {
+
+    }
+}
