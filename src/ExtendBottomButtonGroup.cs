@@ -1,8 +1,6 @@
 using UnityEngine;
 using VRPlayer.MedaiPlayer;
 using VRPlayer.DataModels;
-using VRPlayer.Players.VRAndroid;
-using VRPlayer.Players.VRAndroid.Events;
 
 public class ExtendBottomButtonGroup : MonoBehaviour 
 {

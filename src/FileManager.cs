@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Security.Policy;
-using Google.ProtocolBuffers.FieldAccess;
 using NChardet;
 using PluginUtils;
 using UnityEngine;

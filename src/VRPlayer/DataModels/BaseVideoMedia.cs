@@ -246,42 +246,42 @@ namespace VRPlayer.DataModels
                     {VideoRenderType.MONO, VideoRenderType.MONO},
                     {VideoRenderType.STEREO_SBS, VideoRenderType.STEREO_SBS},
                     {VideoRenderType.STEREO_OU, VideoRenderType.STEREO_OU},
-                    {VideoRenderType.PANO, VideoRenderType.MONO},
-                    {VideoRenderType.PANO_OU, VideoRenderType.STEREO_OU},
-                    {VideoRenderType.PANO_SBS, VideoRenderType.STEREO_SBS},
-                    {VideoRenderType._180, VideoRenderType.MONO},
-                    {VideoRenderType._180_SBS, VideoRenderType.STEREO_SBS},
-                    {VideoRenderType._180_OU, VideoRenderType.STEREO_OU}
+                    {VideoRenderType.PANORAMIC, VideoRenderType.MONO},
+                    {VideoRenderType.PANORAMIC_STEREO_OU, VideoRenderType.STEREO_OU},
+                    {VideoRenderType.PANORAMIC_STEREO_SBS, VideoRenderType.STEREO_SBS},
+                    {VideoRenderType.ONE_EIGHTY, VideoRenderType.MONO},
+                    {VideoRenderType.ONE_EIGHTY_STEREO_SBS, VideoRenderType.STEREO_SBS},
+                    {VideoRenderType.ONE_EIGHTY_STEREO_OU, VideoRenderType.STEREO_OU}
                 };
             }
             if (projection == VideoProjectionType._180)
             {
                 ProjectionMap = new Dictionary<string, string>()
                 {
-                    {VideoRenderType.MONO, VideoRenderType._180},
-                    {VideoRenderType.STEREO_SBS, VideoRenderType._180_SBS},
-                    {VideoRenderType.STEREO_OU, VideoRenderType._180_OU},
-                    {VideoRenderType.PANO, VideoRenderType._180},
-                    {VideoRenderType.PANO_OU, VideoRenderType._180_OU},
-                    {VideoRenderType.PANO_SBS, VideoRenderType._180_SBS},
-                    {VideoRenderType._180, VideoRenderType._180},
-                    {VideoRenderType._180_SBS, VideoRenderType._180_SBS},
-                    {VideoRenderType._180_OU, VideoRenderType._180_OU}
+                    {VideoRenderType.MONO, VideoRenderType.ONE_EIGHTY},
+                    {VideoRenderType.STEREO_SBS, VideoRenderType.ONE_EIGHTY_STEREO_SBS},
+                    {VideoRenderType.STEREO_OU, VideoRenderType.ONE_EIGHTY_STEREO_OU},
+                    {VideoRenderType.PANORAMIC, VideoRenderType.ONE_EIGHTY},
+                    {VideoRenderType.PANORAMIC_STEREO_OU, VideoRenderType.ONE_EIGHTY_STEREO_OU},
+                    {VideoRenderType.PANORAMIC_STEREO_SBS, VideoRenderType.ONE_EIGHTY_STEREO_SBS},
+                    {VideoRenderType.ONE_EIGHTY, VideoRenderType.ONE_EIGHTY},
+                    {VideoRenderType.ONE_EIGHTY_STEREO_SBS, VideoRenderType.ONE_EIGHTY_STEREO_SBS},
+                    {VideoRenderType.ONE_EIGHTY_STEREO_OU, VideoRenderType.ONE_EIGHTY_STEREO_OU}
                 };
             }
             if (projection == VideoProjectionType._360)
             {
                 ProjectionMap = new Dictionary<string, string>()
                 {
-                    {VideoRenderType.MONO, VideoRenderType.PANO},
-                    {VideoRenderType.STEREO_SBS, VideoRenderType.PANO_SBS},
-                    {VideoRenderType.STEREO_OU, VideoRenderType.PANO_OU},
-                    {VideoRenderType.PANO, VideoRenderType.PANO},
-                    {VideoRenderType.PANO_OU, VideoRenderType.PANO_OU},
-                    {VideoRenderType.PANO_SBS, VideoRenderType.PANO_SBS},
-                    {VideoRenderType._180, VideoRenderType.PANO},
-                    {VideoRenderType._180_SBS, VideoRenderType.PANO_SBS},
-                    {VideoRenderType._180_OU, VideoRenderType.PANO_OU}
+                    {VideoRenderType.MONO, VideoRenderType.PANORAMIC},
+                    {VideoRenderType.STEREO_SBS, VideoRenderType.PANORAMIC_STEREO_SBS},
+                    {VideoRenderType.STEREO_OU, VideoRenderType.PANORAMIC_STEREO_OU},
+                    {VideoRenderType.PANORAMIC, VideoRenderType.PANORAMIC},
+                    {VideoRenderType.PANORAMIC_STEREO_OU, VideoRenderType.PANORAMIC_STEREO_OU},
+                    {VideoRenderType.PANORAMIC_STEREO_SBS, VideoRenderType.PANORAMIC_STEREO_SBS},
+                    {VideoRenderType.ONE_EIGHTY, VideoRenderType.PANORAMIC},
+                    {VideoRenderType.ONE_EIGHTY_STEREO_SBS, VideoRenderType.PANORAMIC_STEREO_SBS},
+                    {VideoRenderType.ONE_EIGHTY_STEREO_OU, VideoRenderType.PANORAMIC_STEREO_OU}
                 };
             }
             // Any projection value other than the three handled leaves the map null and the render
@@ -307,12 +307,12 @@ namespace VRPlayer.DataModels
                     {VideoRenderType.MONO, VideoRenderType.MONO},
                     {VideoRenderType.STEREO_SBS, VideoRenderType.MONO},
                     {VideoRenderType.STEREO_OU, VideoRenderType.MONO},
-                    {VideoRenderType.PANO, VideoRenderType.PANO},
-                    {VideoRenderType.PANO_OU, VideoRenderType.PANO},
-                    {VideoRenderType.PANO_SBS, VideoRenderType.PANO},
-                    {VideoRenderType._180, VideoRenderType._180},
-                    {VideoRenderType._180_SBS, VideoRenderType._180},
-                    {VideoRenderType._180_OU, VideoRenderType._180}
+                    {VideoRenderType.PANORAMIC, VideoRenderType.PANORAMIC},
+                    {VideoRenderType.PANORAMIC_STEREO_OU, VideoRenderType.PANORAMIC},
+                    {VideoRenderType.PANORAMIC_STEREO_SBS, VideoRenderType.PANORAMIC},
+                    {VideoRenderType.ONE_EIGHTY, VideoRenderType.ONE_EIGHTY},
+                    {VideoRenderType.ONE_EIGHTY_STEREO_SBS, VideoRenderType.ONE_EIGHTY},
+                    {VideoRenderType.ONE_EIGHTY_STEREO_OU, VideoRenderType.ONE_EIGHTY}
                 };
             }
             if (stereo == VideoStereoType.LeftRight)
@@ -322,12 +322,12 @@ namespace VRPlayer.DataModels
                     {VideoRenderType.MONO, VideoRenderType.STEREO_SBS},
                     {VideoRenderType.STEREO_SBS, VideoRenderType.STEREO_SBS},
                     {VideoRenderType.STEREO_OU, VideoRenderType.STEREO_SBS},
-                    {VideoRenderType.PANO, VideoRenderType.PANO_SBS},
-                    {VideoRenderType.PANO_OU, VideoRenderType.PANO_SBS},
-                    {VideoRenderType.PANO_SBS, VideoRenderType.PANO_SBS},
-                    {VideoRenderType._180, VideoRenderType._180_SBS},
-                    {VideoRenderType._180_SBS, VideoRenderType._180_SBS},
-                    {VideoRenderType._180_OU, VideoRenderType._180_SBS}
+                    {VideoRenderType.PANORAMIC, VideoRenderType.PANORAMIC_STEREO_SBS},
+                    {VideoRenderType.PANORAMIC_STEREO_OU, VideoRenderType.PANORAMIC_STEREO_SBS},
+                    {VideoRenderType.PANORAMIC_STEREO_SBS, VideoRenderType.PANORAMIC_STEREO_SBS},
+                    {VideoRenderType.ONE_EIGHTY, VideoRenderType.ONE_EIGHTY_STEREO_SBS},
+                    {VideoRenderType.ONE_EIGHTY_STEREO_SBS, VideoRenderType.ONE_EIGHTY_STEREO_SBS},
+                    {VideoRenderType.ONE_EIGHTY_STEREO_OU, VideoRenderType.ONE_EIGHTY_STEREO_SBS}
                 };
             }
             if (stereo == VideoStereoType.UpDown)
@@ -337,12 +337,12 @@ namespace VRPlayer.DataModels
                     {VideoRenderType.MONO, VideoRenderType.STEREO_OU},
                     {VideoRenderType.STEREO_SBS, VideoRenderType.STEREO_OU},
                     {VideoRenderType.STEREO_OU, VideoRenderType.STEREO_OU},
-                    {VideoRenderType.PANO, VideoRenderType.PANO_OU},
-                    {VideoRenderType.PANO_OU, VideoRenderType.PANO_OU},
-                    {VideoRenderType.PANO_SBS, VideoRenderType.PANO_OU},
-                    {VideoRenderType._180, VideoRenderType._180_OU},
-                    {VideoRenderType._180_SBS, VideoRenderType._180_OU},
-                    {VideoRenderType._180_OU, VideoRenderType._180_OU}
+                    {VideoRenderType.PANORAMIC, VideoRenderType.PANORAMIC_STEREO_OU},
+                    {VideoRenderType.PANORAMIC_STEREO_OU, VideoRenderType.PANORAMIC_STEREO_OU},
+                    {VideoRenderType.PANORAMIC_STEREO_SBS, VideoRenderType.PANORAMIC_STEREO_OU},
+                    {VideoRenderType.ONE_EIGHTY, VideoRenderType.ONE_EIGHTY_STEREO_OU},
+                    {VideoRenderType.ONE_EIGHTY_STEREO_SBS, VideoRenderType.ONE_EIGHTY_STEREO_OU},
+                    {VideoRenderType.ONE_EIGHTY_STEREO_OU, VideoRenderType.ONE_EIGHTY_STEREO_OU}
                 };
             }
             // An unhandled stereo value leaves the render type as it was. The new value goes
@@ -364,10 +364,10 @@ namespace VRPlayer.DataModels
             {
                 return RenderType == VideoRenderType.STEREO_SBS ||
                        RenderType == VideoRenderType.STEREO_OU ||
-                       RenderType == VideoRenderType.PANO_OU ||
-                       RenderType == VideoRenderType.PANO_SBS ||
-                       RenderType == VideoRenderType._180_SBS ||
-                       RenderType == VideoRenderType._180_OU;
+                       RenderType == VideoRenderType.PANORAMIC_STEREO_OU ||
+                       RenderType == VideoRenderType.PANORAMIC_STEREO_SBS ||
+                       RenderType == VideoRenderType.ONE_EIGHTY_STEREO_SBS ||
+                       RenderType == VideoRenderType.ONE_EIGHTY_STEREO_OU;
             }
         }
 

@@ -137,7 +137,7 @@ namespace VRPlayer.DataModels
             //新增视频上报
             if (refreshList.Count != 0)
             {
-                Manager.ApiService.GetBestPlayMode(refreshList);
+                Manager.ApiService.GetBestPlayMode(new List<BaseVideoMedia>(refreshList));
             }
             if (refreshList.Count != 0)
             {

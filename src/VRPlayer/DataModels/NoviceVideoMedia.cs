@@ -94,7 +94,7 @@ namespace VRPlayer.DataModels
                 // current source's key, but saved values are never read back here.
                 if (render_type == RENDER_TYPE_360)
                 {
-                    renderType = VideoRenderType.PANO;
+                    renderType = VideoRenderType.PANORAMIC;
                     PersistRenderType();
                 }
                 else

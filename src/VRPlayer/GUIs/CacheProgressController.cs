@@ -2,9 +2,8 @@ using VRPlayer.i18n;
 using System.Collections;
 using UnityEngine;
 using VRPlayer.MedaiPlayer;
-using VRPlayer.MedaiPlayer.PlayCtrl;
+using static VRPlayer.MedaiPlayer.PlayCtrl;
 using UM = PluginUtils.Umeng;
-using VRPlayer.Players.VRAndroid;
 
 namespace VRPlayer.GUIs
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using VRPlayer.Interactives;
 using VRStandardAssets.Utils;
 
 namespace VRPlayer.GUIs

@@ -3,10 +3,8 @@ using UnityEngine.UI;
 using VRPlayer.DataModels;
 using System.Collections;
 using VRStandardAssets.Utils;
-using VRStandardAssets.Vr.CustomUnityStandardAssets.Utility;
 using VRPlayer.Utils;
 using VRPlayer.MedaiPlayer;
-using VRPlayer.Controls;
 
 namespace VRPlayer.GUIs {
 	[RequireComponent(typeof (VRStandardAssets.Utils.VRInteractiveItem), typeof (ItemPopupScript))]

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using VRPlayer.Controls;
 using VRPlayer.DataModels;
 using VRPlayer.Utils;
 using VRStandardAssets.Utils;

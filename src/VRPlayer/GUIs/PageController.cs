@@ -1,6 +1,5 @@
 using VRPlayer.MedaiPlayer;
 using UnityEngine;
-using Logger = VRPlayer.LogUtils.Logger;
 using UnityEngine.UI;
 
 namespace VRPlayer.GUIs

@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using VRPlayer.DataModels;
-using VRPlayer.Models;
 using VRPlayer.MedaiPlayer;
-using VRPlayer.Msgs;
 using VRPlayer.Utils;
 using VRPlayer.i18n;
 using PluginUtils;

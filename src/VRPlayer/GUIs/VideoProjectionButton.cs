@@ -2,7 +2,6 @@ using UnityEngine;
 using VRPlayer.Constants;
 using VRPlayer.Utils;
 using VRPlayer.GUIs;
-using VRPlayer.ViewModels;
 using UnityEngine.UI;
 
 namespace VRPlayer.GUIs

@@ -2,7 +2,6 @@ using UnityEngine;
 using VRStandardAssets.Utils;
 using VRPlayer.Constants;
 using VRPlayer.GUIs;
-using VRPlayer.ViewModels;
 using VRPlayer.MedaiPlayer;
 using UnityEngine.UI;
 

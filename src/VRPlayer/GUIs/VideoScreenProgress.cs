@@ -2,7 +2,6 @@ using UnityEngine;
 using VRStandardAssets.Utils;
 using VRPlayer.Constants;
 using UnityEngine.UI;
-using VRPlayer.Models;
 using System.Collections.Generic;
 using VRPlayer.MedaiPlayer;
 using VRPlayer.Scenes;

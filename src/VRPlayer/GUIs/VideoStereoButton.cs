@@ -4,7 +4,6 @@ using UnityEngine;
 using VRPlayer.Utils;
 using VRPlayer.GUIs;
 using VRPlayer.MedaiPlayer;
-using VRPlayer.Models;
 
 namespace VRPlayer.GUIs
 {
@@ -29,7 +28,7 @@ namespace VRPlayer.GUIs
         {
             if (m_CanvasGroup == null)
                 return;
-            if (stereoType == VideoStereoType.Normal)
+            if (stereoType == VideoStereoType.NONE)
             {
                 if (renderType == "mono" || renderType == "one_eighty" || renderType == "panoramic")
                 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using VRPlayer.GUIs;
-using VRPlayer.ViewModels;
 using VRPlayer.MedaiPlayer;
-using VRPlayer.Models;
 
 namespace VRPlayer.GUIs
 {

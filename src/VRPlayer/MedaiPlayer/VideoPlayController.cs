@@ -645,7 +645,7 @@ namespace VRPlayer.MedaiPlayer
                     {
                         if (VideoControllerUIStateWrapper.Instance.ShouldDeactivateControllerUI()
                             && (videoPlayScene.UsedCircularProgress != null &&
-                            videoPlayScene.UsedCircularProgress.CurrentProgressState == CircularProgressState.Wait)
+                            videoPlayScene.UsedCircularProgress.CurrentProgressState == CircularProgress.ProgressState.CLEAR)
                             && !PlayerPrefs.HasKey("NOVICEING")&&!IsSecondMenu)
                         {
                             DeactivateControllerUI(false);

@@ -202,7 +202,7 @@ namespace VRPlayer.MedaiPlayer
             get
             {
                 // Sample and Web tabs force flat style even when the saved browse style is folder.
-                return this.videoBrowseStyle == VideoBrowseStyle.Cinema || this.IsCategoryType || this.IsWebType;
+                return this.videoBrowseStyle == VideoBrowseStyle.FlatStyle || this.IsCategoryType || this.IsWebType;
             }
         }
 

@@ -1,0 +1,381 @@
+/*
+ * Stand-in for Unity's Component, Behaviour and MonoBehaviour: the lifecycle messages as Unity
+ * sends them (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy), coroutines and
+ * Invoke.
+ */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        public GameObject gameObject { get; internal set; }
+
+        public Transform transform
+        {
+            get { return gameObject.transform; }
+        }
+
+        public string tag
+        {
+            get { return gameObject.tag; }
+            set { gameObject.tag = value; }
+        }
+
+        public T GetComponent<T>()
+        {
+            return gameObject.GetComponent<T>();
+        }
+
+        public Component GetComponent(Type type)
+        {
+            return gameObject.GetComponent(type);
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return gameObject.GetComponents<T>();
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return gameObject.GetComponentInChildren<T>();
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            return gameObject.GetComponentInChildren<T>(includeInactive);
+        }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            return gameObject.GetComponentsInChildren<T>();
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return gameObject.GetComponentsInChildren<T>(includeInactive);
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            return gameObject.GetComponentInParent<T>();
+        }
+
+        public T[] GetComponentsInParent<T>()
+        {
+            return gameObject.GetComponentsInParent<T>();
+        }
+
+        public bool CompareTag(string tag)
+        {
+            return gameObject.CompareTag(tag);
+        }
+
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            gameObject.SendMessage(methodName, value, options);
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        private bool m_Enabled = true;
+        internal bool awoken;
+        internal bool enabledCalled;
+        internal bool started;
+
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set
+            {
+                if (m_Enabled == value)
+                {
+                    return;
+                }
+                m_Enabled = value;
+                if (value && gameObject.activeInHierarchy)
+                {
+                    Activate();
+                }
+                else if (!value && enabledCalled)
+                {
+                    enabledCalled = false;
+                    Engine.Send(this, "OnDisable");
+                }
+            }
+        }
+
+        internal bool enabledQuiet
+        {
+            set { m_Enabled = value; }
+        }
+
+        public bool isActiveAndEnabled
+        {
+            get { return m_Enabled && !destroyed && gameObject.activeInHierarchy; }
+        }
+
+        internal void Activate()
+        {
+            if (destroyed)
+            {
+                return;
+            }
+            if (!awoken)
+            {
+                awoken = true;
+                Engine.Send(this, "Awake");
+            }
+            if (m_Enabled && !enabledCalled && gameObject.activeInHierarchy && !destroyed)
+            {
+                enabledCalled = true;
+                Engine.Send(this, "OnEnable");
+            }
+        }
+
+        internal void Deactivate()
+        {
+            if (enabledCalled)
+            {
+                enabledCalled = false;
+                Engine.Send(this, "OnDisable");
+            }
+            (this as MonoBehaviour)?.StopAllCoroutines();
+        }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal readonly List<Invocation> invocations = new List<Invocation>();
+
+        public bool useGUILayout { get; set; }
+
+        public static void print(object message)
+        {
+            Debug.Log(message);
+        }
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (!gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                return null;
+            }
+            var co = new Coroutine(this, routine);
+            coroutines.Add(co);
+            Engine.coroutines.Add(co);
+            co.Step();
+            return co;
+        }
+
+        public Coroutine StartCoroutine(string methodName)
+        {
+            return StartCoroutine(methodName, null);
+        }
+
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var routine = (IEnumerator)CallByName(methodName, value);
+            Coroutine co = StartCoroutine(routine);
+            if (co != null)
+            {
+                co.methodName = methodName;
+            }
+            return co;
+        }
+
+        public void StopCoroutine(string methodName)
+        {
+            foreach (Coroutine co in coroutines.Where(c => c.methodName == methodName).ToList())
+            {
+                co.Stop();
+            }
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            foreach (Coroutine co in coroutines.Where(c => c.root == routine).ToList())
+            {
+                co.Stop();
+            }
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine != null)
+            {
+                routine.Stop();
+            }
+        }
+
+        public void StopAllCoroutines()
+        {
+            foreach (Coroutine co in coroutines.ToList())
+            {
+                co.Stop();
+            }
+        }
+
+        public void Invoke(string methodName, float time)
+        {
+            invocations.Add(new Invocation { method = methodName, time = Time.time + time, rate = -1 });
+        }
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        {
+            invocations.Add(new Invocation { method = methodName, time = Time.time + time, rate = repeatRate });
+        }
+
+        public void CancelInvoke()
+        {
+            invocations.Clear();
+        }
+
+        public void CancelInvoke(string methodName)
+        {
+            invocations.RemoveAll(i => i.method == methodName);
+        }
+
+        public bool IsInvoking(string methodName)
+        {
+            return invocations.Any(i => i.method == methodName);
+        }
+
+        public bool IsInvoking()
+        {
+            return invocations.Count > 0;
+        }
+
+        internal object CallByName(string methodName, object value)
+        {
+            for (Type t = GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (m.Name != methodName)
+                    {
+                        continue;
+                    }
+                    ParameterInfo[] parameters = m.GetParameters();
+                    if (parameters.Length == 0)
+                    {
+                        return m.Invoke(this, null);
+                    }
+                    if (parameters.Length == 1 && (value == null || parameters[0].ParameterType.IsInstanceOfType(value)))
+                    {
+                        return m.Invoke(this, new[] { value });
+                    }
+                }
+            }
+            return null;
+        }
+
+        internal class Invocation
+        {
+            public string method;
+            public double time;
+            public float rate;
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public Type m_Type0;
+        public Type m_Type1;
+        public Type m_Type2;
+
+        public RequireComponent(Type requiredComponent)
+        {
+            m_Type0 = requiredComponent;
+        }
+
+        public RequireComponent(Type requiredComponent, Type requiredComponent2)
+        {
+            m_Type0 = requiredComponent;
+            m_Type1 = requiredComponent2;
+        }
+
+        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
+        {
+            m_Type0 = requiredComponent;
+            m_Type1 = requiredComponent2;
+            m_Type2 = requiredComponent3;
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public class HeaderAttribute : Attribute
+    {
+        public readonly string header;
+
+        public HeaderAttribute(string header)
+        {
+            this.header = header;
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public class TooltipAttribute : Attribute
+    {
+        public readonly string tooltip;
+
+        public TooltipAttribute(string tooltip)
+        {
+            this.tooltip = tooltip;
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public class RangeAttribute : Attribute
+    {
+        public readonly float min;
+        public readonly float max;
+
+        public RangeAttribute(float min, float max)
+        {
+            this.min = min;
+            this.max = max;
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public class SpaceAttribute : Attribute
+    {
+        public SpaceAttribute()
+        {
+        }
+
+        public SpaceAttribute(float height)
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public class HideInInspector : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public class DisallowMultipleComponent : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public class ExecuteInEditMode : Attribute
+    {
+    }
+}

@@ -1,0 +1,68 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using VRPlayer.Scenes;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace VRPlayer.Tests
+{
+    /// <summary>
+    /// The host's side for tests: a clean world, frames, and scenes built as Unity would load them.
+    /// </summary>
+    public static class World
+    {
+        /// <summary>Destroys every object, kept ones too, clears PlayerPrefs and opens an empty scene.</summary>
+        public static void Reset(string scene = "Test")
+        {
+            Environment.SetEnvironmentVariable("VRPLAYER_LANGUAGE", null);
+            SceneManager.LoadScene(scene);
+            Host.RunFrames();
+            foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.root.gameObject).Distinct().ToList())
+            {
+                UnityEngine.Object.DestroyImmediate(go);
+            }
+            PlayerPrefs.DeleteAll();
+        }
+
+        /// <summary>Runs frames until the condition holds; fails after the given number.</summary>
+        public static void Until(Func<bool> condition, int maxFrames = 600)
+        {
+            for (int i = 0; i < maxFrames && !condition(); i++)
+            {
+                Host.RunFrames();
+            }
+            Assert.True(condition(), "condition not met after " + maxFrames + " frames");
+        }
+
+        /// <summary>Creates a scene root inactive, lets the test fill its fields, then activates it.</summary>
+        public static T Create<T>(string name, Action<T> fields = null) where T : Component
+        {
+            var root = new GameObject(name);
+            root.SetActive(false);
+            T component = root.AddComponent<T>();
+            fields?.Invoke(component);
+            root.SetActive(true);
+            return component;
+        }
+
+        /// <summary>The Loading scene's root with its two titles, as the start creates it.</summary>
+        public static LoadingScene StartLoading()
+        {
+            return Create<LoadingScene>("LoadingScene", scene =>
+            {
+                scene.moonplayerTitle = Child(scene.gameObject, "MoonplayerTitle");
+                scene.moonplayerChinaTitle = Child(scene.gameObject, "MoonplayerChinaTitle");
+            });
+        }
+
+        public static GameObject Child(GameObject parent, string name, params Type[] components)
+        {
+            var child = new GameObject(name, components);
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+    }
+}
