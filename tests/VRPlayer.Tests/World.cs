@@ -14,6 +14,18 @@ namespace VRPlayer.Tests
     /// </summary>
     public static class World
     {
+        /// <summary>The port the backend stand-in listens on in tests.</summary>
+        public const int BackendPort = 18180;
+
+        /// <summary>Settings for the whole run: every address on this machine, data in a temp folder.</summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Settings()
+        {
+            Environment.SetEnvironmentVariable("VRPLAYER_SERVER_ADDRESS", "http://127.0.0.1:" + BackendPort + "/");
+            Environment.SetEnvironmentVariable("VRPLAYER_PLAY_MODE_ADDRESS", "http://127.0.0.1:" + BackendPort);
+            Environment.SetEnvironmentVariable("VRPLAYER_DATA_DIR", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "vrplayer-tests-" + Environment.ProcessId));
+        }
+
         /// <summary>Destroys every object, kept ones too, clears PlayerPrefs and opens an empty scene.</summary>
         public static void Reset(string scene = "Test")
         {

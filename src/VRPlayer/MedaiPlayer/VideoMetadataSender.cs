@@ -13,7 +13,7 @@ namespace VRPlayer.MedaiPlayer
 {
     public class VideoMetadataSender : Singleton<VideoMetadataSender>
     {
-        private const String MetadataUploadUrl = "http://203.0.113.10/api/v1/upload-metadata/";
+        private static readonly String MetadataUploadUrl = Constants.HttpConstant.VR_PLAY_MODE + "/api/v1/upload-metadata/";
         private SendJob preSendJob = null;
         private LinkedList<SendJob> jobs = new LinkedList<SendJob>();
         private bool isRunning = false;
