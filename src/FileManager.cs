@@ -50,6 +50,8 @@ public class FileManager : MonoBehaviour
 
 	private string workingPath;
 
+	private static readonly string[] VideoExtensions = { ".mp4", ".mkv", ".avi", ".mov", ".wmv", ".flv", ".webm", ".m4v", ".ts", ".3gp", ".mpg", ".mpeg", ".rmvb" };
+
 	public void OpenDir(string path)
 	{
 		InitHistoryForward();
@@ -130,6 +132,35 @@ public class FileManager : MonoBehaviour
 
 	private void UpdateFilesList()
 	{
+		var content = FilesScrollRectContent;
+
+		// Clean Up
+		for (int childIndex = 0; childIndex < content.transform.childCount; childIndex++)
+			Destroy(content.transform.GetChild(childIndex).gameObject);
+
+		var directory = new DirectoryInfo(workingPath);
+		var dirs = directory.GetDirectories();
+		var files = directory.GetFiles();
+
+		if (order == ListOrder.time)
+		{
+			SortAsDirectoryCreationTime(ref dirs);
+			SortAsFileCreationTime(ref files);
+		}
+		else
+		{
+			SortAsDirectoryName(ref dirs);
+			SortAsFileName(ref files);
+		}
+
+		for (int dirIndex = 0; dirIndex < dirs.Length; dirIndex++)
+			CreateFilesScrollRectElement(dirs[dirIndex].FullName, dirs[dirIndex].Name, FolderIcon, false);
+
+		for (int fileIndex = 0; fileIndex < files.Length; fileIndex++)
+			if (Array.IndexOf(VideoExtensions, files[fileIndex].Extension.ToLower()) >= 0)
+				CreateFilesScrollRectElement(files[fileIndex].FullName, files[fileIndex].Name, VideoIcon, true);
+
+		UpdateTopCtrlCollect();
 	}
 
 	private void CreateFilesScrollRectElement(string fullpath, string name, Sprite icon, bool isvideo)
@@ -158,7 +189,7 @@ public class FileManager : MonoBehaviour
 		if (string.IsNullOrEmpty(workingPath))
 			return;
 
-		var parent = Path.GetFullPath(workingPath + "/../");
+		var parent = Path.GetFullPath(workingPath + "/..");
 
 		if (workingPath == parent)
 			OpenDir(string.Empty);
@@ -183,6 +214,7 @@ public class FileManager : MonoBehaviour
 
 	void Start()
 	{
+		OpenDir(LoadWorkingPath());
 	}
 
 	private void OnEnable()
@@ -227,6 +259,7 @@ public class FileManager : MonoBehaviour
 		else
 			order = ListOrder.alphabet;
 
+		SaveOrder();
 		UpdateListOrder();
 		OpenDir(workingPath);
 	}
