@@ -1,0 +1,274 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using VRPlayer.Controller;
+using VRPlayer.GUIs;
+using VRPlayer.Scenes;
+using VRStandardAssets.Utils;
+using Xunit;
+using Touch = OVRInput.Touch;
+using Button = OVRInput.Button;
+
+namespace VRPlayer.Tests
+{
+    public class GazeInputTests
+    {
+        private static GameObject CameraUI(BaseScene scene, string name)
+        {
+            return scene.UsedCamera.transform.Find("VRCameraUI(Clone)/" + name).gameObject;
+        }
+
+        [Fact]
+        public void GazeFillsTheRingThenClicksAndLookingAwayCancels()
+        {
+            World.Reset();
+            GazeScene scene = InputRig.Scene();
+            VRInteractiveItem item = InputRig.Target("Item", new Vector3(0, 0, 5));
+            var log = new List<string>();
+            item.OnOver += () => log.Add("over");
+            item.OnOut += () => log.Add("out");
+            item.OnClick += () => log.Add("click");
+            Image ring = CameraUI(scene, "GUIProgress").GetComponent<Image>();
+            Transform reticle = CameraUI(scene, "GUIReticle").transform;
+
+            World.Until(() => item.IsOver, 60);
+            float over = Time.time;
+            Assert.Equal((Vector3.forward * 4.5f).ToString(), reticle.position.ToString());
+            World.Until(() => Time.time - over >= 2.8f);
+            Assert.DoesNotContain("click", log);
+            Assert.InRange(ring.fillAmount, 0.85f, 0.99f);
+            World.Until(() => log.Contains("click"), 30);
+            Assert.InRange(ring.fillAmount, 1f, 1.01f);
+
+            Host.RunFrames(10); // the click's Interrupt settles the ring full in the frames after
+            InputRig.Look(scene, Vector3.left);
+            Host.RunFrames();
+            Assert.Equal(new[] { "over", "click", "out" }, log);
+            Assert.Equal(0f, ring.fillAmount);
+            Assert.Equal((Vector3.left * 10f).ToString(), reticle.position.ToString());
+
+            InputRig.Look(scene, Vector3.forward);
+            Host.RunFrames(60);
+            InputRig.Look(scene, Vector3.left);
+            Host.RunFrames(240);
+            Assert.Equal(new[] { "over", "click", "out", "over", "out" }, log);
+            Assert.Equal(0f, ring.fillAmount);
+        }
+
+        [Fact]
+        public void TouchpadSwipeLeftDoubleClickAndBackKeys()
+        {
+            World.Reset();
+            VRInput input = InputRig.Scene().UsedVRInput;
+            var log = new List<string>();
+            input.OnTouchDown += () => log.Add("touch down");
+            input.OnTouchUp += () => log.Add("touch up");
+            input.OnSwipeHorizontal += x => log.Add("horizontal " + x.ToString("0.0"));
+            input.OnSwipe += d => log.Add("swipe " + d);
+            input.OnPressDown += () => log.Add("press down");
+            input.OnPressUp += () => log.Add("press up");
+            input.OnClick += () => log.Add("click");
+            input.OnDoubleClick += () => log.Add("double click");
+            input.OnHandleBack += () => log.Add("handle back");
+            input.OnPhonePhysicsBack += () => log.Add("phone back");
+            Host.RunFrames(30);
+
+            InputRig.Controller(touches: Touch.PrimaryTouchpad, padX: 0.6f);
+            InputRig.Controller(touches: Touch.PrimaryTouchpad, padX: 0.2f);
+            InputRig.Controller(buttons: Button.Left, padX: 0.2f);
+            Assert.Equal(new[] { "touch down", "horizontal -0.4", "horizontal -0.4", "touch up", "swipe LEFT" }, log);
+
+            log.Clear();
+            for (int i = 0; i < 2; i++)
+            {
+                InputRig.Controller(Button.PrimaryTouchpad, Touch.PrimaryTouchpad);
+                InputRig.Controller();
+                Host.RunFrames(4);
+            }
+            Assert.Equal(new[] { "touch down", "press down", "touch up", "press up", "click",
+                "touch down", "press down", "touch up", "press up", "double click" }, log);
+
+            log.Clear();
+            Host.RunFrames(30);
+            InputRig.Controller(Button.Back);
+            InputRig.Controller();
+            Host.RunFrames(1, KeyCode.Escape);
+            Assert.Equal(new[] { "handle back", "phone back" }, log);
+        }
+
+        [Fact]
+        public void PageButtonsSwitchTheHintRingAndRaiseThePageEvents()
+        {
+            World.Reset();
+            GazeScene scene = InputRig.Scene();
+            var log = new List<string>();
+            scene.OnPrepareNextPage += () => log.Add("next");
+            scene.OnPreparePrevPage += () => log.Add("prev");
+            scene.OnPreparePageOut += () => log.Add("out");
+            // The list the buttons turn stays asleep: turning pages is the curved list's job.
+            var lists = new GameObject("CylinderList");
+            lists.SetActive(false);
+            var cylinder = lists.AddComponent<CylinderListController>();
+            var pages = lists.AddComponent<PageController>();
+            InputRig.Target("NextPage", new Vector3(5, 0, 0), go =>
+            {
+                var button = go.AddComponent<NextPageButton>();
+                button.cylinderListController = cylinder;
+                button.pageController = pages;
+            });
+            InputRig.Target("PrePage", new Vector3(-5, 0, 0), go => go.AddComponent<PrePageButton>().cylinderListController = cylinder);
+            InputRig.Target("Item", new Vector3(0, 0, 5)).OnClick += () => { };
+            Transform ringUI = scene.UsedCamera.transform.Find("Ring Progress(Clone)");
+            GameObject guiProgress = CameraUI(scene, "GUIProgress");
+            InputRig.Look(scene, Vector3.up);
+            Host.RunFrames(30);
+
+            InputRig.Look(scene, Vector3.right);
+            Host.RunFrames(30);
+            Assert.Equal(new[] { "next" }, log);
+            Assert.True(ringUI.gameObject.activeSelf);
+            Assert.False(guiProgress.activeSelf || CameraUI(scene, "GUIReticle").activeSelf);
+            Assert.True(ringUI.Find("Next Page Arrow").gameObject.activeSelf);
+            Assert.False(ringUI.Find("Prev Page Arrow").gameObject.activeSelf);
+            Assert.Same(ringUI.Find("Progress").GetComponent<Image>(), scene.UsedCircularProgress.m_Image);
+            Assert.InRange(scene.UsedCircularProgress.m_Image.fillAmount, 0.1f, 0.2f);
+
+            InputRig.Look(scene, Vector3.left);
+            Host.RunFrames();
+            Assert.Equal(new[] { "next", "prev" }, log);
+            Assert.False(ringUI.Find("Next Page Arrow").gameObject.activeSelf);
+            Assert.True(ringUI.Find("Prev Page Arrow").gameObject.activeSelf);
+
+            InputRig.Look(scene, Vector3.up);
+            Host.RunFrames();
+            Assert.Equal(new[] { "next", "prev", "out" }, log);
+            Assert.False(ringUI.gameObject.activeSelf);
+            Assert.True(guiProgress.activeSelf);
+            Assert.Same(guiProgress.GetComponent<Image>(), scene.UsedCircularProgress.m_Image);
+
+            InputRig.Look(scene, Vector3.forward);
+            Host.RunFrames();
+            Assert.Equal(new[] { "next", "prev", "out", "out" }, log);
+        }
+
+        [Fact]
+        public void TouchpadReleasesWithinTheWindowDoubleClickOthersClick()
+        {
+            World.Reset();
+            VRInput input = InputRig.Scene().UsedVRInput;
+            var log = new List<string>();
+            input.OnClick += () => log.Add("click");
+            input.OnDoubleClick += () => log.Add("double");
+            Host.RunFrames(30);
+
+            InputRig.Controller(Button.PrimaryTouchpad);
+            InputRig.Controller();
+            Host.RunFrames(22);
+            InputRig.Controller(Button.PrimaryTouchpad);
+            InputRig.Controller();
+            Host.RunFrames(10);
+            InputRig.Controller(Button.PrimaryTouchpad);
+            InputRig.Controller();
+            Assert.Equal(new[] { "click", "click", "double" }, log);
+
+            Host.RunFrames(30);
+            InputRig.Controller(Button.PrimaryTouchpad);
+            InputRig.Controller(Button.Left);
+            InputRig.Controller(Button.PrimaryIndexTrigger);
+            InputRig.Controller();
+            InputRig.Controller(Button.PrimaryTouchpad);
+            InputRig.Controller();
+            Assert.Equal(new[] { "click", "click", "double", "click", "click" }, log);
+        }
+
+        [Fact]
+        public void ControllerModeOnConnectStillsTheReticleAndTheControllerFollows()
+        {
+            World.Reset();
+            GazeScene scene = InputRig.Scene();
+            InputRig.Target("Item", new Vector3(0, 0, 5));
+            Transform reticle = CameraUI(scene, "GUIReticle").transform;
+            var laser = scene.UsedCameraHolder.transform.Find("TrackingSpace/RightHandAnchor/GearVRLaserController(Clone)/GearVrLaser");
+            Assert.Equal(5.9f, laser.GetComponent<OVRLaserPointer>().maxLaserDistance);
+            var controller = new GameObject("MiController");
+            controller.SetActive(false);
+            controller.AddComponent<OVRGearVrController>().m_controller = OVRInput.Controller.RTrackedRemote;
+            controller.AddComponent<AutoHide>().AutoHideTime = 1f;
+            controller.AddComponent<MiController>().vrScene = scene;
+            GameObject model = World.Child(controller, "Model");
+            controller.SetActive(true);
+            var modes = new List<int>();
+            HandleController.Instance.OnHandleCanBeUsed += modes.Add;
+            HandleController.Instance.OnHandleNotBeUsed += modes.Add;
+            Host.RunFrames(30);
+            Assert.Equal(4.5f, reticle.position.z, 3);
+
+            Quaternion turn = Quaternion.Euler(0, 30, 0);
+            InputRig.Controller(new OVRInput.State { connected = OVRInput.Controller.RTrackedRemote, rotation = turn });
+            Host.RunFrames();
+            Assert.True(HandleController.Instance.IsUseHandle);
+            Assert.Equal(1, PlayerPrefs.GetInt("SETTING_INTERACTION"));
+            Assert.True(controller.transform.rotation == turn);
+            Vector3 still = reticle.localPosition;
+            InputRig.Look(scene, Vector3.left);
+            Host.RunFrames(70);
+            Assert.Equal(still, reticle.localPosition);
+            Assert.False(model.activeSelf);
+            InputRig.Controller(new OVRInput.State { connected = OVRInput.Controller.RTrackedRemote, rotation = turn, velocity = Vector3.up });
+            Assert.True(model.activeSelf);
+
+            InputRig.Controller(new OVRInput.State());
+            Host.RunFrames();
+            Assert.False(HandleController.Instance.IsUseHandle);
+            Assert.Equal(-10f, reticle.position.x, 3);
+            PlayerPrefs.SetInt("SETTING_INTERACTION", 0);
+            InputRig.Controller(new OVRInput.State { connected = OVRInput.Controller.LTrackedRemote });
+            Host.RunFrames();
+            Assert.False(HandleController.Instance.IsUseHandle);
+            Assert.Equal(new[] { 1, -1 }, modes.Distinct());
+            Assert.Equal(-1, modes.Last());
+
+            var menu = World.Create<MainMenuScene>("MainMenuScene", s =>
+            {
+                GameObject hidden = World.Child(s.gameObject, "Dialog and list");
+                hidden.SetActive(false);
+                s.dialog = hidden.AddComponent<Dialog>();
+                s.cylinderListController = hidden.AddComponent<CylinderListController>();
+            });
+            laser = menu.UsedCameraHolder.transform.Find("TrackingSpace/RightHandAnchor/GearVRLaserController(Clone)/GearVrLaser");
+            Assert.Equal(3.5f, laser.GetComponent<OVRLaserPointer>().maxReticleDistance);
+            menu.enabled = false;
+        }
+
+        [Fact]
+        public void RigRaycastersFollowTheHeadAndTheController()
+        {
+            World.Reset();
+            GazeScene scene = InputRig.Scene();
+            var sampler = scene.UsedCamera.AddComponent<VRSampleRaycaster>();
+            sampler.m_Camera = scene.UsedCamera.transform;
+            var screen = InputRig.Target("Screen", new Vector3(0, 0, 5), go => go.AddComponent<VRSampleInteractiveItem>())
+                .GetComponent<VRSampleInteractiveItem>();
+            GameObject hand = World.Child(scene.UsedCameraHolder.transform.Find("TrackingSpace/RightHandAnchor").gameObject, "Laser");
+            hand.SetActive(false);
+            hand.AddComponent<VRControllerLaser>().laserMaterial = new Material(Shader.Find("Standard"));
+            hand.SetActive(true);
+            var devices = new GameObject("VRDeviceManager", typeof(VRDeviceManager)).GetComponent<VRDeviceManager>();
+            var duplicate = new GameObject("VRDeviceManager", typeof(VRDeviceManager));
+            Host.RunFrames(2);
+            Assert.True(screen.IsOver);
+            Assert.Equal(4.5f, hand.transform.Find("Cylinder").localScale.z, 3);
+            Assert.True(hand.transform.Find("Sphere").gameObject.activeSelf);
+            Assert.Same(devices, VRDeviceManager.Instance);
+            Assert.True(duplicate == null);
+
+            InputRig.Look(scene, Vector3.left);
+            hand.transform.rotation = Quaternion.LookRotation(Vector3.left);
+            Host.RunFrames();
+            Assert.False(screen.IsOver);
+            Assert.Equal(100f, hand.transform.Find("Cylinder").localScale.z, 3);
+            Assert.False(hand.transform.Find("Sphere").gameObject.activeSelf);
+        }
+    }
+}
