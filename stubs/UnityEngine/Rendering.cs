@@ -537,11 +537,12 @@ namespace UnityEngine
                 tMin = Math.Max(tMin, Math.Min(t1, t2));
                 tMax = Math.Min(tMax, Math.Max(t1, t2));
             }
-            if (tMax < Math.Max(tMin, 0f))
+            // As in Unity, a ray that starts inside the box does not hit it.
+            if (tMin < 0f || tMax < tMin)
             {
                 return false;
             }
-            distance = Math.Max(tMin, 0f);
+            distance = tMin;
             point = ray.GetPoint(distance);
             return true;
         }
