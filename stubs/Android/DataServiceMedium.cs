@@ -21,12 +21,12 @@ namespace com.vallanor.moonplayer.dataservice
         private static readonly string[] VideoExtensions = { ".mp4", ".mkv", ".avi", ".mov", ".wmv", ".flv", ".webm", ".m4v", ".ts", ".3gp", ".mpg", ".mpeg", ".rmvb" };
 
         private readonly object m_Lock = new object();
+        private readonly object m_RefreshLock = new object();
         private readonly Dictionary<string, VideoMedia> m_Known = new Dictionary<string, VideoMedia>();
         private AndroidJavaProxy m_Callback;
-        private Thread m_Refresh;
-        private volatile bool m_Refreshing;
+        private CancellationTokenSource m_Refresh;
         private volatile bool m_Searching;
-        private bool m_Running;
+        private volatile bool m_Running;
 
         public DataServiceMedium(object context)
         {
@@ -71,39 +71,50 @@ namespace com.vallanor.moonplayer.dataservice
             return m_Searching;
         }
 
-        // Answers onGetVideosCompleted with every video found, scanning first.
+        // Answers onGetVideosCompleted with every video in the media folder, scanning first.
         public void getVideosByCallback()
         {
             new Thread(() =>
             {
-                Scan(null);
-                Call("onGetVideosCompleted", new JavaList(m_Known.Values.Cast<object>()));
+                List<VideoMedia> videos = Scan(null);
+                Call("onGetVideosCompleted", new JavaList(videos.Cast<object>()));
             }) { IsBackground = true }.Start();
         }
 
-        // Scans again every second; each new file is published, each pass ends with onSearchCompleted.
+        // Scans again every second until stopped; each new file is published, each pass ends with
+        // onSearchCompleted.
         public void startRefresh()
         {
-            if (m_Refreshing || !m_Running)
+            CancellationTokenSource stop;
+            lock (m_RefreshLock)
             {
-                return;
+                if (m_Refresh != null || !m_Running)
+                {
+                    return;
+                }
+                stop = m_Refresh = new CancellationTokenSource();
             }
-            m_Refreshing = true;
-            m_Refresh = new Thread(() =>
+            new Thread(() =>
             {
-                while (m_Refreshing)
+                while (!stop.IsCancellationRequested)
                 {
                     Scan(video => Call("onPublishVideoMedia", video));
                     Call("onSearchCompleted");
-                    Thread.Sleep(1000);
+                    stop.Token.WaitHandle.WaitOne(1000);
                 }
-            }) { IsBackground = true };
-            m_Refresh.Start();
+            }) { IsBackground = true }.Start();
         }
 
         public void stopRefresh()
         {
-            m_Refreshing = false;
+            lock (m_RefreshLock)
+            {
+                if (m_Refresh != null)
+                {
+                    m_Refresh.Cancel();
+                    m_Refresh = null;
+                }
+            }
         }
 
         private void Call(string method, params object[] args)
@@ -115,7 +126,9 @@ namespace com.vallanor.moonplayer.dataservice
             }
         }
 
-        private void Scan(Action<VideoMedia> onNew)
+        // The videos now in the media folder, in path order; files gone since the last scan are
+        // forgotten, and each file not seen before is read and handed to onNew.
+        private List<VideoMedia> Scan(Action<VideoMedia> onNew)
         {
             lock (m_Lock)
             {
@@ -123,23 +136,29 @@ namespace com.vallanor.moonplayer.dataservice
                 try
                 {
                     string dir = MediaDir;
-                    if (string.IsNullOrEmpty(dir) || !Directory.Exists(dir))
+                    List<string> files = string.IsNullOrEmpty(dir) || !Directory.Exists(dir) ? new List<string>()
+                        : Directory.EnumerateFiles(dir, "*", SearchOption.AllDirectories)
+                            .Where(f => VideoExtensions.Contains(Path.GetExtension(f).ToLowerInvariant()))
+                            .OrderBy(f => f, StringComparer.Ordinal).ToList();
+                    foreach (string gone in m_Known.Keys.Except(files).ToList())
                     {
-                        return;
+                        m_Known.Remove(gone);
                     }
-                    foreach (string file in Directory.EnumerateFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
+                    var videos = new List<VideoMedia>();
+                    foreach (string file in files)
                     {
-                        if (m_Known.ContainsKey(file) || !VideoExtensions.Contains(Path.GetExtension(file).ToLowerInvariant()))
+                        VideoMedia video;
+                        if (!m_Known.TryGetValue(file, out video))
                         {
-                            continue;
+                            video = m_Known[file] = Read(file);
+                            if (onNew != null)
+                            {
+                                onNew(video);
+                            }
                         }
-                        VideoMedia video = Read(file);
-                        m_Known[file] = video;
-                        if (onNew != null)
-                        {
-                            onNew(video);
-                        }
+                        videos.Add(video);
                     }
+                    return videos;
                 }
                 finally
                 {

@@ -14,8 +14,8 @@ namespace VRPlayer.Constants
     {
         public HttpConstant() { }
 
-        public static readonly string SERVER_ADDRESS = "http://api.videoservice.example/";
-        public static readonly string VR_PLAY_MODE = "http://203.0.113.10";
+        public static readonly string SERVER_ADDRESS = System.Environment.GetEnvironmentVariable("VRPLAYER_SERVER_ADDRESS") ?? "http://api.videoservice.example/";
+        public static readonly string VR_PLAY_MODE = System.Environment.GetEnvironmentVariable("VRPLAYER_PLAY_MODE_ADDRESS") ?? "http://203.0.113.10";
     }
 
 }

@@ -112,8 +112,8 @@ namespace VRPlayer.GUIs {
 			nameTitle.text = StringUtils.GetTitleAbbreviate(Uri.UnescapeDataString(videoFolder.FolderName), FOLDER_TITLE_MAX_LENGTH);
 		}
 
-		private IEnumerator UpdateThumbnail() {
-			BaseVideoMedia videoMedia = videoFolder.VideoMediaList[loadedIndex];
+		private IEnumerator UpdateThumbnail(int index) {
+			BaseVideoMedia videoMedia = videoFolder.VideoMediaList[index];
 			if (videoMedia.ThumbnailPath != null) {
 				string path = videoMedia.ThumbnailPath;
 				string url;
@@ -129,11 +129,11 @@ namespace VRPlayer.GUIs {
 						Texture2D tex = new Texture2D (4, 4, TextureFormat.DXT1, false);
 						www.LoadImageIntoTexture(tex);
 						videoMedia.Thumbnail = tex;
-						if (loadedIndex < canvas.Length && videoMedia.Thumbnail != null) {
+						if (index < canvas.Length && videoMedia.Thumbnail != null) {
 							Sprite sprite = Sprite.Create (videoMedia.Thumbnail, 
 							                              new Rect (0, 0, videoMedia.Thumbnail.width, videoMedia.Thumbnail.height), 
 							                              new Vector2 (0.0f, 0.0f));
-							canvas[loadedIndex].sprite = sprite;
+							canvas[index].sprite = sprite;
 							loadedIndex++;
 						}
 					}
@@ -145,7 +145,7 @@ namespace VRPlayer.GUIs {
 			base.RendererUI();
 			for (int i = 0; i < videoFolder.VideoMediaList.Count && i < 3; i++) {
 				if (loadedIndex < videoFolder.VideoMediaList.Count && loadedIndex < 3) {
-					StartCoroutine(UpdateThumbnail());
+					StartCoroutine(UpdateThumbnail(i));
 				}
 			}
 		}
