@@ -67,10 +67,6 @@ namespace VRPlayer.Tests
             World.Reset();
             DataServicePlugin.Instance.StopRefresh();
             Environment.SetEnvironmentVariable("VRPLAYER_MEDIA_DIR", media);
-            if (Environment.GetEnvironmentVariable("VRPLAYER_PLAY_MODE_ADDRESS") == null)
-            {
-                Environment.SetEnvironmentVariable("VRPLAYER_PLAY_MODE_ADDRESS", "http://127.0.0.1:9");
-            }
             VideoSourceManager.Instance.VideoBrowseStyle = style;
             return MainMenuBuilder.Build();
         }
