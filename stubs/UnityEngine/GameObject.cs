@@ -211,7 +211,7 @@ namespace UnityEngine
             return c;
         }
 
-        internal Component AddComponentQuiet(Type type)
+        internal Component AddComponentQuiet(Type type, bool addRequired = true)
         {
             if (type == typeof(RectTransform))
             {
@@ -223,7 +223,7 @@ namespace UnityEngine
             c.name = name;
             components.Add(c);
             Engine.Register(c);
-            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+            foreach (RequireComponent req in addRequired ? type.GetCustomAttributes(typeof(RequireComponent), true) : new object[0])
             {
                 foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                 {

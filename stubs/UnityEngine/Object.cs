@@ -197,7 +197,8 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                Component copy = clone.AddComponentQuiet(c.GetType());
+                // A copy holds just the original's components: those it requires are among them.
+                Component copy = clone.AddComponentQuiet(c.GetType(), false);
                 map[c] = copy;
             }
             foreach (Transform child in source.transform.children.ToList())

@@ -534,6 +534,7 @@ namespace VRPlayer.GUIs
 			sample.SetActive (true);
 			local.SetActive (true);
 			setting.SetActive (true);
+			found.SetActive (true);
 		}
 
 		public void ResetCurrentNavBar()
