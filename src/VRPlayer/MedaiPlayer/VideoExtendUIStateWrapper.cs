@@ -23,7 +23,7 @@ namespace VRPlayer.MedaiPlayer
 
         public bool ShouldDeactivateControllerUI()
         {
-            if ((DateTime.Now - m_LastInteractiveTime).Seconds >= DEACTIVATE_CONTROLLER_UI_SECONDS)
+            if ((DateTime.Now - m_LastInteractiveTime).TotalSeconds >= DEACTIVATE_CONTROLLER_UI_SECONDS)
             {
                 return true;
             }
