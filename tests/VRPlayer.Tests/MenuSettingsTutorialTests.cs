@@ -228,6 +228,25 @@ namespace VRPlayer.Tests
             UntilScene("MainMenu");
         }
 
+        [Fact]
+        public void ViveHelpInThePlayerShowsItsHintAndAClickHidesIt()
+        {
+            World.Reset("VideoPlayer");
+            Player.Library(Player.Video("a.mp4", 20));
+            ViveHelpController help = null;
+            Player.Build(p =>
+            {
+                p.Controller.ViveHelp.SetActive(true);
+                help = p.Controller.ViveHelp.AddComponent<ViveHelpController>();
+                help.videoPlayScene = p.Scene;
+                help.viveHelpText = Player.Add<Text>("Text", p.Controller.ViveHelp);
+            });
+            Host.RunFrames();
+            Assert.Equal("Tap ApplicationMenu to Reposition", help.viveHelpText.text);
+            Player.Click();
+            Assert.False(help.gameObject.activeSelf);
+        }
+
         private static ProgressAnim Progress(GameObject parent)
         {
             ProgressAnim progress = World.Child(parent, "Progress").AddComponent<ProgressAnim>();
