@@ -22,7 +22,7 @@ namespace VRPlayer.Tests
     /// area, subtitle hint, cinema) are inactive. Clickable items have thin box colliders in a row
     /// at eye height, 3 m ahead.
     /// </summary>
-    public class Player
+    public partial class Player
     {
         public VideoPlayScene Scene;
         public VideoPlayController Controller;
@@ -136,6 +136,7 @@ namespace VRPlayer.Tests
             canvas.videoPlayController = c;
             canvas.extendPanel = c.extendPanel;
             p.Subtitles.subtitleHint = Add<SubtitleHint>("Subtitle Hint", v, false);
+            p.BuildExtend(v, ui);
 
             var cache = p.Cache = Add<CacheProgressController>("Cache Progress", v);
             cache.videoPlayController = c;

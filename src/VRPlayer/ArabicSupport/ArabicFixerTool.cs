@@ -112,6 +112,7 @@ namespace VRPlayer.ArabicSupport {
 				char isolated = forms [c].Key;
 				if (c == '\u0644' && next < letters.Count && LamAlef (letters [next]) != '\0') {
 					shaped.Append ((char)(LamAlef (letters [next]) + (joinsBefore ? 1 : 0)));
+					letters [i] = letters [next];
 					letters.RemoveAt (next);
 					continue;
 				}

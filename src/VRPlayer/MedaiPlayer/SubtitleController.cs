@@ -141,7 +141,12 @@ namespace VRPlayer.MedaiPlayer
 
         void LoadSubtitle(string fileName)
         {
-            if (fileName == null || loadingSubtitle)
+            if (fileName == null)
+            {
+                ResetSub();
+                return;
+            }
+            if (loadingSubtitle)
             {
                 return;
             }
@@ -243,6 +248,7 @@ namespace VRPlayer.MedaiPlayer
             }
             catch
             {
+                isLoadError = true;
                 loadingSubtitle = false;
                 return;
             }
@@ -252,6 +258,7 @@ namespace VRPlayer.MedaiPlayer
                 return;
             }
             //Success here
+            FixSubtitleIndex();
             loadingSubtitle = false;
         }
 
@@ -425,6 +432,11 @@ namespace VRPlayer.MedaiPlayer
         }
         void ShowSubtitle()
         {
+            if (isLoadError)
+            {
+                ToastUtils.Instance.ShowToast(Translation.GetLanguage("SUBTITLE_LOAD_ERROR"));
+                isLoadError = false;
+            }
             if (subTitleContent == null || subTitleContent.Count == 0)
             {
                 subtitleText.text = string.Empty;
@@ -435,11 +447,6 @@ namespace VRPlayer.MedaiPlayer
                 isLoadSuccess = true;
                 ToastUtils.Instance.ShowToast(Translation.GetLanguage("SUBTITLE_LOAD_SUCCESS"));
                 Umeng.Event("unity_ccsetting_subtitle");
-            }
-            if (isLoadError)
-            {
-                ToastUtils.Instance.ShowToast(Translation.GetLanguage("SUBTITLE_LOAD_ERROR"));
-                isLoadError = false;
             }
             if (needFixSubtitleIndex)
             {
