@@ -211,11 +211,13 @@ namespace UnityEngine
 
         private static void CopyFields(Component from, Component to, Dictionary<object, object> map)
         {
-            for (Type t = from.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            for (Type t = from.GetType(); t != null && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
             {
+                bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField), false);
+                    // The engine's own components keep their values in public fields and m_ fields.
+                    bool serialized = f.IsPublic || (engine ? f.Name.StartsWith("m_") : f.IsDefined(typeof(SerializeField), false));
                     if (!serialized || f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType))
                     {
                         continue;
