@@ -465,8 +465,18 @@ namespace UnityEngine.VR
 
     public static class InputTracking
     {
+        // The head's heading becomes forward: each tracked camera's pose (its local rotation)
+        // keeps its pitch and roll and loses its yaw.
         public static void Recenter()
         {
+            foreach (Camera camera in Object.FindObjectsOfType<Camera>())
+            {
+                if (camera.stereoTargetEye != StereoTargetEyeMask.None)
+                {
+                    Vector3 euler = camera.transform.localEulerAngles;
+                    camera.transform.localRotation = Quaternion.Euler(euler.x, 0f, euler.z);
+                }
+            }
             Debug.Log("InputTracking.Recenter");
         }
     }

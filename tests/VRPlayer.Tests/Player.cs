@@ -22,7 +22,7 @@ namespace VRPlayer.Tests
     /// area, subtitle hint, cinema) are inactive. Clickable items have thin box colliders in a row
     /// at eye height, 3 m ahead.
     /// </summary>
-    public class Player
+    public partial class Player
     {
         public VideoPlayScene Scene;
         public VideoPlayController Controller;
