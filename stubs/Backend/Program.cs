@@ -3,7 +3,7 @@
 // link parsing) and VR_PLAY_MODE (best play mode, metadata upload). A loopback HTTP server that
 // answers from a JSON data file and keeps what is posted to it.
 // Usage: Backend PORT [DATAFILE] [UPLOADSFILE]   (DATAFILE defaults to data.json beside the program;
-// UPLOADSFILE, if given, gets one JSON line per metadata upload.)
+// UPLOADSFILE, if given, gets one JSON line per metadata upload; else each is printed.)
 using System.Collections.Specialized;
 using System.Net;
 using System.Security.Cryptography;
@@ -25,7 +25,6 @@ var baseUrl = $"http://127.0.0.1:{port}/";
 var json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 var urlKeys = new HashSet<string> { "url", "urls", "thumb", "icon", "cover_image", "origin_url" };
 var gate = new object();
-var uploads = new JsonArray();
 
 // The data file may give links relative to this server ("/media/a.mp4"); they are made absolute.
 var data = JsonNode.Parse(File.ReadAllText(dataPath))!.AsObject();
@@ -124,13 +123,13 @@ async Task Handle(HttpListenerContext ctx)
             if (!get) return notAllowed;
             var modes = data["play_modes"] as JsonObject;
             var result = new JsonArray();
+            // Every hash asked for gets an entry; one without a known mode is "unknown" (the app
+            // reports the share of those).
             foreach (var h in (q["v_hash_ids"] ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Distinct())
-                if (modes?[h] is JsonNode mode)
-                    result.Add(new JsonObject { ["v_hash_id"] = h, ["play_mode"] = mode.DeepClone() });
+                result.Add(new JsonObject { ["v_hash_id"] = h, ["play_mode"] = modes?[h]?.DeepClone() ?? "unknown" });
             return (200, new JsonObject { ["result"] = result });
 
         case ["api", "v1", "upload-metadata"]:
-            if (get) return (200, new JsonObject { ["count"] = uploads.Count, ["results"] = uploads.DeepClone() });
             if (!post) return notAllowed;
             var form = HttpUtility.ParseQueryString(body);
             var metadata = Decrypt(form["data"], form["iv"], form["sign"]);
@@ -140,8 +139,8 @@ async Task Handle(HttpListenerContext ctx)
                 ["data"] = form["data"], ["iv"] = form["iv"], ["sign"] = form["sign"],
                 ["metadata"] = metadata,
             };
-            uploads.Add(record);
             if (uploadsPath != null) File.AppendAllText(uploadsPath, record.ToJsonString(json) + "\n");
+            else Console.WriteLine("upload: " + record.ToJsonString(json));
             return metadata != null
                 ? (200, new JsonObject { ["code"] = 0, ["message"] = "ok" })
                 : (400, new JsonObject { ["code"] = 400, ["message"] = "data, iv or sign do not match" });

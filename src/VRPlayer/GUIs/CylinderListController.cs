@@ -365,7 +365,7 @@ namespace VRPlayer.GUIs
         {
             if (CurrentListInfo != null && pageController != null && centerController != null)
             {
-                if (VideoSourceManager.Instance.IsLocalType || VideoSourceManager.Instance.IsAirPlayType)
+                if (VideoSourceManager.Instance.IsLocalType || VideoSourceManager.Instance.IsAirPlayType || VideoSourceManager.Instance.IsCategoryType)
                 {
                     pageController.CurrentPage = CurrentListInfo.CurrentPage;
                 }
