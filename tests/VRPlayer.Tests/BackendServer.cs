@@ -12,14 +12,31 @@ using Xunit;
 namespace VRPlayer.Tests
 {
     /// <summary>
-    /// The backend stand-in (stubs/Backend) on World.BackendPort, started once for the run with the
-    /// test data below, and stopped when the run ends. Links in the data are relative to it.
+    /// The backend stand-in (stubs/Backend) on World.BackendPort with the test data below, started
+    /// by the tests that need it unless it is listening already; it stops after a test class that
+    /// holds Running, or when the run ends. Links in the data are relative to it.
     /// </summary>
     public static class BackendServer
     {
         public static readonly string Url = "http://127.0.0.1:" + World.BackendPort + "/";
         public static readonly string Uploads = Path.Combine(Path.GetTempPath(), "vrplayer-uploads-" + Environment.ProcessId + ".jsonl");
+        /// <summary>Where the tutorial's sources are, e.g. en720.mp4; tests that play them make them.</summary>
+        public static readonly string TutorialMedia = Path.Combine(Path.GetTempPath(), "vrplayer-tutorial");
         private static Process process;
+
+        /// <summary>For a test class: the backend runs while its tests do, and stops after them.</summary>
+        public sealed class Running : IDisposable
+        {
+            public Running()
+            {
+                Start();
+            }
+
+            public void Dispose()
+            {
+                Stop();
+            }
+        }
 
         /// <summary>Local "videos" whose content is this text; the backend knows the modes of a and c.</summary>
         public static string Clip(string name)
@@ -34,7 +51,7 @@ namespace VRPlayer.Tests
 
         // Nature (categories 1 and 2): 40 videos, 4 pages of 12 but max_page_num is 3; City: 5.
         // Links parse to /media/ID.mp4: n01, c01 (c02 is unknown, c03 not a link) and hot links 1,
-        // 2 and 6 of 1-8; the tutorial in two languages with HD, 4K and FHD sources.
+        // 2 and 6 of 1-8; the tutorial in two languages with HD, 4K and FHD sources (local files).
         private static string Data()
         {
             string Video(string id, string category, string url = null)
@@ -45,7 +62,7 @@ namespace VRPlayer.Tests
             {
                 return "{\"title\":\"" + title + "\",\"cover_image\":\"/thumbs/guide.jpg\",\"duration\":120,\"render_type\":0,\"sources\":["
                     + string.Join(",", new[] { (2, 720, 1280), (4, 2160, 3840), (3, 1080, 1920) }.Select(s =>
-                        "{\"url\":\"/media/" + lang + s.Item2 + ".mp4\",\"quality\":" + s.Item1 + ",\"width\":" + s.Item3 + ",\"height\":" + s.Item2 + "}")) + "]}";
+                        "{\"url\":\"file://" + TutorialMedia + "/" + lang + s.Item2 + ".mp4\",\"quality\":" + s.Item1 + ",\"width\":" + s.Item3 + ",\"height\":" + s.Item2 + "}")) + "]}";
             }
             var videos = Enumerable.Range(1, 40).Select(i => Video((i <= 30 ? "n" : "m") + i.ToString("00"), i <= 30 ? "1" : "2"))
                 .Concat(new[] { Video("c01", "3"), Video("c02", "3"), Video("c03", "3", "not a link"), Video("c04", "3"), Video("c05", "3") });
@@ -74,11 +91,7 @@ namespace VRPlayer.Tests
             }
             string dll = Directory.GetFiles(Path.Combine(root, "stubs", "Backend", "bin"), "Backend.dll", SearchOption.AllDirectories)
                 .OrderByDescending(File.GetLastWriteTimeUtc).First();
-            var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
-            foreach (string arg in new[] { dll, World.BackendPort.ToString(), data, Uploads })
-            {
-                start.ArgumentList.Add(arg);
-            }
+            var start = new ProcessStartInfo("dotnet", new[] { dll, World.BackendPort.ToString(), data, Uploads }) { RedirectStandardOutput = true };
             var ready = new ManualResetEventSlim();
             process = new Process { StartInfo = start };
             process.OutputDataReceived += (s, e) =>

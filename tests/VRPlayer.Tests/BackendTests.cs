@@ -9,6 +9,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using VRPlayer.Constants;
 using VRPlayer.DataModels;
 using VRPlayer.GUIs;
@@ -23,19 +24,22 @@ namespace VRPlayer.Tests
     /// The jobs that talk to the video backend: the featured catalogue, hot links, the tutorial
     /// video, best play mode and the metadata upload, against the backend stand-in (BackendServer).
     /// </summary>
-    public class BackendTests
+    public class BackendTests : IClassFixture<BackendServer.Running>
     {
         private static SampleDataService Samples
         {
             get { return VideoSourceManager.Instance.SampleDataService; }
         }
 
-        /// <summary>MainMenu opening on the tab saved last (0 local, 1 featured).</summary>
+        private static Text toast;
+
+        /// <summary>MainMenu, with a toast, opening on the tab saved last (0 local, 1 featured).</summary>
         private static MainMenuBuilder Open(int lastTab)
         {
             BackendServer.Start();
             World.Reset();
             PlayerPrefs.SetInt("LAST_TAB", lastTab);
+            toast = SettingsAndTutorialBuilder.Toast().GetComponentInChildren<Text>();
             var m = MainMenuBuilder.Build();
             Host.RunFrames();
             return m;
@@ -88,17 +92,17 @@ namespace VRPlayer.Tests
             return tile.playButtonScript.gameObject;
         }
 
-        private static void ExpectToast(MainMenuBuilder m, GameObject button)
+        private static void ExpectToast(GameObject button)
         {
-            m.Toast.text = "";
+            toast.text = "";
             Click(button);
-            Wait(() => m.Toast.text != "");
-            Assert.Equal(i18n.Translation.GetLanguage("HOT_LINK_PARSE_ERROR"), m.Toast.text);
+            Wait(() => toast.text != "");
+            Assert.Equal(i18n.Translation.GetLanguage("HOT_LINK_PARSE_ERROR"), toast.text);
             Assert.False(GameObject.Find("Main").transform.Find("Open Page Dialog").gameObject.activeSelf);
         }
 
         [Fact]
-        public void FeaturedTabPagesThroughACategoryAndPlaysTheParsedSample()
+        public void FeaturedTabPagesThroughACategoryAndPlaysTheSampleTheBackendParses()
         {
             var m = Open(1);
             Wait(() => Tiles(m).Length == 12);
@@ -125,28 +129,18 @@ namespace VRPlayer.Tests
             Assert.Equal(Color.white, TabItems(m)[1].hint.color);
             Assert.NotEqual(Color.white, TabItems(m)[0].hint.color);
 
+            // c02 is unknown to the backend (code 5006), c03 is not a link at all (5002).
+            foreach (int i in new[] { 1, 2 })
+            {
+                ExpectToast(PlayButton(Tiles(m)[i]));
+                Assert.False(((SampleVideoMedia)Samples.CurrentCategory.Data[i]).IsParsed);
+            }
             Click(PlayButton(Tiles(m)[0]));
             Wait(() => SceneManager.GetActiveScene().name == "VideoPlayer");
             var played = (SampleVideoMedia)VideoSourceManager.Instance.GetCurrentVideoMedia();
             Assert.Equal(BackendServer.Url + "media/c01.mp4", played.Path);
             Assert.Equal(BackendServer.Url + "watch/c01", played.OriginUrl);
             Assert.Contains("\"play_count\":1", BackendServer.Get("video/videos/c01/"));
-        }
-
-        [Fact]
-        public void LinksTheBackendCannotParseShowTheToastAndStay()
-        {
-            var m = Open(1);
-            Wait(() => Tiles(m).Length == 12);
-            Click(TabItems(m)[1].gameObject);
-            Wait(() => Tiles(m).Length == 5);
-            // c02 is unknown to the backend (code 5006), c03 is not a link at all (5002).
-            foreach (int i in new[] { 1, 2 })
-            {
-                ExpectToast(m, PlayButton(Tiles(m)[i]));
-                Assert.False(((SampleVideoMedia)Samples.CurrentCategory.Data[i]).IsParsed);
-            }
-            Assert.Equal("Test", SceneManager.GetActiveScene().name);
         }
 
         [Fact]
@@ -162,36 +156,85 @@ namespace VRPlayer.Tests
             Wait(() => Links(m).Length == 3 && !m.HotLinks.loading.activeSelf);
             Assert.Equal(new[] { "Hot 6", "Hot 7", "Hot 8" }, Links(m).Select(l => l.title.text));
 
-            ExpectToast(m, Links(m)[1].play);
+            ExpectToast(Links(m)[1].play);
             Click(Links(m)[0].play);
             Wait(() => SceneManager.GetActiveScene().name == "VideoPlayer");
             Assert.Equal(BackendServer.Url + "media/6.mp4", VideoSourceManager.Instance.GetCurrentVideoMedia().Path);
             Assert.Equal("Hot 6", VideoSourceManager.Instance.ParseVideo.Name);
         }
 
+        // The extend panel's right group with its definition buttons, and the label on the controls.
+        private static ExtendRightButtonGroup Definitions(Player p, out DefinitionTypeController label)
+        {
+            GameObject v = p.Controller.gameObject;
+            var right = Player.Add<ExtendRightButtonGroup>("Extend Right", v);
+            right.videoPlayController = p.Controller;
+            right.SubtitleText = Player.Add<Text>("Subtitle Text", right.SubtitleButton = Player.Make("Subtitle Button", v));
+            right.TrackText = Player.Add<Text>("Track Text", right.TrackButton = Player.Make("Track Button", v));
+            right.ImageUI = Player.Make("Image UI", v);
+            right.VRUI = Player.Make("VR UI", v);
+            right.CCUI = Player.Make("CC UI", v);
+            label = Player.Add<DefinitionTypeController>("Definition", v);
+            label.videoPlayController = p.Controller;
+            label.videoDefinitionButton = Player.Add<Text>("Definition Text", v);
+            var buttons = new VideoDefinitionButton[5];
+            for (int q = 0; q < 5; q++)
+            {
+                buttons[q] = Player.Add<VideoDefinitionButton>("Definition " + q, right.gameObject, false, typeof(Text));
+                buttons[q].videoDefinitionType = (VideoDefinitionType)q;
+                buttons[q].cacheProgressController = p.Cache;
+                Player.Make("Alpha", buttons[q].gameObject, true, typeof(CanvasGroup));
+            }
+            Text[] texts = buttons.Select(b => b.GetComponent<Text>()).ToArray();
+            (right.buttonLD, right.buttonSD, right.buttonHD, right.buttonFHD, right.button4k) = (texts[0], texts[1], texts[2], texts[3], texts[4]);
+            (label.videoLDButton, label.videoSDButton, label.videoHDButton, label.videoFHDButton, label.video4KButton) = (buttons[0], buttons[1], buttons[2], buttons[3], buttons[4]);
+            return right;
+        }
+
         [Fact]
-        public void TutorialVideoComesInTheDeviceLanguageAtTheLargestDefinitionBelow4K()
+        public void TutorialVideoComesInTheDeviceLanguageAndThePlayerSwitchesItsDefinition()
         {
             BackendServer.Start();
+            Directory.CreateDirectory(BackendServer.TutorialMedia);
+            foreach (var (height, size) in new[] { (720, "128x72"), (1080, "192x108"), (2160, "256x144") })
+            {
+                string file = Path.Combine(BackendServer.TutorialMedia, "en" + height + ".mp4");
+                if (!File.Exists(file))
+                {
+                    Process.Start("ffmpeg", "-v error -y -f lavfi -i testsrc=duration=20:size=" + size + ":rate=5 " + file + "." + Environment.ProcessId + ".mp4").WaitForExit();
+                    File.Move(file + "." + Environment.ProcessId + ".mp4", file, true);
+                }
+            }
             foreach (var (language, title, prefix) in new[] { ("Chinese", "新手教程", "zh"), ("English", "Getting started", "en") })
             {
-                World.Reset();
+                World.Reset("NoviceHelp");
                 Environment.SetEnvironmentVariable("VRPLAYER_LANGUAGE", language);
-                VideoSourceManager manager = VideoSourceManager.Instance;
-                manager.StartCoroutine(manager.NoviceHelpDataService.RequestNoviceVideo());
-                Wait(() => manager.NoviceHelpVideo != null);
-                var video = (NoviceVideoMedia)manager.NoviceHelpVideo;
-                Assert.Equal(title, video.Name);
-                Assert.Equal(BackendServer.Url + "media/" + prefix + "1080.mp4", video.Path);
-                Assert.Equal(VideoRenderType.PANORAMIC, video.RenderType);
-
-                video.SetDefinition(VideoDefinitionType.HD);
-                Assert.Equal(BackendServer.Url + "media/" + prefix + "720.mp4", video.Path);
-                video.SetDefinition(VideoDefinitionType.LD);
-                Assert.Equal(VideoDefinitionType.HD, video.CurrentSource.quality);
-                video.SetDefinition(VideoDefinitionType._4K);
-                Assert.Equal(BackendServer.Url + "media/" + prefix + "2160.mp4", video.Path);
+                NoviceHelpController help = SettingsAndTutorialBuilder.Tutorial();
+                Wait(() => help.videoItem.gameObject.activeSelf);
+                Assert.Equal(title, VideoSourceManager.Instance.NoviceHelpVideo.Name);
+                // The largest source below 4K comes first.
+                Assert.Equal("file://" + BackendServer.TutorialMedia + "/" + prefix + "1080.mp4", VideoSourceManager.Instance.NoviceHelpVideo.Path);
             }
+
+            PlayerPrefs.SetString("NOVICEING", "NOVICEING");
+            SceneManager.LoadScene("VideoPlayer");
+            Host.RunFrames();
+            ExtendRightButtonGroup right = null;
+            DefinitionTypeController label = null;
+            Player p = Player.Build(x => right = Definitions(x, out label));
+            p.Load();
+            Assert.Equal(192, p.Media.GetVideoWidth());
+            Assert.Equal("FHD", label.videoDefinitionButton.text);
+            right.ActiveDefinition();
+            Assert.Equal(new[] { false, false, true, true, true }, new[] { right.buttonLD, right.buttonSD, right.buttonHD, right.buttonFHD, right.button4k }.Select(b => b.gameObject.activeSelf));
+
+            right.buttonHD.GetComponent<VRInteractiveItem>().Click();
+            Host.RunFrames();
+            p.Load();
+            Assert.Equal(128, p.Media.GetVideoWidth());
+            Assert.Equal("HD", label.videoDefinitionButton.text);
+            Assert.Equal(1f, right.buttonHD.GetComponentInChildren<CanvasGroup>().alpha);
+            Assert.Equal(0.5f, right.buttonFHD.GetComponentInChildren<CanvasGroup>().alpha);
         }
 
         [Fact]
@@ -218,28 +261,51 @@ namespace VRPlayer.Tests
         }
 
         [Fact]
-        public void MetadataUploadSendsTheLastChoiceTenSecondsAfterItEncrypted()
+        public void StereoChoicesInThePlayerUploadTheLastOneTenSecondsLaterAndBestModesWaitTillItStops()
         {
             BackendServer.Start();
             World.Reset();
+            string path = Player.Video("upload.mp4", 30);
+            LocalVideoMedia video = Player.Library(path)[0];
+            video.HashValue = BackendServer.Hash("upload");
             int before = BackendServer.UploadLines().Length;
-            var video = new LocalVideoMedia { Name = "a.mp4", ParentPath = "/media/", HashValue = BackendServer.Hash("a"), FileSize = 6 };
-            video.RenderType = VideoRenderType.STEREO_SBS;
-            VideoMetadataWrapper.Instance.SendMetadata(new LocalVideoMedia { Name = "x.mp4", ParentPath = "/media/" }, 3);
-            VideoMetadataWrapper.Instance.SendMetadata(video, 5.5);
-            Host.RunFrames(300);
-            VideoMetadataWrapper.Instance.SendMetadata(video, 42.9);
+            var stereo = new VideoStereoButton[3];
+            Player p = Player.Build(x =>
+            {
+                for (int i = 1; i < 3; i++)
+                {
+                    stereo[i] = Player.Add<VideoStereoButton>("Stereo " + i, x.Controller.gameObject, true, typeof(VRVideoGUIInteractiveItem), typeof(CanvasGroup));
+                    stereo[i].stereoType = (VideoStereoType)i;
+                    stereo[i].m_CanvasGroup = stereo[i].GetComponent<CanvasGroup>();
+                }
+            });
+            p.Load();
+            Host.RunFrames(180);
+            stereo[(int)VideoStereoType.LeftRight].GetComponent<VRInteractiveItem>().Click();
+            Host.RunFrames(130);
+            // The second choice within ten seconds replaces the first; its seconds count from the first.
+            stereo[(int)VideoStereoType.UpDown].GetComponent<VRInteractiveItem>().Click();
+            float chosen = Time.time;
 
+            // While a video plays, a mode the backend knows is kept aside and the render type stays.
+            var other = new LocalVideoMedia { Name = "c.mp4", ParentPath = "/media/", HashValue = BackendServer.Hash(BackendServer.Clip("c")) };
+            VideoSourceManager.Instance.ApiService.GetBestPlayMode(other);
             Wait(() => BackendServer.UploadLines().Length > before);
-            Host.RunFrames(120);
+            Assert.True(Time.time - chosen >= 10f);
+            Assert.Equal(VideoRenderType.ONE_EIGHTY, other.BestPlayModeRenderType);
+            Assert.Null(other.renderType);
+            Host.RunFrames(300);
+            var clock = Stopwatch.StartNew();
+            Wait(() => clock.Elapsed.TotalSeconds > 1);
+
             string[] sent = BackendServer.UploadLines().Skip(before).ToArray();
             Assert.Single(sent);
             JsonNode metadata = JsonNode.Parse(sent[0])["metadata"];
-            Assert.Equal(BackendServer.Hash("a"), (string)metadata["video_hash_v1"]);
-            Assert.Equal("stereo_sbs", (string)metadata["video_render_type"]);
-            Assert.Equal("/media/a.mp4", (string)metadata["path"]);
-            Assert.Equal(42, (int)metadata["played_seconds"]);
-            Assert.Equal(6, (int)metadata["video_size"]);
+            Assert.Equal(BackendServer.Hash("upload"), (string)metadata["video_hash_v1"]);
+            Assert.Equal(VideoRenderType.STEREO_OU, (string)metadata["video_render_type"]);
+            Assert.Equal(path, (string)metadata["path"]);
+            Assert.Equal("upload.mp4", (string)metadata["filename"]);
+            Assert.Equal(2, (int)metadata["played_seconds"]);
         }
 
         // Answers every request with a page that is not JSON.
@@ -280,11 +346,7 @@ namespace VRPlayer.Tests
                     Click(m.NavBar.found);
                     Wait(() => error != null);
                     var clock = Stopwatch.StartNew();
-                    while (clock.Elapsed.TotalSeconds < 1.5)
-                    {
-                        Host.RunFrames();
-                        Thread.Sleep(2);
-                    }
+                    Wait(() => clock.Elapsed.TotalSeconds > 1.5);
                     Assert.StartsWith(garbage ? "parse json error" : "Connection refused", error);
                     Assert.Empty(TabItems(m));
                     Assert.True(m.NavBar.loadingArea.activeSelf);
