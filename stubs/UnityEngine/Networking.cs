@@ -100,6 +100,8 @@ namespace UnityEngine
                 using (HttpResponseMessage response = await s_Client.SendAsync(request))
                 {
                     m_Bytes = await response.Content.ReadAsByteArrayAsync();
+                    // Unity keeps the status line under "STATUS", e.g. "HTTP/1.1 200 OK".
+                    responseHeaders["STATUS"] = "HTTP/" + response.Version + " " + (int)response.StatusCode + " " + response.ReasonPhrase;
                     foreach (var header in response.Headers.Concat(response.Content.Headers))
                     {
                         responseHeaders[header.Key.ToUpperInvariant()] = string.Join(",", header.Value);

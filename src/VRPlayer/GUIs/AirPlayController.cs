@@ -210,7 +210,7 @@ namespace VRPlayer.GUIs
         {
             if (this.line2 != null && messageWrapper != null)
             {
-                this.line2.text = "Failed to connect AirPlay " + messageWrapper.message;
+                this.line2.text = Tr("AIR_PLAY_CONNECT_FAILED");
             }
         }
 
@@ -382,7 +382,6 @@ namespace VRPlayer.GUIs
                 this.line2.gameObject.SetActive(true);
                 this.line3.gameObject.SetActive(true);
                 this.line1.text = String.Empty;
-                this.line2.text = String.Empty;
                 this.line3.text = String.Empty;
                 // The count fills the first placeholder, and the plural suffix is added only for
                 // more than one device.

@@ -1,0 +1,401 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using VRPlayer.DataModels;
+using VRPlayer.GUIs;
+using VRPlayer.MedaiPlayer;
+using VRStandardAssets.Utils;
+using Xunit;
+
+namespace VRPlayer.Tests
+{
+    /// <summary>
+    /// The AirPlay tab against the PC server stand-in on loopback: discovery by SSDP, the forced
+    /// scan, history, connect and list, disconnect, the pushed link and a failed connect.
+    /// </summary>
+    public class PcStreamingTests
+    {
+        // A 2 s clip with sound, copied under each name a share needs.
+        private static readonly Lazy<string> Clip = new Lazy<string>(() =>
+        {
+            string file = Path.Combine(Directory.CreateTempSubdirectory("vrplayer-clip").FullName, "clip.mp4");
+            Process.Start("ffmpeg", "-v error -f lavfi -i testsrc=duration=2:size=160x120:rate=10 -f lavfi -i sine=duration=2 -shortest " + file).WaitForExit();
+            return file;
+        });
+
+        private static AirPlayDataService AirPlay
+        {
+            get { return VideoSourceManager.Instance.AirPlayDataService; }
+        }
+
+        /// <summary>A new folder for the PC to share; ".srt" names get a one-line subtitle.</summary>
+        private static string Share(params string[] files)
+        {
+            string dir = Directory.CreateTempSubdirectory("vrplayer-pc").FullName;
+            foreach (string file in files)
+            {
+                Put(dir, file);
+            }
+            return dir;
+        }
+
+        private static void Put(string dir, string file)
+        {
+            string target = Path.Combine(dir, file);
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            if (file.EndsWith(".srt"))
+            {
+                File.WriteAllText(target, "1\n00:00:00,000 --> 00:00:10,000\nHello from the PC\n");
+                return;
+            }
+            File.Copy(Clip.Value, target + ".part");
+            File.Move(target + ".part", target);
+        }
+
+        /// <summary>MainMenu reopened on the AirPlay tab, the last one used.</summary>
+        private static MainMenuBuilder Open(string history = null)
+        {
+            World.Reset();
+            PlayerPrefs.SetInt("LAST_TAB", 2);
+            if (history != null)
+            {
+                PlayerPrefs.SetString("HISTORY_DEVICES_JSON", history);
+            }
+            VideoSourceManager.Instance.VideoBrowseStyle = VideoBrowseStyle.FlatStyle;
+            return MainMenuBuilder.Build();
+        }
+
+        /// <summary>Finds the PC by SSDP, connects to it and waits for its list of the given size.</summary>
+        private static MainMenuBuilder Connect(int videos)
+        {
+            var m = Open();
+            Wait(() => Rows(m).Length == 1 && Rows(m)[0].isSelected);
+            Click(m.NavBar.AirPlayController.connectButton.gameObject);
+            // Loaded, and the refresh that follows the load is over.
+            Wait(() => AirPlay.AirPlayConnected() && Tiles<MainMenuVideoItem>(m).Length == videos && !m.Top.RefreshScript.IsRotate);
+            return m;
+        }
+
+        // Runs frames in real time: the server, the sockets and the requests work on other threads.
+        private static void Wait(Func<bool> condition, double seconds = 30)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!condition() && clock.Elapsed.TotalSeconds < seconds)
+            {
+                Host.RunFrames();
+                Thread.Sleep(2);
+            }
+            Assert.True(condition(), "condition not met after " + seconds + " s");
+        }
+
+        private static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                Host.RunFrames();
+                Thread.Sleep(2);
+            }
+        }
+
+        private static void Click(GameObject button)
+        {
+            button.GetComponent<VRInteractiveItem>().Click();
+            Frames(60);
+        }
+
+        private static AirPlayComputerItem[] Rows(MainMenuBuilder m)
+        {
+            return m.NavBar.AirPlayController.deviceList.GetComponentsInChildren<AirPlayComputerItem>();
+        }
+
+        private static T[] Tiles<T>(MainMenuBuilder m) where T : MainMenuBaseItem
+        {
+            Transform page = m.List.airplayList.Find("Page 0");
+            return page == null ? new T[0] : page.GetComponentsInChildren<T>(true);
+        }
+
+        private static string Title(MainMenuBaseItem tile)
+        {
+            return ((UnityEngine.UI.Text)MainMenuBuilder.Get(tile, "nameTitle")).text;
+        }
+
+        private static string Tr(string key)
+        {
+            return i18n.Translation.GetLanguage(key);
+        }
+
+        [Fact]
+        public void SsdpFindsThePcAndItsRowShowsTheServerName()
+        {
+            using (var pc = PcServerProcess.Start(Share("a.mp4"), 20071, "--name", "Study PC"))
+            {
+                var m = Open();
+                AirPlayController panel = m.NavBar.AirPlayController;
+                Wait(() => Rows(m).Length == 1 && Rows(m)[0].text.text == "Study PC");
+                Assert.Equal(Tr("PHONE_IP_ADDRESS") + "127.0.0.1", panel.line0.text);
+                Assert.Equal(pc.Location, Rows(m)[0].Device.Location);
+                Assert.True(Rows(m)[0].isSelected);
+                Assert.Equal(string.Format(Tr("AIR_PLAY_DISCOVERED_DEVICE"), 1, ""), panel.line1.text);
+                Assert.Equal(Tr("AIR_PLAY_DEVICE_SELECTED"), panel.line2.text);
+                Assert.False(panel.noDevicesText.activeSelf);
+                Assert.True(panel.connectButton.GetComponent<BoxCollider>().enabled);
+            }
+        }
+
+        [Fact]
+        public void SearchButtonScansTheSubnetOnPort20066WithProgress()
+        {
+            // Port 1901 is taken, so SsdpUtil cannot listen: only the scan can find the PC.
+            World.Reset();
+            using (var pc = PcServerProcess.Start(Share("a.mp4"), 20066, "--name", "Scanned PC"))
+            using (var taken = new UdpClient(1901))
+            {
+                var m = Open();
+                AirPlayController panel = m.NavBar.AirPlayController;
+                Frames(300);
+                Assert.Empty(Rows(m));
+                Assert.False(panel.connectButton.GetComponent<BoxCollider>().enabled);
+
+                panel.searchButton.GetComponent<VRInteractiveItem>().Click();
+                var shown = new List<string>();
+                Wait(() =>
+                {
+                    if (panel.progressText.gameObject.activeSelf)
+                    {
+                        shown.Add(panel.progressText.text);
+                    }
+                    return shown.Count > 0 && !panel.progressText.gameObject.activeSelf;
+                });
+                Assert.All(shown, text => Assert.Matches("^" + Tr("SEARCH_PROGRESS") + "[0-9]+%$", text));
+                Assert.Equal("", panel.progressText.text);
+                Wait(() => Rows(m).Length == 1 && Rows(m)[0].text.text == "Scanned PC");
+                Assert.Equal(pc.Location, Rows(m)[0].Device.Location);
+            }
+        }
+
+        [Fact]
+        public void ConnectedPcIsSavedAndTheNextStartReconnectsToTheLastOneThatAnswers()
+        {
+            using (var pc = PcServerProcess.Start(Share("a.mp4"), 20072))
+            {
+                Connect(1);
+                HistoryDevices saved = HistoryDevices.CreateDevices(PlayerPrefs.GetString("HISTORY_DEVICES_JSON"));
+                Assert.Equal(new[] { pc.Location }, saved.devices.Select(d => d.Location));
+
+                // A second PC saved later is switched off now: the probe skips it.
+                saved.devices.Add(new AirPlayDevice { Location = "http://127.0.0.1:20079/config" });
+                string history = HistoryDevices.ToJson(saved);
+                World.Reset();
+                using (var taken = new UdpClient(1901))
+                {
+                    var m = Open(history);
+                    Wait(() => AirPlay.AirPlayConnected() && Tiles<MainMenuVideoItem>(m).Length == 1);
+                    Assert.Equal(pc.Location, AirPlay.ConnectedServer.address + "/config");
+                    Assert.Equal(history, PlayerPrefs.GetString("HISTORY_DEVICES_JSON"));
+                }
+            }
+        }
+
+        [Fact]
+        public void ConnectListsTheVideosFlatAndByFolderAndRefreshPicksUpNewOnes()
+        {
+            string share = Share("Films/f1.mp4", "Films/f2.mp4", "Clips/c1.mp4", "Clips/c1.srt");
+            using (var pc = PcServerProcess.Start(share, 20073, "--name", "Den PC"))
+            {
+                var m = Connect(3);
+                Assert.Equal("Den PC", AirPlay.ConnectedServer.serverName);
+                Assert.Equal(new[] { "c1.mp4", "f1.mp4", "f2.mp4" }, Tiles<MainMenuVideoItem>(m).Select(Title));
+                Assert.False(m.NavBar.airplayArea.activeSelf);
+                Assert.True(m.Top.breakAirPlay.activeSelf && m.Top.refresh.activeSelf && m.Top.switchMode.activeSelf);
+                BaseVideoMedia c1 = AirPlay.Category.Data[0];
+                Assert.Equal(2000, c1.Duration);
+                Assert.Equal(new[] { "c1.srt" }, c1.Subtitles);
+                Assert.Equal(new FileInfo(Path.Combine(share, "Clips/c1.mp4")).Length, c1.FileSize);
+                Wait(() => c1.Thumbnail != null);
+                Assert.Equal(240, c1.Thumbnail.height);
+
+                Click(m.Top.switchMode);
+                Wait(() => Tiles<MainMenuFolderItem>(m).Length == 2);
+                Assert.Equal(new[] { "Clips", "Films" }, Tiles<MainMenuFolderItem>(m).Select(Title));
+
+                Put(share, "Films/f3.mp4");
+                Click(m.Top.refresh);
+                Wait(() => AirPlay.Category.Data.Count == 4);
+                Assert.Equal(3, AirPlay.FolderCategory.Data[1].VideoMediaList.Count);
+            }
+        }
+
+        [Fact]
+        public void AStreamedVideoPlaysFromItsUrlWithTheSubtitleChosenFromThePc()
+        {
+            string share = Share("Sub/my clip.srt");
+            File.Copy(Player.Video("a.mp4", 20), Path.Combine(share, "Sub/my clip.mp4"));
+            using (var pc = PcServerProcess.Start(share, 20081))
+            {
+                var m = Connect(1);
+                BaseVideoMedia video = AirPlay.Category.Data[0];
+                MainMenuVideoItem tile = Tiles<MainMenuVideoItem>(m)[0];
+                tile.GetComponent<VRInteractiveItem>().Over(); // the gaze on the tile shows its play button
+                Frames(2);
+                Click(tile.playButtonScript.gameObject);
+                Wait(() => SceneManager.GetActiveScene().name == "VideoPlayer");
+
+                Player p = Player.Build();
+                p.Load();
+                Wait(() => p.Controller.IsPlaying);
+                Assert.Same(video, p.Controller.CurrentVideo);
+                Assert.Equal("http://127.0.0.1:20081/files/Sub/my%20clip.mp4", video.Path);
+                Assert.Equal(20000, p.Controller.VideoDuration);
+
+                p.ShowControls();
+                p.Press(p.CC);
+                World.Until(() => string.Join("|", p.ListItems.Select(i => i.nameText.text)) == "None|my clip.srt", 10);
+                p.Press(p.ListItems[1]);
+                Assert.Equal("http://127.0.0.1:20081/files/Sub/my%20clip.srt", video.CurrentSubtitle);
+                Wait(() => p.Subtitles.GetComponentInChildren<UnityEngine.UI.Text>().text == "Hello from the PC");
+            }
+        }
+
+        [Fact]
+        public void DisconnectClearsTheListShowsThePanelAndDoesNotReconnectToThatPc()
+        {
+            using (var pc = PcServerProcess.Start(Share("a.mp4", "b.mp4"), 20074))
+            {
+                var m = Connect(2);
+                Click(m.Top.breakAirPlay);
+                Assert.False(AirPlay.AirPlayConnected());
+                Assert.Empty(AirPlay.Category.Data);
+                Assert.Empty(Tiles<MainMenuVideoItem>(m));
+                Assert.True(m.NavBar.airplayArea.activeSelf);
+                Assert.False(m.Top.breakAirPlay.activeSelf);
+
+                // The tab reloads its history, which holds this PC, and SSDP lists it again.
+                Frames(600);
+                Assert.Single(Rows(m));
+                Assert.False(AirPlay.AirPlayConnected());
+
+                Click(m.NavBar.AirPlayController.connectButton.gameObject);
+                Wait(() => AirPlay.AirPlayConnected() && Tiles<MainMenuVideoItem>(m).Length == 2);
+            }
+        }
+
+        [Fact]
+        public void PushedLinkShowsTheDialogAndOkOpensThePlayerOnIt()
+        {
+            const string link = "http://127.0.0.1:20075/files/a.mp4";
+            using (var pc = PcServerProcess.Start(Share("a.mp4"), 20075, "--link", link))
+            {
+                var m = Connect(1);
+                Wait(() => m.Scene.dialog.gameObject.activeSelf);
+                Frames(1);
+                Assert.Equal(link, m.Scene.dialog.content.text);
+
+                m.Scene.dialog.ok.GetComponent<VRInteractiveItem>().Click();
+                Assert.False(m.Scene.dialog.gameObject.activeSelf);
+                Assert.Null(VideoSourceManager.Instance.OutsideChain);
+                Assert.True(m.Scene.UsedCameraFade.IsFading);
+                Wait(() => SceneManager.GetActiveScene().name == "VideoPlayer");
+
+                Player p = Player.Build();
+                p.Load();
+                Wait(() => p.Controller.IsPlaying);
+                Assert.Equal(link, p.Controller.CurrentVideo.Path);
+                Assert.Equal(2000, p.Controller.VideoDuration);
+            }
+        }
+
+        [Fact]
+        public void CancelDropsThePushedLinkAndCode5006ShowsNoDialog()
+        {
+            using (var pc = PcServerProcess.Start(Share("a.mp4"), 20076, "--link", "http://127.0.0.1:20076/files/a.mp4"))
+            {
+                var m = Connect(1);
+                Wait(() => m.Scene.dialog.gameObject.activeSelf);
+                Click(m.Scene.dialog.cancel.gameObject);
+                Assert.False(m.Scene.dialog.gameObject.activeSelf);
+                Assert.Null(VideoSourceManager.Instance.ParseVideo);
+
+                // The link was given once: the next polls answer 5006.
+                Frames(420);
+                Assert.False(m.Scene.dialog.gameObject.activeSelf);
+                Assert.Null(VideoSourceManager.Instance.OutsideChain);
+                Assert.Null(VideoSourceManager.Instance.ParseVideo);
+            }
+        }
+
+        [Fact]
+        public void AFailedConnectKeepsItsMessageOnLine2UntilARowIsClicked()
+        {
+            MainMenuBuilder m;
+            using (var pc = PcServerProcess.Start(Share("a.mp4"), 20077))
+            {
+                m = Open();
+                Wait(() => Rows(m).Length == 1 && Rows(m)[0].isSelected);
+            }
+            AirPlayController panel = m.NavBar.AirPlayController;
+            Click(panel.connectButton.gameObject);
+            Wait(() => panel.line2.text == Tr("AIR_PLAY_CONNECT_FAILED"));
+            Frames(60);
+            Assert.Equal(Tr("AIR_PLAY_CONNECT_FAILED"), panel.line2.text);
+            Assert.False(AirPlay.AirPlayConnected());
+
+            Click(Rows(m)[0].gameObject);
+            Assert.Equal(Tr("AIR_PLAY_DEVICE_SELECTED"), panel.line2.text);
+        }
+
+        [Fact]
+        public void SsdpTakesTheLocationOfEachOkReplyOnce()
+        {
+            World.Reset();
+            using (var pc = new UdpClient())
+            {
+                pc.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+                pc.Client.Bind(new IPEndPoint(IPAddress.Any, 1900));
+                pc.JoinMulticastGroup(IPAddress.Parse("239.255.255.250"), IPAddress.Loopback);
+                SsdpUtil ssdp = World.Create<SsdpUtil>("Ssdp");
+                List<AirPlayDevice> found = null;
+                ssdp.OnReceiveFinish += devices => found = devices;
+                ssdp.StartSsdp();
+
+                IPEndPoint from = new IPEndPoint(IPAddress.Any, 0);
+                Assert.StartsWith("M-SEARCH * HTTP/1.1\r\n", Encoding.UTF8.GetString(pc.Receive(ref from)));
+                if (from.Address.Equals(IPAddress.Any))
+                {
+                    from = new IPEndPoint(IPAddress.Loopback, from.Port);
+                }
+                string ok = "HTTP/1.1 200 OK\r\nCACHE-CONTROL: max-age=1800\r\nEXT:\r\nLOCATION: http://127.0.0.1:20078/config\r\nUSN: uuid:1\r\n\r\n";
+                foreach (string reply in new[] { ok, ok, "NOTIFY * HTTP/1.1\r\nLOCATION: http://127.0.0.1:20079/config\r\n\r\n" })
+                {
+                    byte[] bytes = Encoding.UTF8.GetBytes(reply);
+                    pc.Send(bytes, bytes.Length, from);
+                }
+                Wait(() => found != null);
+                Assert.Equal(new[] { "http://127.0.0.1:20078/config" }, found.Select(d => d.Location));
+                Assert.Equal(1, ssdp.SsdpCount);
+            }
+        }
+
+        [Fact]
+        public void StreamUrlsFollowTheServerVersionAndSubtitlesSitBesideTheVideo()
+        {
+            var subtitles = new List<string> { "other.srt", "my clip.srt" };
+            foreach (int version in new[] { 1, 5, 6, 0 })
+            {
+                var server = new LocalStreamingServerConfig { version = version, address = "http://127.0.0.1:20080" };
+                AirPlayVideoMedia media = AirPlayVideoMedia.Create("1", "my clip.mp4", "/files/Sub/my%20clip.mp4", null, server, subtitles);
+                media.filePath = "http://127.0.0.1:20080/v6/Sub/my%20clip.mp4";
+                string dir = version >= 1 && version <= 5 ? "http://127.0.0.1:20080/files/Sub/" : "http://127.0.0.1:20080/v6/Sub/";
+                Assert.Equal(dir + "my%20clip.mp4", media.Path);
+                Assert.Equal(dir + "my%20clip.srt", media.CurrentSubtitle);
+            }
+        }
+    }
+}
