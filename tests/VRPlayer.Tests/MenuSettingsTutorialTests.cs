@@ -68,15 +68,19 @@ namespace VRPlayer.Tests
         }
 
         [Fact]
-        public void LastTabSettingsOpensAtStartAndEachTabShowsItsAreasAndTopButtons()
+        public void LastTabAirPlayOpensAtStartAndEachTabShowsItsAreasAndTopButtons()
         {
-            var m = Open(() => PlayerPrefs.SetInt("LAST_TAB", 4));
+            var m = Open(() => PlayerPrefs.SetInt("LAST_TAB", 2));
             SettingsAndTutorialBuilder.Settings(m);
             Host.RunFrames();
-            Assert.Equal(TabType.SETTING, VideoSourceManager.Instance.CurrentTabType);
-            Assert.Equal("Setting Area", Shown(m));
-            Assert.Equal(Color.white, m.NavBar.settingCategoryText.color);
+            Assert.Equal(TabType.AIRPLAY, VideoSourceManager.Instance.CurrentTabType);
+            Assert.Equal("AirPlay Area, AirPlay List", Shown(m));
+            Assert.Equal(Color.white, m.NavBar.airPlayCategoryText.color);
             Assert.Equal(0.4f, m.NavBar.localVideoCategoryText.color.a);
+
+            Click(m.NavBar.setting);
+            Assert.Equal("Setting Area", Shown(m));
+            Assert.Equal(4, PlayerPrefs.GetInt("LAST_TAB"));
 
             Click(m.NavBar.found);
             Assert.Equal("Found Area, Web Home, Web Prev, Web Next", Shown(m));
