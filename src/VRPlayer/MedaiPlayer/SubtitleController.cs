@@ -258,7 +258,7 @@ namespace VRPlayer.MedaiPlayer
                 return;
             }
             //Success here
-            FixSubtitleIndex();
+            needFixSubtitleIndex = true;
             loadingSubtitle = false;
         }
 
