@@ -18,9 +18,9 @@ public static class Program
 
         var root = new GameObject("LoadingScene");
         root.SetActive(false);
-        var title = new GameObject("MoonplayerTitle");
+        var title = new GameObject("Title");
         title.transform.SetParent(root.transform);
-        var chinaTitle = new GameObject("MoonplayerChinaTitle");
+        var chinaTitle = new GameObject("China Title");
         chinaTitle.transform.SetParent(root.transform);
         LoadingScene scene = root.AddComponent<LoadingScene>();
         scene.moonplayerTitle = title;

@@ -1,5 +1,5 @@
 /*
- * Stand-in for the Android data service (com.vallanor.moonplayer.dataservice.DataServiceMedium):
+ * Stand-in for the Android data service (the Java class DataServiceMedium):
  * scans the media folder (VRPLAYER_MEDIA_DIR) for video files and reports them to the callback
  * proxy from a worker thread, as the Java service does. Each video carries its duration (ffprobe),
  * a thumbnail grabbed by ffmpeg into a cache folder, a content hash and its size.

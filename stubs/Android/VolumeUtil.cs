@@ -1,5 +1,5 @@
 /*
- * Stand-in for the Android volume helper (com.vallanor.moonplayer.utils.VolumeUtil): the media
+ * Stand-in for the Android volume helper (the Java class VolumeUtil): the media
  * stream volume, from 0 to its maximum, kept in memory.
  */
 using System;

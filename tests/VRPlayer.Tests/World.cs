@@ -65,8 +65,8 @@ namespace VRPlayer.Tests
         {
             return Create<LoadingScene>("LoadingScene", scene =>
             {
-                scene.moonplayerTitle = Child(scene.gameObject, "MoonplayerTitle");
-                scene.moonplayerChinaTitle = Child(scene.gameObject, "MoonplayerChinaTitle");
+                scene.moonplayerTitle = Child(scene.gameObject, "Title");
+                scene.moonplayerChinaTitle = Child(scene.gameObject, "China Title");
             });
         }
 
