@@ -45,24 +45,6 @@ namespace VRPlayer.Tests
             return m;
         }
 
-        // Runs frames in real time: the requests are answered on other threads.
-        private static void Wait(Func<bool> condition, double seconds = 20)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!condition() && clock.Elapsed.TotalSeconds < seconds)
-            {
-                Host.RunFrames();
-                Thread.Sleep(2);
-            }
-            Assert.True(condition(), "condition not met after " + seconds + " s");
-        }
-
-        private static void Click(GameObject button)
-        {
-            button.GetComponent<VRInteractiveItem>().Click();
-            Host.RunFrames(60);
-        }
-
         private static MainMenuVideoItem[] Tiles(MainMenuBuilder m)
         {
             Transform canvas = m.List.featuredList.Find("Page 0");
@@ -95,8 +77,8 @@ namespace VRPlayer.Tests
         private static void ExpectToast(GameObject button)
         {
             toast.text = "";
-            Click(button);
-            Wait(() => toast.text != "");
+            World.Click(button, 60);
+            World.WaitFor(() => toast.text != "");
             Assert.Equal(i18n.Translation.GetLanguage("HOT_LINK_PARSE_ERROR"), toast.text);
             Assert.False(GameObject.Find("Main").transform.Find("Open Page Dialog").gameObject.activeSelf);
         }
@@ -105,7 +87,7 @@ namespace VRPlayer.Tests
         public void FeaturedTabPagesThroughACategoryAndPlaysTheSampleTheBackendParses()
         {
             var m = Open(1);
-            Wait(() => Tiles(m).Length == 12);
+            World.WaitFor(() => Tiles(m).Length == 12);
             Assert.Equal(new[] { "Nature", "City" }, TabItems(m).Select(t => t.hint.text));
             // 36 of Nature's 40 videos came (3 pages of 12); its 4 pages are cut to max_page_num 3.
             Assert.Equal(36, Samples.CurrentCategory.Data.Count);
@@ -113,18 +95,18 @@ namespace VRPlayer.Tests
             Assert.False(m.Center.PrePage.activeSelf);
 
             // Two pages before the end of what has come, the next URL is asked.
-            Click(m.Center.NextPage);
-            Wait(() => Samples.CurrentCategory.Data.Count == 40);
+            World.Click(m.Center.NextPage, 60);
+            World.WaitFor(() => Samples.CurrentCategory.Data.Count == 40);
             Assert.Equal("2/3", Label(m));
             Assert.True(m.Center.PrePage.activeSelf);
-            Click(m.Center.NextPage);
+            World.Click(m.Center.NextPage, 60);
             Assert.Equal("3/3", Label(m));
             Assert.False(m.Center.NextPage.activeSelf);
-            Click(m.Center.PrePage);
+            World.Click(m.Center.PrePage, 60);
             Assert.Equal("2/3", Label(m));
 
-            Click(TabItems(m)[1].gameObject);
-            Wait(() => Tiles(m).Length == 5);
+            World.Click(TabItems(m)[1].gameObject, 60);
+            World.WaitFor(() => Tiles(m).Length == 5);
             Assert.Equal("1/1", Label(m));
             Assert.Equal(Color.white, TabItems(m)[1].hint.color);
             Assert.NotEqual(Color.white, TabItems(m)[0].hint.color);
@@ -135,8 +117,8 @@ namespace VRPlayer.Tests
                 ExpectToast(PlayButton(Tiles(m)[i]));
                 Assert.False(((SampleVideoMedia)Samples.CurrentCategory.Data[i]).IsParsed);
             }
-            Click(PlayButton(Tiles(m)[0]));
-            Wait(() => SceneManager.GetActiveScene().name == "VideoPlayer");
+            World.Click(PlayButton(Tiles(m)[0]), 60);
+            World.WaitFor(() => SceneManager.GetActiveScene().name == "VideoPlayer");
             var played = (SampleVideoMedia)VideoSourceManager.Instance.GetCurrentVideoMedia();
             Assert.Equal(BackendServer.Url + "media/c01.mp4", played.Path);
             Assert.Equal(BackendServer.Url + "watch/c01", played.OriginUrl);
@@ -147,18 +129,18 @@ namespace VRPlayer.Tests
         public void FoundTabListsHotLinksPageByPageAndPlaysTheParsedOne()
         {
             var m = Open(0);
-            Click(m.NavBar.found);
-            Wait(() => Links(m).Length == 5);
+            World.Click(m.NavBar.found, 60);
+            World.WaitFor(() => Links(m).Length == 5);
             Assert.Equal(new[] { "Hot 1", "Hot 2", "Hot 3", "Hot 4", "Hot 5" }, Links(m).Select(l => l.title.text));
             Assert.Equal(BackendServer.Url + "hot/1", Links(m)[0].url.text);
 
             m.HotLinks.hotLinkMoreBtn.Click();
-            Wait(() => Links(m).Length == 3 && !m.HotLinks.loading.activeSelf);
+            World.WaitFor(() => Links(m).Length == 3 && !m.HotLinks.loading.activeSelf);
             Assert.Equal(new[] { "Hot 6", "Hot 7", "Hot 8" }, Links(m).Select(l => l.title.text));
 
             ExpectToast(Links(m)[1].play);
-            Click(Links(m)[0].play);
-            Wait(() => SceneManager.GetActiveScene().name == "VideoPlayer");
+            World.Click(Links(m)[0].play, 60);
+            World.WaitFor(() => SceneManager.GetActiveScene().name == "VideoPlayer");
             Assert.Equal(BackendServer.Url + "media/6.mp4", VideoSourceManager.Instance.GetCurrentVideoMedia().Path);
             Assert.Equal("Hot 6", VideoSourceManager.Instance.ParseVideo.Name);
         }
@@ -210,7 +192,7 @@ namespace VRPlayer.Tests
                 World.Reset("NoviceHelp");
                 Environment.SetEnvironmentVariable("VRPLAYER_LANGUAGE", language);
                 NoviceHelpController help = SettingsAndTutorialBuilder.Tutorial();
-                Wait(() => help.videoItem.gameObject.activeSelf);
+                World.WaitFor(() => help.videoItem.gameObject.activeSelf);
                 Assert.Equal(title, VideoSourceManager.Instance.NoviceHelpVideo.Name);
                 // The largest source below 4K comes first.
                 Assert.Equal("file://" + BackendServer.TutorialMedia + "/" + prefix + "1080.mp4", VideoSourceManager.Instance.NoviceHelpVideo.Path);
@@ -253,7 +235,7 @@ namespace VRPlayer.Tests
             MainMenuBuilder.Build();
 
             var videos = VideoSourceManager.Instance.LocalDataService.Category.Data;
-            Wait(() => videos.Count == 3 && videos[0].renderType != null && videos[1].renderType != null);
+            World.WaitFor(() => videos.Count == 3 && videos[0].renderType != null && videos[1].renderType != null);
             Assert.Equal(VideoRenderType.PANORAMIC, videos[0].renderType);
             // b is unknown to the backend, which the setter turns into mono; c keeps its saved type.
             Assert.Equal(VideoRenderType.MONO, videos[1].renderType);
@@ -290,13 +272,13 @@ namespace VRPlayer.Tests
             // While a video plays, a mode the backend knows is kept aside and the render type stays.
             var other = new LocalVideoMedia { Name = "c.mp4", ParentPath = "/media/", HashValue = BackendServer.Hash(BackendServer.Clip("c")) };
             VideoSourceManager.Instance.ApiService.GetBestPlayMode(other);
-            Wait(() => BackendServer.UploadLines().Length > before);
+            World.WaitFor(() => BackendServer.UploadLines().Length > before);
             Assert.True(Time.time - chosen >= 10f);
             Assert.Equal(VideoRenderType.ONE_EIGHTY, other.BestPlayModeRenderType);
             Assert.Null(other.renderType);
             Host.RunFrames(300);
             var clock = Stopwatch.StartNew();
-            Wait(() => clock.Elapsed.TotalSeconds > 1);
+            World.WaitFor(() => clock.Elapsed.TotalSeconds > 1);
 
             string[] sent = BackendServer.UploadLines().Skip(before).ToArray();
             Assert.Single(sent);
@@ -343,10 +325,10 @@ namespace VRPlayer.Tests
                     string error = null;
                     manager.ApiService.RequestParseUrl(BackendServer.Url + "watch/c01", r => error = "parsed", e => error = e);
                     Host.RunFrames(60);
-                    Click(m.NavBar.found);
-                    Wait(() => error != null);
+                    World.Click(m.NavBar.found, 60);
+                    World.WaitFor(() => error != null);
                     var clock = Stopwatch.StartNew();
-                    Wait(() => clock.Elapsed.TotalSeconds > 1.5);
+                    World.WaitFor(() => clock.Elapsed.TotalSeconds > 1.5);
                     Assert.StartsWith(garbage ? "parse json error" : "Connection refused", error);
                     Assert.Empty(TabItems(m));
                     Assert.True(m.NavBar.loadingArea.activeSelf);

@@ -95,13 +95,6 @@ namespace VRPlayer.Tests
             return Sprite.Create(new Texture2D(32, 32) { name = name }, new Rect(0, 0, 32, 32), new Vector2(0.5f, 0.5f));
         }
 
-        /// <summary>Gazes and clicks an object's interactive item.</summary>
-        public static void Click(GameObject button)
-        {
-            button.GetComponent<VRInteractiveItem>().Click();
-            Host.RunFrames();
-        }
-
         /// <summary>The rows listed now.</summary>
         public FileListElement[] Rows
         {

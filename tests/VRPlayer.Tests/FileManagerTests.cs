@@ -43,7 +43,7 @@ namespace VRPlayer.Tests
             var scene = FileManagerScene.Build();
             Host.RunFrames();
             Assert.False(scene.Top.fileManagerInterfaces.activeSelf);
-            FileManagerScene.Click(scene.Top.fileManager);
+            World.Click(scene.Top.fileManager);
             return scene;
         }
 
@@ -60,7 +60,7 @@ namespace VRPlayer.Tests
             Assert.Equal("This PC", scene.Manager.Address.text);
 
             // The top bar's collect does nothing on the drive list.
-            FileManagerScene.Click(scene.TopCtrl.Collect);
+            World.Click(scene.TopCtrl.Collect);
             Assert.True(scene.TopCtrl.NotCollected.activeSelf);
             Assert.Empty(Collection.Instance.Collections);
 
@@ -69,12 +69,12 @@ namespace VRPlayer.Tests
             Assert.Equal(root, scene.Manager.Address.text);
             Assert.Equal(root, PlayerPrefs.GetString("FILE_MANAGER_WORKING_PATH"));
             Assert.Contains(Path.GetFileName(Path.GetDirectoryName(folder)), scene.RowNames);
-            FileManagerScene.Click(scene.Manager.Up.gameObject);
+            World.Click(scene.Manager.Up.gameObject);
             Assert.Equal(drives, scene.RowNames);
             Assert.Equal("", PlayerPrefs.GetString("FILE_MANAGER_WORKING_PATH"));
 
             scene.ClickName(root);
-            FileManagerScene.Click(scene.TopCtrl.Home);
+            World.Click(scene.TopCtrl.Home);
             Assert.Equal(drives, scene.RowNames);
             Assert.Equal("This PC", scene.Manager.Address.text);
         }
@@ -97,7 +97,7 @@ namespace VRPlayer.Tests
             Assert.Equal(new[] { "Inner" }, scene.RowNames);
             Assert.Equal(alpha, PlayerPrefs.GetString("FILE_MANAGER_WORKING_PATH"));
 
-            FileManagerScene.Click(scene.Manager.Up.gameObject);
+            World.Click(scene.Manager.Up.gameObject);
             Assert.Equal(folder, scene.Manager.Address.text);
             Assert.Equal(4, scene.Rows.Length);
         }
@@ -110,16 +110,16 @@ namespace VRPlayer.Tests
             Assert.Equal("NotCollected", scene.Row("Alpha").Collect.sprite.name);
             scene.ClickName("Alpha");
             Assert.True(scene.TopCtrl.NotCollected.activeSelf);
-            FileManagerScene.Click(scene.TopCtrl.Collect);
+            World.Click(scene.TopCtrl.Collect);
             Assert.True(scene.TopCtrl.Collected.activeSelf);
             Assert.False(scene.TopCtrl.NotCollected.activeSelf);
 
             // Coming back up into the folder still shows it collected.
             scene.ClickName("Inner");
             Assert.True(scene.TopCtrl.NotCollected.activeSelf);
-            FileManagerScene.Click(scene.Manager.Up.gameObject);
+            World.Click(scene.Manager.Up.gameObject);
             Assert.True(scene.TopCtrl.Collected.activeSelf);
-            FileManagerScene.Click(scene.Manager.Up.gameObject);
+            World.Click(scene.Manager.Up.gameObject);
             Assert.Equal("Collected", scene.Row("Alpha").Collect.sprite.name);
             Assert.Equal("NotCollected", scene.Row("Beta").Collect.sprite.name);
 
@@ -140,7 +140,7 @@ namespace VRPlayer.Tests
         {
             var scene = Open(folder);
             Assert.True(scene.TopCtrl.Alphabet.activeSelf);
-            FileManagerScene.Click(scene.TopCtrl.SwitchOrder);
+            World.Click(scene.TopCtrl.SwitchOrder);
             Assert.True(scene.TopCtrl.Time.activeSelf);
             Assert.False(scene.TopCtrl.Alphabet.activeSelf);
             Assert.Equal(new[] { "Alpha", "Beta", "a.mp4", "b.mp4" }, scene.RowNames);
@@ -149,7 +149,7 @@ namespace VRPlayer.Tests
             scene = Open(folder);
             Assert.True(scene.TopCtrl.Time.activeSelf);
             Assert.Equal(new[] { "Alpha", "Beta", "a.mp4", "b.mp4" }, scene.RowNames);
-            FileManagerScene.Click(scene.TopCtrl.SwitchOrder);
+            World.Click(scene.TopCtrl.SwitchOrder);
             Assert.Equal(new[] { "Beta", "Alpha", "b.mp4", "a.mp4" }, scene.RowNames);
             Assert.Equal("alphabet", PlayerPrefs.GetString("FILE_MANAGER_LIST_ORDER"));
         }

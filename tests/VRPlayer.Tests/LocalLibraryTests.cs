@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using VRPlayer.DataModels;
@@ -71,18 +70,6 @@ namespace VRPlayer.Tests
             return MainMenuBuilder.Build();
         }
 
-        // Runs frames in real time: the data service and the thumbnail reads work on other threads.
-        private static void Wait(Func<bool> condition, double seconds = 20)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!condition() && clock.Elapsed.TotalSeconds < seconds)
-            {
-                Host.RunFrames();
-                Thread.Sleep(2);
-            }
-            Assert.True(condition(), "condition not met after " + seconds + " s");
-        }
-
         private static T[] Tiles<T>(MainMenuBuilder m, int page) where T : MainMenuBaseItem
         {
             Transform canvas = m.List.localList.Find("Page " + page);
@@ -92,12 +79,6 @@ namespace VRPlayer.Tests
         private static string Label(MainMenuBuilder m)
         {
             return m.Pages.pageText.text;
-        }
-
-        private static void Click(GameObject button)
-        {
-            button.GetComponent<VRInteractiveItem>().Click();
-            Host.RunFrames(60);
         }
 
         private static void Swipe(OVRInput.Button direction)
@@ -120,32 +101,32 @@ namespace VRPlayer.Tests
         {
             var files = Enumerable.Range(1, 13).Select(i => "A/a" + i.ToString("00") + ".mp4").Concat(new[] { "B/b1.mp4", "B/b2.mp4" });
             var m = Open(Media(files.ToArray()));
-            Wait(() => Local.Category.Data.Count == 15 && Tiles<MainMenuVideoItem>(m, 0).Length == 12 && Local.Category.Data[0].Thumbnail != null);
+            World.WaitFor(() => Local.Category.Data.Count == 15 && Tiles<MainMenuVideoItem>(m, 0).Length == 12 && Local.Category.Data[0].Thumbnail != null);
             Assert.Equal("1/2", Label(m));
             Assert.Equal(3, Tiles<MainMenuVideoItem>(m, 1).Length);
             Assert.Equal(240, Local.Category.Data[0].Thumbnail.height);
             Assert.Equal("a01.mp4", Title(Tiles<MainMenuVideoItem>(m, 0)[0]));
-            Wait(() => ((Image)MainMenuBuilder.Get(Tiles<MainMenuVideoItem>(m, 0)[11], "background")).sprite != null);
+            World.WaitFor(() => ((Image)MainMenuBuilder.Get(Tiles<MainMenuVideoItem>(m, 0)[11], "background")).sprite != null);
 
-            Click(m.Top.switchMode);
-            Wait(() => Tiles<MainMenuFolderItem>(m, 0).Length == 2);
+            World.Click(m.Top.switchMode, 60);
+            World.WaitFor(() => Tiles<MainMenuFolderItem>(m, 0).Length == 2);
             Assert.Equal("1/1", Label(m));
             Assert.Equal(new[] { "A", "B" }, Tiles<MainMenuFolderItem>(m, 0).Select(Title));
             Assert.Equal(new[] { 13, 2 }, Local.FolderCategory.Data.Select(f => f.VideoMediaList.Count));
 
-            Click(Tiles<MainMenuFolderItem>(m, 0)[0].canvas[0].gameObject);
-            Wait(() => Tiles<MainMenuVideoItem>(m, 0).Length == 12);
+            World.Click(Tiles<MainMenuFolderItem>(m, 0)[0].canvas[0].gameObject, 60);
+            World.WaitFor(() => Tiles<MainMenuVideoItem>(m, 0).Length == 12);
             Assert.Equal("1/2", Label(m));
             Assert.Equal("A", m.Top.folder.GetComponentInChildren<Text>().text);
             Assert.True(m.Top.back.activeSelf);
             Assert.False(m.NavBar.local.activeSelf);
 
             Put(Environment.GetEnvironmentVariable("VRPLAYER_MEDIA_DIR"), "A/a14.mp4");
-            Wait(() => Tiles<MainMenuVideoItem>(m, 1).Length == 2);
+            World.WaitFor(() => Tiles<MainMenuVideoItem>(m, 1).Length == 2);
             Assert.Equal(16, Local.Category.Data.Count);
 
-            Click(m.Top.back);
-            Wait(() => Tiles<MainMenuFolderItem>(m, 0).Length == 2);
+            World.Click(m.Top.back, 60);
+            World.WaitFor(() => Tiles<MainMenuFolderItem>(m, 0).Length == 2);
             Assert.Null(VideoSourceManager.Instance.CurrentFolder);
             Assert.True(m.NavBar.local.activeSelf);
             Assert.Equal("1/1", Label(m));
@@ -154,7 +135,7 @@ namespace VRPlayer.Tests
         public void PagesHoldTwelveTilesAndTurnByButtonsAndSwipesWithinTheirLimits()
         {
             var m = Open(Media(Enumerable.Range(1, 25).Select(i => "P/p" + i.ToString("00") + ".mp4").ToArray()));
-            Wait(() => Local.Category.Data.Count == 25 && Tiles<MainMenuVideoItem>(m, 0).Length == 12);
+            World.WaitFor(() => Local.Category.Data.Count == 25 && Tiles<MainMenuVideoItem>(m, 0).Length == 12);
             Assert.Equal("1/3", Label(m));
             Assert.False(m.Center.PrePage.activeSelf);
 
@@ -174,7 +155,7 @@ namespace VRPlayer.Tests
             Swipe(OVRInput.Button.Left);
             Assert.Equal("3/3", Label(m));
 
-            Click(m.Center.PrePage);
+            World.Click(m.Center.PrePage, 60);
             Assert.Equal("2/3", Label(m));
             Swipe(OVRInput.Button.Right);
             Assert.Equal("1/3", Label(m));
@@ -187,13 +168,13 @@ namespace VRPlayer.Tests
         {
             string media = Media("wide:X/Clips/c1.mp4", "std:X/Clips/c2.mp4", "square:X/Clips/c3.mp4", "Y/Clips/d.mp4", "top.mp4");
             var m = Open(media, VideoBrowseStyle.FolderStyle);
-            Wait(() => Tiles<MainMenuFolderItem>(m, 0).Length == 3);
+            World.WaitFor(() => Tiles<MainMenuFolderItem>(m, 0).Length == 3);
             Assert.Equal(new[] { "Clips", "Clips", Path.GetFileName(media) }, Local.FolderCategory.Data.Select(f => f.FolderName));
             Assert.Equal(new[] { 3, 1, 1 }, Local.FolderCategory.Data.Select(f => f.VideoMediaList.Count));
             Assert.Equal(Path.Combine(media, "X"), Local.FolderCategory.Data[0].PathName);
 
             Image[] canvas = Tiles<MainMenuFolderItem>(m, 0)[0].canvas;
-            Wait(() => canvas.All(c => c.sprite != null));
+            World.WaitFor(() => canvas.All(c => c.sprite != null));
             Assert.Equal(new[] { 180f, 240f, 320f }, canvas.Select(c => c.sprite.rect.height));
         }
 
@@ -202,20 +183,20 @@ namespace VRPlayer.Tests
         {
             string media = Media();
             var m = Open(media);
-            Wait(() => m.NavBar.emptArea.activeSelf && !m.NavBar.loadingArea.activeSelf);
+            World.WaitFor(() => m.NavBar.emptArea.activeSelf && !m.NavBar.loadingArea.activeSelf);
             Assert.Equal(i18n.Translation.GetLanguage("EMPTY_LOCAL_VIDEO"), m.Center.EmptyText.text);
             Assert.Equal("0/0", Label(m));
 
             Put(media, "C/c1.mp4");
-            Wait(() => Local.Category.Data.Count == 1 && !m.NavBar.emptArea.activeSelf);
+            World.WaitFor(() => Local.Category.Data.Count == 1 && !m.NavBar.emptArea.activeSelf);
             Assert.Equal("1/1", Label(m));
             BaseVideoMedia first = Local.Category.Data[0];
 
             m.Top.refresh.GetComponent<VRInteractiveItem>().Click();
             Assert.True(m.Top.RefreshScript.IsRotate);
-            Wait(() => !m.Top.RefreshScript.IsRotate);
+            World.WaitFor(() => !m.Top.RefreshScript.IsRotate);
             Put(media, "C/c0.mp4");
-            Wait(() => Local.Category.Data.Count == 2);
+            World.WaitFor(() => Local.Category.Data.Count == 2);
             Assert.Same(first, Local.Category.Data[0]);
             Assert.Equal("c0.mp4", Local.Category.Data[1].Name);
             Assert.Single(Local.FolderCategory.Data);
@@ -225,25 +206,25 @@ namespace VRPlayer.Tests
         public void SwitchTogglesTheBrowseStyleSavesItAndIsHiddenInsideAFolder()
         {
             var m = Open(Media("A/a.mp4", "B/b.mp4"));
-            Wait(() => Tiles<MainMenuVideoItem>(m, 0).Length == 2);
+            World.WaitFor(() => Tiles<MainMenuVideoItem>(m, 0).Length == 2);
             Assert.True(m.Top.folderIcon.gameObject.activeSelf);
             Assert.False(m.Top.flatIcon.gameObject.activeSelf);
 
-            Click(m.Top.switchMode);
+            World.Click(m.Top.switchMode, 60);
             Assert.Equal("FolderStyle", PlayerPrefs.GetString("BROWSE_STYLE_PREF_KEY"));
             Assert.True(m.Top.flatIcon.gameObject.activeSelf);
             Assert.False(m.Top.folderIcon.gameObject.activeSelf);
-            Wait(() => Tiles<MainMenuFolderItem>(m, 0).Length == 2);
+            World.WaitFor(() => Tiles<MainMenuFolderItem>(m, 0).Length == 2);
 
-            Click(Tiles<MainMenuFolderItem>(m, 0)[1].canvas[0].gameObject);
+            World.Click(Tiles<MainMenuFolderItem>(m, 0)[1].canvas[0].gameObject, 60);
             Assert.False(m.Top.switchMode.activeSelf);
             Assert.Equal("b.mp4", Title(Tiles<MainMenuVideoItem>(m, 0).Single()));
-            Click(m.Top.back);
+            World.Click(m.Top.back, 60);
             Assert.True(m.Top.switchMode.activeSelf);
 
-            Click(m.Top.switchMode);
+            World.Click(m.Top.switchMode, 60);
             Assert.Equal("FlatStyle", PlayerPrefs.GetString("BROWSE_STYLE_PREF_KEY"));
-            Wait(() => Tiles<MainMenuVideoItem>(m, 0).Length == 2);
+            World.WaitFor(() => Tiles<MainMenuVideoItem>(m, 0).Length == 2);
             Assert.Empty(Tiles<MainMenuFolderItem>(m, 0));
         }
     }

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -30,24 +29,6 @@ namespace VRPlayer.Tests
             OVRInput.SetState(new OVRInput.State());
             before?.Invoke();
             return MainMenuBuilder.Build();
-        }
-
-        // Runs frames in real time, for answers that come from other threads or the network.
-        private static void Wait(Func<bool> condition, double seconds = 20)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!condition() && clock.Elapsed.TotalSeconds < seconds)
-            {
-                Host.RunFrames();
-                Thread.Sleep(2);
-            }
-            Assert.True(condition(), "condition not met after " + seconds + " s");
-        }
-
-        private static void Click(GameObject button, int frames = 1)
-        {
-            button.GetComponent<VRInteractiveItem>().Click();
-            Host.RunFrames(frames);
         }
 
         private static void UntilScene(string name)
@@ -78,22 +59,22 @@ namespace VRPlayer.Tests
             Assert.Equal(Color.white, m.NavBar.airPlayCategoryText.color);
             Assert.Equal(0.4f, m.NavBar.localVideoCategoryText.color.a);
 
-            Click(m.NavBar.setting);
+            World.Click(m.NavBar.setting);
             Assert.Equal("Setting Area", Shown(m));
             Assert.Equal(4, PlayerPrefs.GetInt("LAST_TAB"));
 
-            Click(m.NavBar.found);
+            World.Click(m.NavBar.found);
             Assert.Equal("Found Area, Web Home, Web Prev, Web Next", Shown(m));
             Assert.Equal(3, PlayerPrefs.GetInt("LAST_TAB"));
 
-            Click(m.NavBar.sample);
+            World.Click(m.NavBar.sample);
             Assert.Equal("Page Hint Area, Tabs, Featured List", Shown(m));
             Assert.True(m.NavBar.loadingArea.activeSelf);
             Assert.Equal(1, PlayerPrefs.GetInt("LAST_TAB"));
 
-            Click(m.NavBar.local);
+            World.Click(m.NavBar.local);
             Assert.Equal(TabType.LOCAL, VideoSourceManager.Instance.CurrentTabType);
-            Wait(() => !m.NavBar.loadingArea.activeSelf);
+            World.WaitFor(() => !m.NavBar.loadingArea.activeSelf);
             Assert.Equal("Page Hint Area, Empty Area, Refresh, Switch Mode, Local List", Shown(m));
             Assert.Equal(0, PlayerPrefs.GetInt("LAST_TAB"));
         }
@@ -113,7 +94,7 @@ namespace VRPlayer.Tests
             Assert.True(m.Top.back.activeSelf);
             Assert.False(m.Top.switchMode.activeSelf);
 
-            Click(m.Top.back);
+            World.Click(m.Top.back);
             Assert.All(tabs, t => Assert.True(t.activeSelf, t.name));
             Assert.Null(VideoSourceManager.Instance.CurrentFolder);
             Assert.True(m.Top.switchMode.activeSelf);
@@ -133,7 +114,7 @@ namespace VRPlayer.Tests
             Assert.True(button.IsOpen);
             Assert.True(HandleController.Instance.IsUseHandle);
 
-            Click(button.gameObject, 6); // half of the 0.2 s slide
+            World.Click(button.gameObject, 6); // half of the 0.2 s slide
             Assert.InRange(button.circle.transform.localPosition.x, -0.03f, 0.03f);
             Assert.Equal(1, PlayerPrefs.GetInt("SETTING_INTERACTION"));
             Host.RunFrames(7);
@@ -141,7 +122,7 @@ namespace VRPlayer.Tests
             Assert.Equal(0, PlayerPrefs.GetInt("SETTING_INTERACTION"));
             Assert.False(HandleController.Instance.IsUseHandle);
 
-            Click(button.gameObject, 13);
+            World.Click(button.gameObject, 13);
             Assert.Equal(0.11f, button.circle.transform.localPosition.x, 3);
             Assert.True(HandleController.Instance.IsUseHandle);
         }
@@ -162,16 +143,16 @@ namespace VRPlayer.Tests
             Assert.True(s.subtitleButton.IsOpen);
             Assert.Equal("Handle mode", s.interactionText.text);
 
-            Click(s.interactionButton.gameObject, 15);
+            World.Click(s.interactionButton.gameObject, 15);
             Assert.False(s.interactionButton.IsOpen);
             Assert.Equal(0, PlayerPrefs.GetInt("SETTING_INTERACTION"));
-            Click(s.autoRecognizeVideoButton.gameObject, 15);
-            Click(s.subtitleButton.gameObject, 15);
+            World.Click(s.autoRecognizeVideoButton.gameObject, 15);
+            World.Click(s.subtitleButton.gameObject, 15);
             Assert.Equal(1, PlayerPrefs.GetInt("SETTING_AUTO_RECOGNIZE"));
             Assert.Equal(0, PlayerPrefs.GetInt("SETTING_PC_SUBITLE"));
 
             Host.RunFrames(30); // the scene's fade-in is over
-            Click(s.noviceHelperButton.gameObject, 50);
+            World.Click(s.noviceHelperButton.gameObject, 50);
             Assert.Equal("Test", SceneManager.GetActiveScene().name);
             UntilScene("NoviceHelp");
         }
@@ -203,11 +184,11 @@ namespace VRPlayer.Tests
             Assert.Equal("Getting started", ((Text)MainMenuBuilder.Get(help.videoItem, "nameTitle")).text);
             Assert.Equal("2:00", help.videoItem.durationTitle.text);
 
-            Click(help.nextSetupVrItem.gameObject);
+            World.Click(help.nextSetupVrItem.gameObject);
             Assert.False(help.setup1.activeSelf);
             Assert.True(help.videoItem.playButton.gameObject.activeInHierarchy);
             Host.RunFrames(60); // the scene's fade-in is over
-            Click(help.videoItem.playButtonScript.gameObject);
+            World.Click(help.videoItem.playButtonScript.gameObject);
             UntilScene("VideoPlayer");
             BaseVideoMedia current = VideoSourceManager.Instance.GetCurrentVideoMedia();
             Assert.Same(VideoSourceManager.Instance.NoviceHelpVideo, current);
@@ -225,9 +206,9 @@ namespace VRPlayer.Tests
             Host.RunFrames(65);
             Assert.False(hand.gameObject.activeSelf);
 
-            Click(help.nextSetupVrItem.gameObject);
+            World.Click(help.nextSetupVrItem.gameObject);
             Assert.True(PlayerPrefs.HasKey("NOVICEING"));
-            Click(help.skipSetupVrItem.gameObject);
+            World.Click(help.skipSetupVrItem.gameObject);
             Assert.False(PlayerPrefs.HasKey("NOVICEING"));
             UntilScene("MainMenu");
         }
@@ -297,7 +278,7 @@ namespace VRPlayer.Tests
             Text text = toast.GetComponentInChildren<Text>();
 
             VideoSourceManager.Instance.AirPlayDataService.ConnectToServerWrapper("http://127.0.0.1:9/config");
-            Wait(() => text.text != "");
+            World.WaitFor(() => text.text != "");
             Assert.Equal(1f, group.alpha);
             float shown = Time.time;
             World.Until(() => group.alpha <= 0f, 240);
@@ -348,7 +329,7 @@ namespace VRPlayer.Tests
             Directory.CreateDirectory(Path.Combine(media, "A"));
             Process.Start("ffmpeg", "-v error -f lavfi -i testsrc=duration=1:size=160x120:rate=10 " + Path.Combine(media, "A", "a.mp4")).WaitForExit();
             var m = Open(() => VideoSourceManager.Instance.VideoBrowseStyle = VideoBrowseStyle.FolderStyle, media);
-            Wait(() => m.List.localList.GetComponentInChildren<MainMenuFolderItem>() != null);
+            World.WaitFor(() => m.List.localList.GetComponentInChildren<MainMenuFolderItem>() != null);
             MainMenuFolderItem tile = m.List.localList.GetComponentInChildren<MainMenuFolderItem>();
             Host.RunFrames(30);
             float scale = tile.transform.localScale.x;

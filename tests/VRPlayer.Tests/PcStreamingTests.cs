@@ -85,15 +85,9 @@ namespace VRPlayer.Tests
         }
 
         // Runs frames in real time: the server, the sockets and the requests work on other threads.
-        private static void Wait(Func<bool> condition, double seconds = 30)
+        private static void Wait(Func<bool> condition)
         {
-            var clock = Stopwatch.StartNew();
-            while (!condition() && clock.Elapsed.TotalSeconds < seconds)
-            {
-                Host.RunFrames();
-                Thread.Sleep(2);
-            }
-            Assert.True(condition(), "condition not met after " + seconds + " s");
+            World.WaitFor(condition, 30);
         }
 
         private static void Frames(int count)

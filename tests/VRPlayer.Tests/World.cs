@@ -49,6 +49,25 @@ namespace VRPlayer.Tests
             Assert.True(condition(), "condition not met after " + maxFrames + " frames");
         }
 
+        /// <summary>Runs frames in real time until the condition holds, for work on other threads; fails after the given seconds.</summary>
+        public static void WaitFor(Func<bool> condition, double seconds = 20)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition() && clock.Elapsed.TotalSeconds < seconds)
+            {
+                Host.RunFrames();
+                System.Threading.Thread.Sleep(2);
+            }
+            Assert.True(condition(), "condition not met after " + seconds + " s");
+        }
+
+        /// <summary>Gazes and clicks an object's interactive item, then runs frames.</summary>
+        public static void Click(GameObject button, int frames = 1)
+        {
+            button.GetComponent<VRStandardAssets.Utils.VRInteractiveItem>().Click();
+            Host.RunFrames(frames);
+        }
+
         /// <summary>Creates a scene root inactive, lets the test fill its fields, then activates it.</summary>
         public static T Create<T>(string name, Action<T> fields = null) where T : Component
         {
