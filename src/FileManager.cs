@@ -292,7 +292,7 @@ public class FileManager : MonoBehaviour
 
 	private void SortAsFileName(ref FileInfo[] array)
 	{
-		Array.Sort(array, (x, y) => y.Name.CompareTo(x.Name));
+		Array.Sort(array, (x, y) => x.Name.CompareTo(y.Name));
 	}
 
 	private void SortAsDirectoryCreationTime(ref DirectoryInfo[] array)
@@ -302,6 +302,6 @@ public class FileManager : MonoBehaviour
 
 	private void SortAsDirectoryName(ref DirectoryInfo[] array)
 	{
-		Array.Sort(array, (x, y) => y.Name.CompareTo(x.Name));
+		Array.Sort(array, (x, y) => x.Name.CompareTo(y.Name));
 	}
 }

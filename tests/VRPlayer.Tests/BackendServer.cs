@@ -20,7 +20,7 @@ namespace VRPlayer.Tests
     {
         public static readonly string Url = "http://127.0.0.1:" + World.BackendPort + "/";
         public static readonly string Uploads = Path.Combine(Path.GetTempPath(), "vrplayer-uploads-" + Environment.ProcessId + ".jsonl");
-        /// <summary>Where the tutorial's sources are, e.g. en720.mp4; tests that play them make them.</summary>
+        /// <summary>Where the tutorial's sources (e.g. en720.mp4) and hot-link icons (hot1.png) are; tests that need them make them.</summary>
         public static readonly string TutorialMedia = Path.Combine(Path.GetTempPath(), "vrplayer-tutorial");
         private static Process process;
 
@@ -68,7 +68,7 @@ namespace VRPlayer.Tests
                 .Concat(new[] { Video("c01", "3"), Video("c02", "3"), Video("c03", "3", "not a link"), Video("c04", "3"), Video("c05", "3") });
             var links = new[] { "/watch/n01", "/watch/c01", "/hot/1", "/hot/2", "/hot/6" }
                 .Select(l => "{\"origin_url\":\"" + l + "\",\"urls\":[\"/media/" + l.Split('/')[2] + ".mp4\"]}");
-            var hot = Enumerable.Range(1, 8).Select(i => "{\"title\":\"Hot " + i + "\",\"url\":\"/hot/" + i + "\",\"icon\":\"/icons/" + i + ".png\"}");
+            var hot = Enumerable.Range(1, 8).Select(i => "{\"title\":\"Hot " + i + "\",\"url\":\"/hot/" + i + "\",\"icon\":\"file://" + TutorialMedia + "/hot" + i + ".png\"}");
             return "{\"max_page_num\":3,\"tabs\":[{\"category_name\":\"Nature\",\"ids\":[\"1\",\"2\"]},{\"category_name\":\"City\",\"ids\":[\"3\"]}],"
                 + "\"videos\":[" + string.Join(",", videos) + "],\"links\":[" + string.Join(",", links) + "],\"hot_links\":[" + string.Join(",", hot) + "],"
                 + "\"guide\":{\"0\":" + Guide("新手教程", "zh") + ",\"1\":" + Guide("Getting started", "en") + "},"

@@ -128,11 +128,15 @@ namespace VRPlayer.Tests
         [Fact]
         public void FoundTabListsHotLinksPageByPageAndPlaysTheParsedOne()
         {
+            Directory.CreateDirectory(BackendServer.TutorialMedia);
+            Process.Start("ffmpeg", new[] { "-v", "error", "-y", "-f", "lavfi", "-i", "color=size=8x6", "-frames:v", "1", Path.Combine(BackendServer.TutorialMedia, "hot1.png") }).WaitForExit();
             var m = Open(0);
             World.Click(m.NavBar.found, 60);
             World.WaitFor(() => Links(m).Length == 5);
             Assert.Equal(new[] { "Hot 1", "Hot 2", "Hot 3", "Hot 4", "Hot 5" }, Links(m).Select(l => l.title.text));
             Assert.Equal(BackendServer.Url + "hot/1", Links(m)[0].url.text);
+            World.WaitFor(() => Links(m)[0].image.sprite != null);
+            Assert.Equal(8, Links(m)[0].image.sprite.texture.width);
 
             m.HotLinks.hotLinkMoreBtn.Click();
             World.WaitFor(() => Links(m).Length == 3 && !m.HotLinks.loading.activeSelf);
@@ -325,13 +329,13 @@ namespace VRPlayer.Tests
                     string error = null;
                     manager.ApiService.RequestParseUrl(BackendServer.Url + "watch/c01", r => error = "parsed", e => error = e);
                     Host.RunFrames(60);
+                    Assert.True(m.NavBar.loadingArea.activeSelf);
                     World.Click(m.NavBar.found, 60);
                     World.WaitFor(() => error != null);
                     var clock = Stopwatch.StartNew();
                     World.WaitFor(() => clock.Elapsed.TotalSeconds > 1.5);
                     Assert.StartsWith(garbage ? "parse json error" : "Connection refused", error);
                     Assert.Empty(TabItems(m));
-                    Assert.True(m.NavBar.loadingArea.activeSelf);
                     Assert.Empty(Links(m));
                     Assert.Null(manager.NoviceHelpVideo);
                 }

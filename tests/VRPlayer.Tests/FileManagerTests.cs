@@ -19,14 +19,14 @@ namespace VRPlayer.Tests
             dataDir = Directory.CreateTempSubdirectory("fm-data-").FullName;
             Environment.SetEnvironmentVariable("VRPLAYER_DATA_DIR", dataDir);
             FileManagerScene.ReloadCollection();
-            // Made in this order so that newest first gives Alpha, Beta and a.mp4, b.mp4.
+            // Made in this order so that newest first gives Beta, Alpha and b.mp4, a.mp4.
             folder = Directory.CreateTempSubdirectory("fm-").FullName;
-            Directory.CreateDirectory(Path.Combine(folder, "Beta"));
-            File.WriteAllBytes(Path.Combine(folder, "b.mp4"), new byte[16]);
-            File.WriteAllText(Path.Combine(folder, "notes.txt"), "not a video");
-            Thread.Sleep(30);
             Directory.CreateDirectory(Path.Combine(folder, "Alpha", "Inner"));
             File.WriteAllBytes(Path.Combine(folder, "a.mp4"), new byte[16]);
+            File.WriteAllText(Path.Combine(folder, "notes.txt"), "not a video");
+            Thread.Sleep(30);
+            Directory.CreateDirectory(Path.Combine(folder, "Beta"));
+            File.WriteAllBytes(Path.Combine(folder, "b.mp4"), new byte[16]);
         }
 
         public void Dispose()
@@ -84,7 +84,7 @@ namespace VRPlayer.Tests
         {
             var scene = Open(folder);
             Assert.Equal(folder, scene.Manager.Address.text);
-            Assert.Equal(new[] { "Beta", "Alpha", "b.mp4", "a.mp4" }, scene.RowNames);
+            Assert.Equal(new[] { "Alpha", "Beta", "a.mp4", "b.mp4" }, scene.RowNames);
             Assert.Equal(new[] { "Folder", "Folder", "Video", "Video" }, scene.Rows.Select(r => r.Icon.sprite.name));
             Assert.Equal(Path.Combine(folder, "a.mp4"), scene.Row("a.mp4").FullPath);
 
@@ -143,14 +143,14 @@ namespace VRPlayer.Tests
             World.Click(scene.TopCtrl.SwitchOrder);
             Assert.True(scene.TopCtrl.Time.activeSelf);
             Assert.False(scene.TopCtrl.Alphabet.activeSelf);
-            Assert.Equal(new[] { "Alpha", "Beta", "a.mp4", "b.mp4" }, scene.RowNames);
+            Assert.Equal(new[] { "Beta", "Alpha", "b.mp4", "a.mp4" }, scene.RowNames);
 
             UnityEngine.Object.DestroyImmediate(scene.Top.gameObject);
             scene = Open(folder);
             Assert.True(scene.TopCtrl.Time.activeSelf);
-            Assert.Equal(new[] { "Alpha", "Beta", "a.mp4", "b.mp4" }, scene.RowNames);
-            World.Click(scene.TopCtrl.SwitchOrder);
             Assert.Equal(new[] { "Beta", "Alpha", "b.mp4", "a.mp4" }, scene.RowNames);
+            World.Click(scene.TopCtrl.SwitchOrder);
+            Assert.Equal(new[] { "Alpha", "Beta", "a.mp4", "b.mp4" }, scene.RowNames);
             Assert.Equal("alphabet", PlayerPrefs.GetString("FILE_MANAGER_LIST_ORDER"));
         }
     }

@@ -80,6 +80,31 @@ namespace VRPlayer.Tests
         }
 
         [Fact]
+        public void LastTabFoundOpensAtStart()
+        {
+            var m = Open(() => PlayerPrefs.SetInt("LAST_TAB", 3));
+            Host.RunFrames();
+            Assert.Equal(TabType.WEB, VideoSourceManager.Instance.CurrentTabType);
+            Assert.Equal("Found Area, Web Home, Web Prev, Web Next", Shown(m));
+        }
+
+        [Fact]
+        public void LeavingTheFeaturedTabWhileItLoadsTakesItsSpinnerAway()
+        {
+            string media = Directory.CreateTempSubdirectory("vrplayer-media").FullName;
+            File.Copy(Player.Video("a.mp4", 20), Path.Combine(media, "a.mp4"));
+            var m = Open(media: media);
+            World.WaitFor(() => VideoSourceManager.Instance.LocalDataService.IsLoadedData && !m.NavBar.loadingArea.activeSelf);
+            foreach (GameObject tab in new[] { m.NavBar.setting, m.NavBar.found, m.NavBar.local })
+            {
+                World.Click(m.NavBar.sample);
+                Assert.True(m.NavBar.loadingArea.activeSelf);
+                World.Click(tab, 60);
+                Assert.False(m.NavBar.loadingArea.activeSelf, tab.name);
+            }
+        }
+
+        [Fact]
         public void InsideAFolderTheTabsHideAndLeavingItShowsAllFiveAgain()
         {
             var m = Open(() =>

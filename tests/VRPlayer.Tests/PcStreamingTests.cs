@@ -307,9 +307,10 @@ namespace VRPlayer.Tests
         }
 
         [Fact]
-        public void CancelDropsThePushedLinkAndCode5006ShowsNoDialog()
+        public void CancelDropsThePushedLinkCode5006ShowsNoDialogAndTheNextLinkShowsItsOwnAddress()
         {
-            using (var pc = PcServerProcess.Start(Share("a.mp4"), 20076, "--link", "http://127.0.0.1:20076/files/a.mp4"))
+            string share = Share("a.mp4"), next = "http://127.0.0.1:20076/files/next.mp4";
+            using (var pc = PcServerProcess.Start(share, 20076, "--link", "http://127.0.0.1:20076/files/a.mp4"))
             {
                 var m = Connect(1);
                 Wait(() => m.Scene.dialog.gameObject.activeSelf);
@@ -322,6 +323,14 @@ namespace VRPlayer.Tests
                 Assert.False(m.Scene.dialog.gameObject.activeSelf);
                 Assert.Null(VideoSourceManager.Instance.OutsideChain);
                 Assert.Null(VideoSourceManager.Instance.ParseVideo);
+
+                // The PC pushes another link.
+                pc.Dispose();
+                using (PcServerProcess.Start(share, 20076, "--link", next))
+                {
+                    Wait(() => m.Scene.dialog.gameObject.activeSelf);
+                    Assert.Equal(next, m.Scene.dialog.content.text);
+                }
             }
         }
 

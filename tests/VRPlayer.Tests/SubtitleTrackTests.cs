@@ -34,10 +34,10 @@ namespace VRPlayer.Tests
             return encoding.GetBytes("1\r\n" + start + " --> " + end + "\r\n" + text + "\r\n");
         }
 
-        private static Player Play(string video)
+        private static Player Play(params string[] videos)
         {
             World.Reset("VideoPlayer");
-            Player.Library(video);
+            Player.Library(videos);
             SceneManager.LoadScene("VideoPlayer");
             Host.RunFrames();
             Player p = Player.Build();
@@ -123,6 +123,21 @@ namespace VRPlayer.Tests
             Assert.False(p.ExtendPanel.gameObject.activeSelf);
             Assert.True(p.ControllerUI.activeSelf);
             Assert.False(p.Controller.IsSecondMenu);
+        }
+
+        [Fact]
+        public void NextLoadsTheSubtitleOfTheNextVideoInsteadOfReplayingTheLastOne()
+        {
+            Player p = Play(Folder(("movie.srt", Srt(Encoding.UTF8, "Delta", "00:00:00,000", "00:00:20,000"))),
+                Folder(("movie.srt", Srt(Encoding.UTF8, "Foxtrot", "00:00:00,500", "00:00:20,000"))));
+            Text line = Line(p);
+            World.WaitFor(() => line.text == "Delta");
+            p.ShowControls();
+            p.Press(p.Next);
+            Assert.Equal("", line.text);
+            p.Load();
+            World.WaitFor(() => line.text == "Foxtrot");
+            Assert.Equal("movie.srt", p.Controller.CurrentVideo.CurrentSubtitle);
         }
 
         [Fact]

@@ -35,7 +35,9 @@ namespace VRPlayer.GUIs {
             title.text = Translation.GetLanguage("DIALOG_TITLE");
             cancel.text = Translation.GetLanguage("DIALOG_CANCEL");
             ok.text = Translation.GetLanguage("DIALOG_OK");
+        }
 
+        void OnEnable() {
             if(VideoSourceManager.Instance.OutsideChain != null) {
                 content.text = VideoSourceManager.Instance.OutsideChain.origin_url;
             }

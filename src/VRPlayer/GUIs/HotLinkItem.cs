@@ -194,6 +194,7 @@ namespace VRPlayer.GUIs
         title.text = hotLink.title;
       }
       url.text = hotLink.url;
+      StartCoroutine(LoadImage(hotLink.icon));
     }
 
     private IEnumerator LoadImage(string imageUrl)

@@ -384,6 +384,7 @@ namespace VRPlayer.GUIs
 			PlayerPrefs.SetInt("LAST_TAB",0);
 			SwitchButton (localVideoCategoryText, localIcon);
 			pageHintArea.SetActive (true);
+			loadingArea.SetActive (false);
 			emptArea.SetActive (false);
 			airplayArea.SetActive (false);
 			foundArea.SetActive (false);
@@ -416,6 +417,7 @@ namespace VRPlayer.GUIs
 			PlayerPrefs.SetInt("LAST_TAB",4);
             SwitchButton (settingCategoryText, settingIcon);
             pageHintArea.SetActive (false);
+            loadingArea.SetActive (false);
             emptArea.SetActive (false);
             airplayArea.SetActive (false);
             settingArea.SetActive (true);
@@ -446,6 +448,7 @@ namespace VRPlayer.GUIs
             PlayerPrefs.SetInt("LAST_TAB",3);
             SwitchButton (foundVideoCategoryText, foundIcon);
             pageHintArea.SetActive (false);
+            loadingArea.SetActive (false);
             emptArea.SetActive (false);
             airplayArea.SetActive (false);
             settingArea.SetActive (false);
@@ -478,6 +481,10 @@ namespace VRPlayer.GUIs
 			else if(lastTab == 2)
 			{
 				HandleAirPlay();
+			}
+			else if(lastTab == 3)
+			{
+				HandleWeb();
 			}
 			else if(lastTab == 4)
 			{

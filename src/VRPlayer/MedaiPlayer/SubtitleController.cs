@@ -40,6 +40,7 @@ namespace VRPlayer.MedaiPlayer
         Text subtitleText;
 
         string currentSubtitleFile;
+        BaseVideoMedia subtitleVideo;
         bool isArbicSubtitle;
         bool isLoadSuccess = false;
         bool isLoadError = false;
@@ -85,6 +86,22 @@ namespace VRPlayer.MedaiPlayer
         IEnumerator Start()
         {
             subtitleText = this.GetComponentInChildren<Text>();
+            videoController.OnPlay += HandlePlay;
+            yield return LoadVideoSubtitle();
+        }
+
+        void HandlePlay()
+        {
+            if (CurrentVideo != subtitleVideo)
+            {
+                ResetLoadingSubtitleState();
+                StartCoroutine(LoadVideoSubtitle());
+            }
+        }
+
+        IEnumerator LoadVideoSubtitle()
+        {
+            subtitleVideo = CurrentVideo;
             ResetSub();
 
             if (CurrentVideo is LocalVideoMedia && CurrentVideo.CurrentSubtitle == null)
