@@ -159,7 +159,7 @@ namespace VRPlayer.Tests
 
         private static NoviceVideoMedia TutorialVideo()
         {
-            string source = "{{\"url\":\"http://127.0.0.1:18180/media/guide_{0}.mp4\",\"quality\":{1},\"width\":{2},\"height\":{3}}}";
+            string source = "{{\"url\":\"" + BackendServer.Url + "media/guide_{0}.mp4\",\"quality\":{1},\"width\":{2},\"height\":{3}}}";
             var video = JsonUtility.FromJson<NoviceVideoMedia>("{\"id\":\"guide\",\"title\":\"Getting started\",\"duration\":120,\"render_type\":0,\"sources\":["
                 + string.Format(source, 720, 2, 1280, 720) + "," + string.Format(source, 2160, 4, 3840, 2160) + "," + string.Format(source, 1080, 3, 1920, 1080) + "]}");
             video.InitJsonConvertDefaultSource();

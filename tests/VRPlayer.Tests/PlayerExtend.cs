@@ -79,7 +79,7 @@ namespace VRPlayer.Tests
         }
 
         // A sleeping root that the extend canvas copies: name, notice and selected mark, and a unit
-        // collider (copies keep no engine component's values here) on a root scaled to a thin bar.
+        // collider on a root scaled to a thin bar.
         private static ExtendListItem ListItemPrefab()
         {
             var prefab = new GameObject("Extend List Item", typeof(BoxCollider));
