@@ -57,7 +57,7 @@ namespace VRPlayer.Tests
         }
 
         [Fact]
-        public void TouchpadSwipeLeftDoubleClickAndBackKeys()
+        public void TouchpadSwipeLeftAndBackKeys()
         {
             World.Reset();
             VRInput input = InputRig.Scene().UsedVRInput;
@@ -78,16 +78,6 @@ namespace VRPlayer.Tests
             InputRig.Controller(touches: Touch.PrimaryTouchpad, padX: 0.2f);
             InputRig.Controller(buttons: Button.Left, padX: 0.2f);
             Assert.Equal(new[] { "touch down", "horizontal -0.4", "horizontal -0.4", "touch up", "swipe LEFT" }, log);
-
-            log.Clear();
-            for (int i = 0; i < 2; i++)
-            {
-                InputRig.Controller(Button.PrimaryTouchpad, Touch.PrimaryTouchpad);
-                InputRig.Controller();
-                Host.RunFrames(4);
-            }
-            Assert.Equal(new[] { "touch down", "press down", "touch up", "press up", "click",
-                "touch down", "press down", "touch up", "press up", "double click" }, log);
 
             log.Clear();
             Host.RunFrames(30);

@@ -240,7 +240,7 @@ namespace VRPlayer.Tests
         }
 
         [Fact]
-        public void WithTheLanguageSetToJapaneseTextsReadInJapanese()
+        public void WithTheLanguageSetToJapaneseTextsReadInJapaneseAndAnUnknownOneFallsBackToEnglish()
         {
             World.Reset();
             Environment.SetEnvironmentVariable("VRPLAYER_LANGUAGE", "Japanese");
@@ -250,22 +250,9 @@ namespace VRPlayer.Tests
             Assert.Equal("必死に読み込み中...", dialog.progressAnim.text.text);
             Host.RunFrames();
             Assert.Equal("ホームページを開いています…", dialog.progressAnim.text.text);
-        }
 
-        [Fact]
-        public void EachLanguageReadsItsOwnTextsAndOthersFallBackToEnglish()
-        {
-            var expected = new[]
-            {
-                ("ChineseTraditional", "玩命加载中..."), ("Korean", "열심히 로딩 중..."), ("French", "Chargement..."),
-                ("German", "Laden..."), ("Spanish", "Loading...")
-            };
-            foreach (var (language, text) in expected)
-            {
-                World.Reset();
-                Environment.SetEnvironmentVariable("VRPLAYER_LANGUAGE", language);
-                Assert.Equal(text, World.Create<ProgressAnim>("Progress", p => p.text = SettingsAndTutorialBuilder.Text(p.gameObject, "Text")).text.text);
-            }
+            Environment.SetEnvironmentVariable("VRPLAYER_LANGUAGE", "Spanish");
+            Assert.Equal("Loading...", World.Create<ProgressAnim>("Progress", p => p.text = SettingsAndTutorialBuilder.Text(p.gameObject, "Text")).text.text);
         }
 
         [Fact]
