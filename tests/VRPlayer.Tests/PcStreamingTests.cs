@@ -6,7 +6,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using VRPlayer.DataModels;
@@ -77,32 +76,11 @@ namespace VRPlayer.Tests
         private static MainMenuBuilder Connect(int videos)
         {
             var m = Open();
-            Wait(() => Rows(m).Length == 1 && Rows(m)[0].isSelected);
-            Click(m.NavBar.AirPlayController.connectButton.gameObject);
+            World.WaitFor(() => Rows(m).Length == 1 && Rows(m)[0].isSelected);
+            World.Click(m.NavBar.AirPlayController.connectButton.gameObject, 60);
             // Loaded, and the refresh that follows the load is over.
-            Wait(() => AirPlay.AirPlayConnected() && Tiles<MainMenuVideoItem>(m).Length == videos && !m.Top.RefreshScript.IsRotate);
+            World.WaitFor(() => AirPlay.AirPlayConnected() && Tiles<MainMenuVideoItem>(m).Length == videos && !m.Top.RefreshScript.IsRotate);
             return m;
-        }
-
-        // Runs frames in real time: the server, the sockets and the requests work on other threads.
-        private static void Wait(Func<bool> condition)
-        {
-            World.WaitFor(condition, 30);
-        }
-
-        private static void Frames(int count)
-        {
-            for (int i = 0; i < count; i++)
-            {
-                Host.RunFrames();
-                Thread.Sleep(2);
-            }
-        }
-
-        private static void Click(GameObject button)
-        {
-            button.GetComponent<VRInteractiveItem>().Click();
-            Frames(60);
         }
 
         private static AirPlayComputerItem[] Rows(MainMenuBuilder m)
@@ -133,7 +111,7 @@ namespace VRPlayer.Tests
             {
                 var m = Open();
                 AirPlayController panel = m.NavBar.AirPlayController;
-                Wait(() => Rows(m).Length == 1 && Rows(m)[0].text.text == "Study PC");
+                World.WaitFor(() => Rows(m).Length == 1 && Rows(m)[0].text.text == "Study PC");
                 Assert.Equal(Tr("PHONE_IP_ADDRESS") + "127.0.0.1", panel.line0.text);
                 Assert.Equal(pc.Location, Rows(m)[0].Device.Location);
                 Assert.True(Rows(m)[0].isSelected);
@@ -154,13 +132,15 @@ namespace VRPlayer.Tests
             {
                 var m = Open();
                 AirPlayController panel = m.NavBar.AirPlayController;
-                Frames(300);
+                // Five seconds of frames in real time, for the sockets: nothing is found.
+                int end = Time.frameCount + 300;
+                World.WaitFor(() => Time.frameCount >= end);
                 Assert.Empty(Rows(m));
                 Assert.False(panel.connectButton.GetComponent<BoxCollider>().enabled);
 
                 panel.searchButton.GetComponent<VRInteractiveItem>().Click();
                 var shown = new List<string>();
-                Wait(() =>
+                World.WaitFor(() =>
                 {
                     if (panel.progressText.gameObject.activeSelf)
                     {
@@ -170,7 +150,7 @@ namespace VRPlayer.Tests
                 });
                 Assert.All(shown, text => Assert.Matches("^" + Tr("SEARCH_PROGRESS") + "[0-9]+%$", text));
                 Assert.Equal("", panel.progressText.text);
-                Wait(() => Rows(m).Length == 1 && Rows(m)[0].text.text == "Scanned PC");
+                World.WaitFor(() => Rows(m).Length == 1 && Rows(m)[0].text.text == "Scanned PC");
                 Assert.Equal(pc.Location, Rows(m)[0].Device.Location);
             }
         }
@@ -191,7 +171,7 @@ namespace VRPlayer.Tests
                 using (var taken = new UdpClient(1901))
                 {
                     var m = Open(history);
-                    Wait(() => AirPlay.AirPlayConnected() && Tiles<MainMenuVideoItem>(m).Length == 1);
+                    World.WaitFor(() => AirPlay.AirPlayConnected() && Tiles<MainMenuVideoItem>(m).Length == 1);
                     Assert.Equal(pc.Location, AirPlay.ConnectedServer.address + "/config");
                     Assert.Equal(history, PlayerPrefs.GetString("HISTORY_DEVICES_JSON"));
                 }
@@ -213,16 +193,16 @@ namespace VRPlayer.Tests
                 Assert.Equal(2000, c1.Duration);
                 Assert.Equal(new[] { "c1.srt" }, c1.Subtitles);
                 Assert.Equal(new FileInfo(Path.Combine(share, "Clips/c1.mp4")).Length, c1.FileSize);
-                Wait(() => c1.Thumbnail != null);
+                World.WaitFor(() => c1.Thumbnail != null);
                 Assert.Equal(240, c1.Thumbnail.height);
 
-                Click(m.Top.switchMode);
-                Wait(() => Tiles<MainMenuFolderItem>(m).Length == 2);
+                World.Click(m.Top.switchMode, 60);
+                World.WaitFor(() => Tiles<MainMenuFolderItem>(m).Length == 2);
                 Assert.Equal(new[] { "Clips", "Films" }, Tiles<MainMenuFolderItem>(m).Select(Title));
 
                 Put(share, "Films/f3.mp4");
-                Click(m.Top.refresh);
-                Wait(() => AirPlay.Category.Data.Count == 4);
+                World.Click(m.Top.refresh, 60);
+                World.WaitFor(() => AirPlay.Category.Data.Count == 4);
                 Assert.Equal(3, AirPlay.FolderCategory.Data[1].VideoMediaList.Count);
             }
         }
@@ -238,13 +218,13 @@ namespace VRPlayer.Tests
                 BaseVideoMedia video = AirPlay.Category.Data[0];
                 MainMenuVideoItem tile = Tiles<MainMenuVideoItem>(m)[0];
                 tile.GetComponent<VRInteractiveItem>().Over(); // the gaze on the tile shows its play button
-                Frames(2);
-                Click(tile.playButtonScript.gameObject);
-                Wait(() => SceneManager.GetActiveScene().name == "VideoPlayer");
+                Host.RunFrames(2);
+                World.Click(tile.playButtonScript.gameObject, 60);
+                World.WaitFor(() => SceneManager.GetActiveScene().name == "VideoPlayer");
 
                 Player p = Player.Build();
                 p.Load();
-                Wait(() => p.Controller.IsPlaying);
+                World.WaitFor(() => p.Controller.IsPlaying);
                 Assert.Same(video, p.Controller.CurrentVideo);
                 Assert.Equal("http://127.0.0.1:20081/files/Sub/my%20clip.mp4", video.Path);
                 Assert.Equal(20000, p.Controller.VideoDuration);
@@ -254,7 +234,7 @@ namespace VRPlayer.Tests
                 World.Until(() => string.Join("|", p.ListItems.Select(i => i.nameText.text)) == "None|my clip.srt", 10);
                 p.Press(p.ListItems[1]);
                 Assert.Equal("http://127.0.0.1:20081/files/Sub/my%20clip.srt", video.CurrentSubtitle);
-                Wait(() => p.Subtitles.GetComponentInChildren<UnityEngine.UI.Text>().text == "Hello from the PC");
+                World.WaitFor(() => p.Subtitles.GetComponentInChildren<UnityEngine.UI.Text>().text == "Hello from the PC");
             }
         }
 
@@ -264,7 +244,7 @@ namespace VRPlayer.Tests
             using (var pc = PcServerProcess.Start(Share("a.mp4", "b.mp4"), 20074))
             {
                 var m = Connect(2);
-                Click(m.Top.breakAirPlay);
+                World.Click(m.Top.breakAirPlay, 60);
                 Assert.False(AirPlay.AirPlayConnected());
                 Assert.Empty(AirPlay.Category.Data);
                 Assert.Empty(Tiles<MainMenuVideoItem>(m));
@@ -272,12 +252,13 @@ namespace VRPlayer.Tests
                 Assert.False(m.Top.breakAirPlay.activeSelf);
 
                 // The tab reloads its history, which holds this PC, and SSDP lists it again.
-                Frames(600);
+                int end = Time.frameCount + 600;
+                World.WaitFor(() => Time.frameCount >= end);
                 Assert.Single(Rows(m));
                 Assert.False(AirPlay.AirPlayConnected());
 
-                Click(m.NavBar.AirPlayController.connectButton.gameObject);
-                Wait(() => AirPlay.AirPlayConnected() && Tiles<MainMenuVideoItem>(m).Length == 2);
+                World.Click(m.NavBar.AirPlayController.connectButton.gameObject, 60);
+                World.WaitFor(() => AirPlay.AirPlayConnected() && Tiles<MainMenuVideoItem>(m).Length == 2);
             }
         }
 
@@ -288,19 +269,19 @@ namespace VRPlayer.Tests
             using (var pc = PcServerProcess.Start(Share("a.mp4"), 20075, "--link", link))
             {
                 var m = Connect(1);
-                Wait(() => m.Scene.dialog.gameObject.activeSelf);
-                Frames(1);
+                World.WaitFor(() => m.Scene.dialog.gameObject.activeSelf);
+                Host.RunFrames();
                 Assert.Equal(link, m.Scene.dialog.content.text);
 
                 m.Scene.dialog.ok.GetComponent<VRInteractiveItem>().Click();
                 Assert.False(m.Scene.dialog.gameObject.activeSelf);
                 Assert.Null(VideoSourceManager.Instance.OutsideChain);
                 Assert.True(m.Scene.UsedCameraFade.IsFading);
-                Wait(() => SceneManager.GetActiveScene().name == "VideoPlayer");
+                World.WaitFor(() => SceneManager.GetActiveScene().name == "VideoPlayer");
 
                 Player p = Player.Build();
                 p.Load();
-                Wait(() => p.Controller.IsPlaying);
+                World.WaitFor(() => p.Controller.IsPlaying);
                 Assert.Equal(link, p.Controller.CurrentVideo.Path);
                 Assert.Equal(2000, p.Controller.VideoDuration);
             }
@@ -312,13 +293,14 @@ namespace VRPlayer.Tests
             using (var pc = PcServerProcess.Start(Share("a.mp4"), 20076, "--link", "http://127.0.0.1:20076/files/a.mp4"))
             {
                 var m = Connect(1);
-                Wait(() => m.Scene.dialog.gameObject.activeSelf);
-                Click(m.Scene.dialog.cancel.gameObject);
+                World.WaitFor(() => m.Scene.dialog.gameObject.activeSelf);
+                World.Click(m.Scene.dialog.cancel.gameObject, 60);
                 Assert.False(m.Scene.dialog.gameObject.activeSelf);
                 Assert.Null(VideoSourceManager.Instance.ParseVideo);
 
                 // The link was given once: the next polls answer 5006.
-                Frames(420);
+                int end = Time.frameCount + 420;
+                World.WaitFor(() => Time.frameCount >= end);
                 Assert.False(m.Scene.dialog.gameObject.activeSelf);
                 Assert.Null(VideoSourceManager.Instance.OutsideChain);
                 Assert.Null(VideoSourceManager.Instance.ParseVideo);
@@ -332,16 +314,16 @@ namespace VRPlayer.Tests
             using (var pc = PcServerProcess.Start(Share("a.mp4"), 20077))
             {
                 m = Open();
-                Wait(() => Rows(m).Length == 1 && Rows(m)[0].isSelected);
+                World.WaitFor(() => Rows(m).Length == 1 && Rows(m)[0].isSelected);
             }
             AirPlayController panel = m.NavBar.AirPlayController;
-            Click(panel.connectButton.gameObject);
-            Wait(() => panel.line2.text == Tr("AIR_PLAY_CONNECT_FAILED"));
-            Frames(60);
+            World.Click(panel.connectButton.gameObject, 60);
+            World.WaitFor(() => panel.line2.text == Tr("AIR_PLAY_CONNECT_FAILED"));
+            Host.RunFrames(60);
             Assert.Equal(Tr("AIR_PLAY_CONNECT_FAILED"), panel.line2.text);
             Assert.False(AirPlay.AirPlayConnected());
 
-            Click(Rows(m)[0].gameObject);
+            World.Click(Rows(m)[0].gameObject, 60);
             Assert.Equal(Tr("AIR_PLAY_DEVICE_SELECTED"), panel.line2.text);
         }
 
@@ -371,7 +353,7 @@ namespace VRPlayer.Tests
                     byte[] bytes = Encoding.UTF8.GetBytes(reply);
                     pc.Send(bytes, bytes.Length, from);
                 }
-                Wait(() => found != null);
+                World.WaitFor(() => found != null);
                 Assert.Equal(new[] { "http://127.0.0.1:20078/config" }, found.Select(d => d.Location));
                 Assert.Equal(1, ssdp.SsdpCount);
             }

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using VRPlayer.DataModels;
@@ -11,7 +10,6 @@ using VRPlayer.GUIs;
 using VRPlayer.MedaiPlayer;
 using VRPlayer.Scenes;
 using VRStandardAssets.Utils;
-using Xunit;
 
 namespace VRPlayer.Tests
 {
@@ -214,21 +212,10 @@ namespace VRPlayer.Tests
             return bar;
         }
 
-        /// <summary>Runs frames at about the headset's pace, for what takes real time.</summary>
-        public static void Wait(Func<bool> condition)
-        {
-            for (int i = 0; i < 500 && !condition(); i++)
-            {
-                Host.RunFrames();
-                Thread.Sleep(10);
-            }
-            Assert.True(condition(), "not met in 500 paced frames");
-        }
-
         /// <summary>Waits until the plugin has read the source.</summary>
         public void Load()
         {
-            Wait(() => Media.GetCurrentState() != MediaPlayerCtrl.MEDIAPLAYER_STATE.NOT_READY);
+            World.WaitFor(() => Media.GetCurrentState() != MediaPlayerCtrl.MEDIAPLAYER_STATE.NOT_READY);
         }
 
         /// <summary>Turns the head (the centre eye) towards a point.</summary>

@@ -176,11 +176,11 @@ namespace VRPlayer.Tests
             World.Reset("VideoPlayer");
             VideoSourceManager.Instance.ExternalVideo = new BaseVideoMedia { name = "a.mp4", path = "http://127.0.0.1:18734/a.mp4", duration = 20000 };
             Player p = Start();
-            Player.Wait(() => p.Controller.VideoInfo == 702 && !p.Cache.progressHint.gameObject.activeSelf);
+            World.WaitFor(() => p.Controller.VideoInfo == 702 && !p.Cache.progressHint.gameObject.activeSelf);
             p.ShowControls();
             p.Press(p.ProgressBar, 0.5f);
             Assert.True(p.Cache.progressHint.gameObject.activeSelf);
-            Player.Wait(() => p.Controller.VideoInfo == 702 && !p.Cache.progressHint.gameObject.activeSelf);
+            World.WaitFor(() => p.Controller.VideoInfo == 702 && !p.Cache.progressHint.gameObject.activeSelf);
             Assert.True(p.Controller.SeekPosition > 10000);
         }
 

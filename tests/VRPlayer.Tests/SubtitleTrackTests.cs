@@ -69,7 +69,7 @@ namespace VRPlayer.Tests
             Assert.Equal(new[] { "movie.srt", "other.vtt" }, p.Controller.CurrentVideo.Subtitles);
             Assert.Equal("movie.srt", p.Controller.CurrentVideo.CurrentSubtitle);
             Text line = Line(p);
-            Player.Wait(() => line.text == Line1);
+            World.WaitFor(() => line.text == Line1);
             Assert.InRange(p.Controller.SeekPosition, 1000, 2000);
             Assert.Equal(Translation.GetLanguage("SUBTITLE_LOAD_SUCCESS"), Toast(p));
             World.Until(() => line.text == "", 90);
@@ -86,7 +86,7 @@ namespace VRPlayer.Tests
             string english = "WEBVTT\n\n00:00.000 --> 00:20.000\nThe English line\n";
             Player p = Play(Folder(("movie.srt", Srt(Encoding.UTF8, "中文字幕", "00:00:00,000", "00:00:20,000")), ("movie.vtt", Encoding.UTF8.GetBytes(english))));
             Text line = Line(p);
-            Player.Wait(() => line.text == "中文字幕");
+            World.WaitFor(() => line.text == "中文字幕");
             p.ShowControls();
             p.Press(p.CC);
             Assert.False(p.ControllerUI.activeSelf);
@@ -104,7 +104,7 @@ namespace VRPlayer.Tests
             World.Until(() => Names(p) == "None|movie.srt|movie.vtt", 10);
             p.Press(p.ListItems[2]);
             Assert.False(p.ExtendPanel.gameObject.activeSelf);
-            Player.Wait(() => line.text == "The English line");
+            World.WaitFor(() => line.text == "The English line");
 
             p.ShowControls();
             p.Press(p.Subtitles.subtitleButton);
@@ -147,7 +147,7 @@ namespace VRPlayer.Tests
             {
                 p.Controller.CurrentVideo.CurrentSubtitle = c.file;
                 Singleton<EventManager>.Instance.TriigerExtendItemClickEvent();
-                Player.Wait(() =>
+                World.WaitFor(() =>
                 {
                     p.Controller.SeekTo(1500);
                     return line.text == c.shown;
@@ -162,7 +162,7 @@ namespace VRPlayer.Tests
 
             p.Controller.CurrentVideo.CurrentSubtitle = "f.srt";
             Singleton<EventManager>.Instance.TriigerExtendItemClickEvent();
-            Player.Wait(() => Toast(p) == Translation.GetLanguage("SUBTITLE_LOAD_ERROR"));
+            World.WaitFor(() => Toast(p) == Translation.GetLanguage("SUBTITLE_LOAD_ERROR"));
             Assert.Equal("", line.text);
         }
 
