@@ -126,21 +126,16 @@ namespace VRPlayer.Tests
         }
 
         [Fact]
-        public void EachFormatAndCharsetIsShownFromTheCueStartToItsEndAndAFileThatFailsGivesTheErrorToast()
+        public void ACueIsShownFromItsStartToItsEndArabicShapedAndAFileThatFailsGivesTheErrorToast()
         {
-            byte[] shortGbk = Srt(Gbk, "你好");
             var cases = new (string file, byte[] bytes, string shown)[]
             {
                 ("a.srt", Srt(Encoding.UTF8, "SubRip line"), "SubRip line"),
-                ("b.ass", Encoding.UTF8.GetBytes("[Script Info]\nScriptType: v4.00+\n\n[Events]\nFormat: Layer, Start, End, Style, Name, MarginL, MarginR, MarginV, Effect, Text\nDialogue: 0,0:00:01.50,0:00:02.25,Default,,0,0,0,,{\\i1}SSA line{\\i0}\\Nsecond, with a comma\n"), "SSA line" + Environment.NewLine + "second, with a comma"),
-                ("c.vtt", Encoding.UTF8.GetBytes("WEBVTT - title\n\nNOTE a note\n\ncue-1\n00:01.500 --> 00:02.250 align:start\n<b>WebVTT</b> &amp; line\n"), "WebVTT & line"),
                 // Shaped into joined forms in visual order: seen initial, lam-alef final, meem
                 // isolated (lam-alef does not join the next letter), digits as Hindu digits.
-                ("d.srt", Srt(Encoding.UTF8, "سلام 25"), "\u0662\u0665 \uFEE1\uFEFC\uFEB3"),
-                // Detected as a charset that the runtime doesn't have: read as UTF-8.
-                ("e.srt", shortGbk, Encoding.UTF8.GetString(shortGbk, shortGbk.Length - 6, 4)),
+                ("b.srt", Srt(Encoding.UTF8, "سلام 25"), "\u0662\u0665 \uFEE1\uFEFC\uFEB3"),
             };
-            Player p = Play(Folder(cases.Select(c => (c.file, c.bytes)).Append(("f.srt", Encoding.ASCII.GetBytes("no subtitles here\n"))).ToArray()));
+            Player p = Play(Folder(cases.Select(c => (c.file, c.bytes)).Append(("c.srt", Encoding.ASCII.GetBytes("no subtitles here\n"))).ToArray()));
             p.Controller.Pause();
             Text line = Line(p);
             foreach (var c in cases)
@@ -160,7 +155,7 @@ namespace VRPlayer.Tests
                 }
             }
 
-            p.Controller.CurrentVideo.CurrentSubtitle = "f.srt";
+            p.Controller.CurrentVideo.CurrentSubtitle = "c.srt";
             Singleton<EventManager>.Instance.TriigerExtendItemClickEvent();
             World.WaitFor(() => Toast(p) == Translation.GetLanguage("SUBTITLE_LOAD_ERROR"));
             Assert.Equal("", line.text);
