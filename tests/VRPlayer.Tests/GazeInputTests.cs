@@ -19,11 +19,16 @@ namespace VRPlayer.Tests
             return scene.UsedCamera.transform.Find("VRCameraUI(Clone)/" + name).gameObject;
         }
 
+        private static OVRLaserPointer Laser(BaseScene scene)
+        {
+            return scene.UsedCameraHolder.transform.Find("TrackingSpace/RightHandAnchor/GearVRLaserController(Clone)/GearVrLaser").GetComponent<OVRLaserPointer>();
+        }
+
         [Fact]
         public void GazeFillsTheRingThenClicksAndLookingAwayCancels()
         {
             World.Reset();
-            GazeScene scene = InputRig.Scene();
+            MainMenuScene scene = InputRig.Scene();
             VRInteractiveItem item = InputRig.Target("Item", new Vector3(0, 0, 5));
             var log = new List<string>();
             item.OnOver += () => log.Add("over");
@@ -91,23 +96,19 @@ namespace VRPlayer.Tests
         public void PageButtonsSwitchTheHintRingAndRaiseThePageEvents()
         {
             World.Reset();
-            GazeScene scene = InputRig.Scene();
+            MainMenuScene scene = InputRig.Scene();
             var log = new List<string>();
             scene.OnPrepareNextPage += () => log.Add("next");
             scene.OnPreparePrevPage += () => log.Add("prev");
             scene.OnPreparePageOut += () => log.Add("out");
-            // The list the buttons turn stays asleep: turning pages is the curved list's job.
-            var lists = new GameObject("CylinderList");
-            lists.SetActive(false);
-            var cylinder = lists.AddComponent<CylinderListController>();
-            var pages = lists.AddComponent<PageController>();
+            CylinderListController list = scene.cylinderListController;
             InputRig.Target("NextPage", new Vector3(5, 0, 0), go =>
             {
                 var button = go.AddComponent<NextPageButton>();
-                button.cylinderListController = cylinder;
-                button.pageController = pages;
+                button.cylinderListController = list;
+                button.pageController = list.pageController;
             });
-            InputRig.Target("PrePage", new Vector3(-5, 0, 0), go => go.AddComponent<PrePageButton>().cylinderListController = cylinder);
+            InputRig.Target("PrePage", new Vector3(-5, 0, 0), go => go.AddComponent<PrePageButton>().cylinderListController = list);
             InputRig.Target("Item", new Vector3(0, 0, 5)).OnClick += () => { };
             Transform ringUI = scene.UsedCamera.transform.Find("Ring Progress(Clone)");
             GameObject guiProgress = CameraUI(scene, "GUIProgress");
@@ -176,11 +177,10 @@ namespace VRPlayer.Tests
         public void ControllerModeOnConnectStillsTheReticleAndTheControllerFollows()
         {
             World.Reset();
-            GazeScene scene = InputRig.Scene();
+            MainMenuScene scene = InputRig.Scene();
             InputRig.Target("Item", new Vector3(0, 0, 5));
             Transform reticle = CameraUI(scene, "GUIReticle").transform;
-            var laser = scene.UsedCameraHolder.transform.Find("TrackingSpace/RightHandAnchor/GearVRLaserController(Clone)/GearVrLaser");
-            Assert.Equal(5.9f, laser.GetComponent<OVRLaserPointer>().maxLaserDistance);
+            Assert.Equal(3.5f, Laser(scene).maxReticleDistance);
             var controller = new GameObject("MiController");
             controller.SetActive(false);
             controller.AddComponent<OVRGearVrController>().m_controller = OVRInput.Controller.RTrackedRemote;
@@ -218,26 +218,14 @@ namespace VRPlayer.Tests
             Assert.False(HandleController.Instance.IsUseHandle);
             Assert.Equal(new[] { 1, -1 }, modes.Distinct());
             Assert.Equal(-1, modes.Last());
-
-            var menu = World.Create<MainMenuScene>("MainMenuScene", s =>
-            {
-                GameObject hidden = World.Child(s.gameObject, "Dialog and list");
-                hidden.SetActive(false);
-                s.dialog = hidden.AddComponent<Dialog>();
-                s.cylinderListController = hidden.AddComponent<CylinderListController>();
-            });
-            laser = menu.UsedCameraHolder.transform.Find("TrackingSpace/RightHandAnchor/GearVRLaserController(Clone)/GearVrLaser");
-            Assert.Equal(3.5f, laser.GetComponent<OVRLaserPointer>().maxReticleDistance);
-            menu.enabled = false;
         }
 
         [Fact]
         public void RigRaycastersFollowTheHeadAndTheController()
         {
-            World.Reset();
-            GazeScene scene = InputRig.Scene();
-            var sampler = scene.UsedCamera.AddComponent<VRSampleRaycaster>();
-            sampler.m_Camera = scene.UsedCamera.transform;
+            World.Reset("VideoPlayer");
+            Player.Library(Player.Video("a.mp4", 20));
+            VideoPlayScene scene = Player.Build().Scene;
             var screen = InputRig.Target("Screen", new Vector3(0, 0, 5), go => go.AddComponent<VRSampleInteractiveItem>())
                 .GetComponent<VRSampleInteractiveItem>();
             GameObject hand = World.Child(scene.UsedCameraHolder.transform.Find("TrackingSpace/RightHandAnchor").gameObject, "Laser");
@@ -247,6 +235,7 @@ namespace VRPlayer.Tests
             var devices = new GameObject("VRDeviceManager", typeof(VRDeviceManager)).GetComponent<VRDeviceManager>();
             var duplicate = new GameObject("VRDeviceManager", typeof(VRDeviceManager));
             Host.RunFrames(2);
+            Assert.Equal(5.9f, Laser(scene).maxLaserDistance);
             Assert.True(screen.IsOver);
             Assert.Equal(4.5f, hand.transform.Find("Cylinder").localScale.z, 3);
             Assert.True(hand.transform.Find("Sphere").gameObject.activeSelf);

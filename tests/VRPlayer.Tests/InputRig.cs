@@ -1,23 +1,25 @@
 using System;
+using System.IO;
 using UnityEngine;
+using VRPlayer.Plugins;
 using VRPlayer.Scenes;
 using VRStandardAssets.Utils;
 
 namespace VRPlayer.Tests
 {
-    /// <summary>A scene root with gaze and input on the camera rig, as every VRInteractionScene sets them up.</summary>
-    public class GazeScene : VRInteractionScene
-    {
-    }
-
     /// <summary>Builders for the gaze and controller input path: the scene, gaze targets, controller states.</summary>
     public static class InputRig
     {
-        /// <summary>Releases the controller (nothing held, nothing connected) and creates the scene root.</summary>
-        public static GazeScene Scene()
+        /// <summary>
+        /// Releases the controller (nothing held, nothing connected) and builds the MainMenu scene on
+        /// an empty media folder, so that no tile of the curved list stands in the gaze.
+        /// </summary>
+        public static MainMenuScene Scene()
         {
+            DataServicePlugin.Instance.StopRefresh();
+            Environment.SetEnvironmentVariable("VRPLAYER_MEDIA_DIR", Directory.CreateTempSubdirectory("vrplayer-media").FullName);
             Controller(new OVRInput.State());
-            return World.Create<GazeScene>("GazeScene");
+            return MainMenuBuilder.Build().Scene;
         }
 
         /// <summary>A gaze target at the position: a 1 m box collider with a VRInteractiveItem; setup adds more before it wakes.</summary>
