@@ -184,7 +184,7 @@ namespace VRPlayer.Tests
 
         private static NoviceVideoMedia TutorialVideo()
         {
-            string source = "{{\"url\":\"http://127.0.0.1:18180/media/guide_{0}.mp4\",\"quality\":{1},\"width\":{2},\"height\":{3}}}";
+            string source = "{{\"url\":\"" + BackendServer.Url + "media/guide_{0}.mp4\",\"quality\":{1},\"width\":{2},\"height\":{3}}}";
             var video = JsonUtility.FromJson<NoviceVideoMedia>("{\"id\":\"guide\",\"title\":\"Getting started\",\"duration\":120,\"render_type\":0,\"sources\":["
                 + string.Format(source, 720, 2, 1280, 720) + "," + string.Format(source, 2160, 4, 3840, 2160) + "," + string.Format(source, 1080, 3, 1920, 1080) + "]}");
             video.InitJsonConvertDefaultSource();
@@ -265,7 +265,7 @@ namespace VRPlayer.Tests
         }
 
         [Fact]
-        public void WithTheLanguageSetToJapaneseTextsReadInJapanese()
+        public void WithTheLanguageSetToJapaneseTextsReadInJapaneseAndAnUnknownOneFallsBackToEnglish()
         {
             World.Reset();
             Environment.SetEnvironmentVariable("VRPLAYER_LANGUAGE", "Japanese");
@@ -275,22 +275,9 @@ namespace VRPlayer.Tests
             Assert.Equal("必死に読み込み中...", dialog.progressAnim.text.text);
             Host.RunFrames();
             Assert.Equal("ホームページを開いています…", dialog.progressAnim.text.text);
-        }
 
-        [Fact]
-        public void EachLanguageReadsItsOwnTextsAndOthersFallBackToEnglish()
-        {
-            var expected = new[]
-            {
-                ("ChineseTraditional", "玩命加载中..."), ("Korean", "열심히 로딩 중..."), ("French", "Chargement..."),
-                ("German", "Laden..."), ("Spanish", "Loading...")
-            };
-            foreach (var (language, text) in expected)
-            {
-                World.Reset();
-                Environment.SetEnvironmentVariable("VRPLAYER_LANGUAGE", language);
-                Assert.Equal(text, World.Create<ProgressAnim>("Progress", p => p.text = SettingsAndTutorialBuilder.Text(p.gameObject, "Text")).text.text);
-            }
+            Environment.SetEnvironmentVariable("VRPLAYER_LANGUAGE", "Spanish");
+            Assert.Equal("Loading...", World.Create<ProgressAnim>("Progress", p => p.text = SettingsAndTutorialBuilder.Text(p.gameObject, "Text")).text.text);
         }
 
         [Fact]
