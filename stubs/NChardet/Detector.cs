@@ -1,6 +1,6 @@
 // Stands in for NChardet (the C# port of Mozilla's universal charset detector), which can't be had
-// as a package: the same calls (Init, isAscii, DoIt, DataEnd, the observer's Notify), with the
-// detection handed on to the NuGet package UTF.Unknown.
+// as a package: the same calls (Init, isAscii, DoIt, DataEnd, the observer's Notify). Valid UTF-8
+// with multi-byte sequences is UTF-8; the rest is handed on to the NuGet package UTF.Unknown.
 using System;
 using System.IO;
 using System.Text;
@@ -54,11 +54,24 @@ namespace NChardet
             if (done) return;
             done = true;
             if (buffer.Length == 0) return;
-            var detected = CharsetDetector.DetectFromBytes(buffer.ToArray()).Detected;
+            byte[] bytes = buffer.ToArray();
             buffer.SetLength(0);
-            string name = detected?.Encoding?.WebName ?? detected?.EncodingName;
+            string name = "utf-8";
+            if (!IsUtf8(bytes))
+            {
+                var detected = CharsetDetector.DetectFromBytes(bytes).Detected;
+                name = detected?.Encoding?.WebName ?? detected?.EncodingName;
+            }
             if (string.IsNullOrEmpty(name)) return;
             if (observer != null) observer.Notify(name);
+        }
+
+        /// <summary>True when the bytes are valid UTF-8 with a multi-byte sequence (fewer
+        /// characters than bytes).</summary>
+        static bool IsUtf8(byte[] bytes)
+        {
+            try { return new UTF8Encoding(false, true).GetCharCount(bytes) < bytes.Length; }
+            catch (DecoderFallbackException) { return false; }
         }
     }
 }

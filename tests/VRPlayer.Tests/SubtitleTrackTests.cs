@@ -139,6 +139,7 @@ namespace VRPlayer.Tests
                 ("d.srt", Srt(Encoding.UTF8, "سلام 25"), "\u0662\u0665 \uFEE1\uFEFC\uFEB3"),
                 // Detected as a charset that the runtime doesn't have: read as UTF-8.
                 ("e.srt", shortGbk, Encoding.UTF8.GetString(shortGbk, shortGbk.Length - 6, 4)),
+                ("g.srt", Srt(Encoding.UTF8, "Un café"), "Un café"),
             };
             Player p = Play(Folder(cases.Select(c => (c.file, c.bytes)).Append(("f.srt", Encoding.ASCII.GetBytes("no subtitles here\n"))).ToArray()));
             p.Controller.Pause();
