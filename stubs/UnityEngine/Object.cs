@@ -66,7 +66,7 @@ namespace UnityEngine
             {
                 return;
             }
-            Engine.ScheduleDestroy(obj, Time.time + t);
+            Engine.ScheduleDestroy(obj, Time.timeAsDouble + t);
         }
 
         public static void DestroyImmediate(Object obj)
