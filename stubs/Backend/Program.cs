@@ -1,7 +1,7 @@
 // Stands in for the video backend server that the app reaches through
 // VRPlayer.Constants.HttpConstant.SERVER_ADDRESS (catalogue, play counts, tutorial video, hot links,
 // link parsing) and VR_PLAY_MODE (best play mode, metadata upload). A loopback HTTP server that
-// answers from a JSON data file and keeps what is posted to it.
+// answers from a JSON data file, serves the files its links name, and keeps what is posted to it.
 // Usage: Backend PORT [DATAFILE] [UPLOADSFILE]   (DATAFILE defaults to data.json beside the program;
 // UPLOADSFILE, if given, gets one JSON line per metadata upload; else each is printed.)
 using System.Collections.Specialized;
@@ -20,13 +20,15 @@ if (args.Length < 1 || !int.TryParse(args[0], out var port))
     return 2;
 }
 var dataPath = args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "data.json");
+var dataFolder = Path.GetDirectoryName(Path.GetFullPath(dataPath))!;
 var uploadsPath = args.Length > 2 ? args[2] : null;
 var baseUrl = $"http://127.0.0.1:{port}/";
 var json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 var urlKeys = new HashSet<string> { "url", "urls", "thumb", "icon", "cover_image", "origin_url" };
 var gate = new object();
 
-// The data file may give links relative to this server ("/media/a.mp4"); they are made absolute.
+// The data file may give links relative to this server ("/media/a.mp4"); they are made absolute,
+// and the server answers them with the file of that path under the data file's folder.
 var data = JsonNode.Parse(File.ReadAllText(dataPath))!.AsObject();
 Resolve(data);
 
@@ -59,6 +61,8 @@ async Task Handle(HttpListenerContext ctx)
         JsonNode? reply;
         lock (gate) (status, reply) = Route(req.HttpMethod, segs, query, body, path);
         var bytes = reply == null ? [] : Encoding.UTF8.GetBytes(reply.ToJsonString(json));
+        var file = Path.Combine([dataFolder, .. segs]);
+        if (status == 404 && reply == null && File.Exists(file)) (status, bytes) = (200, await File.ReadAllBytesAsync(file));
         ctx.Response.StatusCode = status;
         if (reply != null) ctx.Response.ContentType = "application/json; charset=utf-8";
         ctx.Response.ContentLength64 = bytes.Length;

@@ -20,7 +20,7 @@ namespace VRPlayer.Tests
     {
         public static readonly string Url = "http://127.0.0.1:" + World.BackendPort + "/";
         public static readonly string Uploads = Path.Combine(Path.GetTempPath(), "vrplayer-uploads-" + Environment.ProcessId + ".jsonl");
-        /// <summary>Where the tutorial's sources are, e.g. en720.mp4; tests that play them make them.</summary>
+        /// <summary>Where the tutorial's sources are, e.g. en720.mp4, beside the data file, so the backend serves them; tests that play them make them.</summary>
         public static readonly string TutorialMedia = Path.Combine(Path.GetTempPath(), "vrplayer-tutorial");
         private static Process process;
 
@@ -51,7 +51,7 @@ namespace VRPlayer.Tests
 
         // Nature (categories 1 and 2): 40 videos, 4 pages of 12 but max_page_num is 3; City: 5.
         // Links parse to /media/ID.mp4: n01, c01 (c02 is unknown, c03 not a link) and hot links 1,
-        // 2 and 6 of 1-8; the tutorial in two languages with HD, 4K and FHD sources (local files).
+        // 2 and 6 of 1-8; the tutorial in two languages with HD, 4K and FHD sources (TutorialMedia).
         private static string Data()
         {
             string Video(string id, string category, string url = null)
@@ -62,7 +62,7 @@ namespace VRPlayer.Tests
             {
                 return "{\"title\":\"" + title + "\",\"cover_image\":\"/thumbs/guide.jpg\",\"duration\":120,\"render_type\":0,\"sources\":["
                     + string.Join(",", new[] { (2, 720, 1280), (4, 2160, 3840), (3, 1080, 1920) }.Select(s =>
-                        "{\"url\":\"file://" + TutorialMedia + "/" + lang + s.Item2 + ".mp4\",\"quality\":" + s.Item1 + ",\"width\":" + s.Item3 + ",\"height\":" + s.Item2 + "}")) + "]}";
+                        "{\"url\":\"/vrplayer-tutorial/" + lang + s.Item2 + ".mp4\",\"quality\":" + s.Item1 + ",\"width\":" + s.Item3 + ",\"height\":" + s.Item2 + "}")) + "]}";
             }
             var videos = Enumerable.Range(1, 40).Select(i => Video((i <= 30 ? "n" : "m") + i.ToString("00"), i <= 30 ? "1" : "2"))
                 .Concat(new[] { Video("c01", "3"), Video("c02", "3"), Video("c03", "3", "not a link"), Video("c04", "3"), Video("c05", "3") });

@@ -195,7 +195,7 @@ namespace VRPlayer.Tests
                 World.WaitFor(() => help.videoItem.gameObject.activeSelf);
                 Assert.Equal(title, VideoSourceManager.Instance.NoviceHelpVideo.Name);
                 // The largest source below 4K comes first.
-                Assert.Equal("file://" + BackendServer.TutorialMedia + "/" + prefix + "1080.mp4", VideoSourceManager.Instance.NoviceHelpVideo.Path);
+                Assert.Equal(BackendServer.Url + "vrplayer-tutorial/" + prefix + "1080.mp4", VideoSourceManager.Instance.NoviceHelpVideo.Path);
             }
 
             PlayerPrefs.SetString("NOVICEING", "NOVICEING");
