@@ -110,7 +110,7 @@ async Task Handle(HttpListenerContext ctx)
 
         case ["videolink", "hotvideolinks"]:
             if (!get) return notAllowed;
-            return Page(List("hot_links"), q, path);
+            return Page(List("hot_links"), q, path, true);
 
         case ["videolink", "parse"]:
             if (!get) return notAllowed;
@@ -152,8 +152,9 @@ async Task Handle(HttpListenerContext ctx)
     return notFound;
 }
 
-// DRF-style page: count, absolute next/previous links back to this server, results.
-(int, JsonNode?) Page(IEnumerable<JsonNode> all, NameValueCollection q, string path)
+// DRF-style page: count, absolute next/previous links back to this server, results. With
+// firstAfterLast (hot links) the last page's next is the first page, as the app asks for more.
+(int, JsonNode?) Page(IEnumerable<JsonNode> all, NameValueCollection q, string path, bool firstAfterLast = false)
 {
     var items = all.ToList();
     int size = int.TryParse(q["page_size"], out var z) && z > 0 ? Math.Min(z, 100) : 10;
@@ -169,7 +170,7 @@ async Task Handle(HttpListenerContext ctx)
     return (200, new JsonObject
     {
         ["count"] = items.Count,
-        ["next"] = page < pages ? Link(page + 1) : null,
+        ["next"] = page < pages ? Link(page + 1) : firstAfterLast ? Link(1) : null,
         ["previous"] = page > 1 ? Link(page - 1) : null,
         ["results"] = new JsonArray(items.Skip((page - 1) * size).Take(size).Select(n => n.DeepClone()).ToArray()),
     });

@@ -50,8 +50,8 @@ namespace VRPlayer.Tests
         }
 
         // Nature (categories 1 and 2): 40 videos, 4 pages of 12 but max_page_num is 3; City: 5.
-        // Links parse to /media/ID.mp4: n01, c01 (c02 is unknown, c03 not a link) and hot links 1,
-        // 2 and 6 of 1-8; the tutorial in two languages with HD, 4K and FHD sources (TutorialMedia).
+        // Links parse to /media/ID.mp4: n01, c01 (c02 is unknown, c03 not a link) and hot links 1
+        // and 2 of 1-8; the tutorial in two languages with HD, 4K and FHD sources (TutorialMedia).
         private static string Data()
         {
             string Video(string id, string category, string url = null)
@@ -66,7 +66,7 @@ namespace VRPlayer.Tests
             }
             var videos = Enumerable.Range(1, 40).Select(i => Video((i <= 30 ? "n" : "m") + i.ToString("00"), i <= 30 ? "1" : "2"))
                 .Concat(new[] { Video("c01", "3"), Video("c02", "3"), Video("c03", "3", "not a link"), Video("c04", "3"), Video("c05", "3") });
-            var links = new[] { "/watch/n01", "/watch/c01", "/hot/1", "/hot/2", "/hot/6" }
+            var links = new[] { "/watch/n01", "/watch/c01", "/hot/1", "/hot/2" }
                 .Select(l => "{\"origin_url\":\"" + l + "\",\"urls\":[\"/media/" + l.Split('/')[2] + ".mp4\"]}");
             var hot = Enumerable.Range(1, 8).Select(i => "{\"title\":\"Hot " + i + "\",\"url\":\"/hot/" + i + "\",\"icon\":\"/icons/" + i + ".png\"}");
             return "{\"max_page_num\":3,\"tabs\":[{\"category_name\":\"Nature\",\"ids\":[\"1\",\"2\"]},{\"category_name\":\"City\",\"ids\":[\"3\"]}],"

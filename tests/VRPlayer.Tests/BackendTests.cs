@@ -137,12 +137,16 @@ namespace VRPlayer.Tests
             m.HotLinks.hotLinkMoreBtn.Click();
             World.WaitFor(() => Links(m).Length == 3 && !m.HotLinks.loading.activeSelf);
             Assert.Equal(new[] { "Hot 6", "Hot 7", "Hot 8" }, Links(m).Select(l => l.title.text));
+            // More on the last page starts again from the first.
+            m.HotLinks.hotLinkMoreBtn.Click();
+            World.WaitFor(() => Links(m).Length == 5 && !m.HotLinks.loading.activeSelf);
+            Assert.Equal("Hot 1", Links(m)[0].title.text);
 
-            ExpectToast(Links(m)[1].play);
-            World.Click(Links(m)[0].play, 60);
+            ExpectToast(Links(m)[2].play);
+            World.Click(Links(m)[1].play, 60);
             World.WaitFor(() => SceneManager.GetActiveScene().name == "VideoPlayer");
-            Assert.Equal(BackendServer.Url + "media/6.mp4", VideoSourceManager.Instance.GetCurrentVideoMedia().Path);
-            Assert.Equal("Hot 6", VideoSourceManager.Instance.ParseVideo.Name);
+            Assert.Equal(BackendServer.Url + "media/2.mp4", VideoSourceManager.Instance.GetCurrentVideoMedia().Path);
+            Assert.Equal("Hot 2", VideoSourceManager.Instance.ParseVideo.Name);
         }
 
         // The extend panel's right group with its definition buttons, and the label on the controls.
