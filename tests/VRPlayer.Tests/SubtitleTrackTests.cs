@@ -149,6 +149,8 @@ namespace VRPlayer.Tests
                 // Shaped into joined forms in visual order: seen initial, lam-alef final, meem
                 // isolated (lam-alef does not join the next letter), digits as Hindu digits.
                 ("b.srt", Srt(Encoding.UTF8, "سلام 25"), "\u0662\u0665 \uFEE1\uFEFC\uFEB3"),
+                // UTF-8 whose only non-ASCII letter is one accented letter.
+                ("d.srt", Srt(Encoding.UTF8, "Un café"), "Un café"),
             };
             Player p = Play(Folder(cases.Select(c => (c.file, c.bytes)).Append(("c.srt", Encoding.ASCII.GetBytes("no subtitles here\n"))).ToArray()));
             p.Controller.Pause();
