@@ -11,19 +11,15 @@ public static class OVRInput
     [Flags]
     public enum Controller
     {
-        None = 0,
         LTrackedRemote = 0x01000000,
         RTrackedRemote = 0x02000000,
-        Touchpad = 0x08000000,
-        Active = unchecked((int)0x80000000)
+        Touchpad = 0x08000000
     }
 
     [Flags]
     public enum Button
     {
         None = 0,
-        One = 0x00000001,
-        Two = 0x00000002,
         PrimaryIndexTrigger = 0x00002000,
         PrimaryTouchpad = 0x00000400,
         Back = 0x00200000,
@@ -36,7 +32,6 @@ public static class OVRInput
     [Flags]
     public enum RawButton
     {
-        None = 0,
         Back = 0x00200000
     }
 
@@ -49,7 +44,6 @@ public static class OVRInput
 
     public enum Axis2D
     {
-        None,
         PrimaryTouchpad
     }
 
@@ -108,12 +102,6 @@ public static class OVRInput
     public static bool GetUp(RawButton button)
     {
         return GetUp((Button)(int)button);
-    }
-
-    public static bool Get(Touch touch)
-    {
-        Advance();
-        return (s_Current.touches & touch) != 0;
     }
 
     public static bool GetDown(Touch touch)
@@ -194,7 +182,6 @@ public class OVRCameraRig : MonoBehaviour
 public class OVRGearVrController : MonoBehaviour
 {
     public OVRInput.Controller m_controller;
-    public GameObject m_model;
 }
 
 public class OVRLaserPointer : MonoBehaviour

@@ -11,9 +11,6 @@ public class iTween : MonoBehaviour
     public enum EaseType
     {
         linear,
-        easeInQuad,
-        easeOutQuad,
-        easeInOutQuad,
         easeOutExpo,
         easeOutBack
     }
@@ -84,12 +81,6 @@ public class iTween : MonoBehaviour
     {
         switch (ease)
         {
-            case EaseType.easeInQuad:
-                return t * t;
-            case EaseType.easeOutQuad:
-                return t * (2f - t);
-            case EaseType.easeInOutQuad:
-                return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
             case EaseType.easeOutExpo:
                 return t >= 1f ? 1f : 1f - Mathf.Pow(2f, -10f * t);
             case EaseType.easeOutBack:

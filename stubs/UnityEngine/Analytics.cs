@@ -13,12 +13,6 @@ namespace UnityEngine.Analytics
 
     public static class Analytics
     {
-        public static AnalyticsResult CustomEvent(string customEventName)
-        {
-            Debug.Log("Analytics " + customEventName);
-            return AnalyticsResult.Ok;
-        }
-
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
             Debug.Log("Analytics " + customEventName + " " + string.Join(", ", eventData.Select(p => p.Key + "=" + p.Value)));

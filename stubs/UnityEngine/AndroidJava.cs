@@ -105,19 +105,9 @@ namespace UnityEngine
             return (ReturnType)Wrap(Invoke(methodName, true, args), typeof(ReturnType));
         }
 
-        public FieldType Get<FieldType>(string fieldName)
-        {
-            return (FieldType)Wrap(Field(fieldName, false), typeof(FieldType));
-        }
-
         public FieldType GetStatic<FieldType>(string fieldName)
         {
             return (FieldType)Wrap(Field(fieldName, true), typeof(FieldType));
-        }
-
-        public IntPtr GetRawObject()
-        {
-            return IntPtr.Zero;
         }
 
         public void Dispose()
