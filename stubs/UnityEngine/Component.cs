@@ -1,7 +1,7 @@
 /*
  * Stand-in for Unity's Component, Behaviour and MonoBehaviour: the lifecycle messages as Unity
  * sends them (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy), coroutines and
- * Invoke.
+ * InvokeRepeating.
  */
 using System;
 using System.Collections;
@@ -20,20 +20,9 @@ namespace UnityEngine
             get { return gameObject.transform; }
         }
 
-        public string tag
-        {
-            get { return gameObject.tag; }
-            set { gameObject.tag = value; }
-        }
-
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return gameObject.GetComponent(type);
         }
 
         public T[] GetComponents<T>()
@@ -46,11 +35,6 @@ namespace UnityEngine
             return gameObject.GetComponentInChildren<T>();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return gameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return gameObject.GetComponentsInChildren<T>();
@@ -61,24 +45,9 @@ namespace UnityEngine
             return gameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            return gameObject.GetComponentInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return gameObject.GetComponentsInParent<T>();
-        }
-
         public bool CompareTag(string tag)
         {
             return gameObject.CompareTag(tag);
-        }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            gameObject.SendMessage(methodName, value, options);
         }
     }
 
@@ -155,13 +124,6 @@ namespace UnityEngine
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal readonly List<Invocation> invocations = new List<Invocation>();
 
-        public bool useGUILayout { get; set; }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (!gameObject.activeInHierarchy)
@@ -224,34 +186,14 @@ namespace UnityEngine
             }
         }
 
-        public void Invoke(string methodName, float time)
-        {
-            invocations.Add(new Invocation { method = methodName, time = Time.time + time, rate = -1 });
-        }
-
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             invocations.Add(new Invocation { method = methodName, time = Time.time + time, rate = repeatRate });
         }
 
-        public void CancelInvoke()
-        {
-            invocations.Clear();
-        }
-
         public void CancelInvoke(string methodName)
         {
             invocations.RemoveAll(i => i.method == methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return invocations.Any(i => i.method == methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return invocations.Count > 0;
         }
 
         internal object CallByName(string methodName, object value)
@@ -303,13 +245,6 @@ namespace UnityEngine
             m_Type0 = requiredComponent;
             m_Type1 = requiredComponent2;
         }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-            m_Type2 = requiredComponent3;
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -337,45 +272,5 @@ namespace UnityEngine
         {
             this.tooltip = tooltip;
         }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class RangeAttribute : Attribute
-    {
-        public readonly float min;
-        public readonly float max;
-
-        public RangeAttribute(float min, float max)
-        {
-            this.min = min;
-            this.max = max;
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SpaceAttribute : Attribute
-    {
-        public SpaceAttribute()
-        {
-        }
-
-        public SpaceAttribute(float height)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class HideInInspector : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public class DisallowMultipleComponent : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public class ExecuteInEditMode : Attribute
-    {
     }
 }

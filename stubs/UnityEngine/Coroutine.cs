@@ -11,25 +11,6 @@ namespace UnityEngine
     {
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public virtual void Reset()
-        {
-        }
-    }
-
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal readonly float seconds;
@@ -44,57 +25,13 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
+    public abstract class AsyncOperation : YieldInstruction
     {
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !m_Predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return m_Predicate(); }
-        }
-    }
-
-    public class AsyncOperation : YieldInstruction
-    {
-        internal bool finished;
-
-        internal virtual bool Done
-        {
-            get { return finished; }
-        }
+        internal abstract bool Done { get; }
 
         public bool isDone
         {
             get { return Done; }
-        }
-
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
         }
     }
 
@@ -140,8 +77,6 @@ namespace UnityEngine
                 {
                     case Coroutine co:
                         return co.done;
-                    case IEnumerator wait when wait is CustomYieldInstruction:
-                        return !wait.MoveNext();
                     case WWW www:
                         return www.isDone;
                     case AsyncOperation op:
@@ -182,7 +117,7 @@ namespace UnityEngine
                     continue;
                 }
                 object current = top.Current;
-                if (current is IEnumerator nested && !(current is CustomYieldInstruction))
+                if (current is IEnumerator nested)
                 {
                     m_Stack.Push(nested);
                     continue;

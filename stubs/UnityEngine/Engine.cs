@@ -1,13 +1,12 @@
 /*
  * Stand-in for Unity's player loop: the registry of live objects, the frame (Start, Update,
- * coroutines, Invoke, LateUpdate, end of frame, destroys, scene change), the game clock and scene
- * loading. `Host.RunFrames` is the host's call: Unity itself runs the loop, so it is the one member
- * here that Unity does not have.
+ * coroutines, InvokeRepeating, LateUpdate, end of frame, destroys, scene change), the game clock
+ * and scene loading. `Host.RunFrames` is the host's call: Unity itself runs the loop, so it is the
+ * one member here that Unity does not have.
  */
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 using System.Reflection;
 using System.Text;
 
@@ -190,7 +189,6 @@ namespace UnityEngine
                 }
                 activeScene = scene;
                 Debug.Log("Scene " + scene + " is active");
-                SceneManager.RaiseLoaded(scene);
             }
         }
 
@@ -309,36 +307,8 @@ namespace UnityEngine
 
         public static float deltaTime
         {
-            get { return Engine.Step * timeScale; }
-        }
-
-        public static float unscaledDeltaTime
-        {
             get { return Engine.Step; }
         }
-
-        public static float unscaledTime
-        {
-            get { return (float)s_Time; }
-        }
-
-        public static float realtimeSinceStartup
-        {
-            get { return (float)s_Time; }
-        }
-
-        public static float timeSinceLevelLoad
-        {
-            get { return (float)s_Time; }
-        }
-
-        public static float fixedDeltaTime
-        {
-            get { return Engine.Step; }
-            set { }
-        }
-
-        public static float timeScale { get; set; } = 1f;
 
         internal static void Advance()
         {

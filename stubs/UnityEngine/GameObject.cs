@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -18,10 +17,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
         public int layer;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, new Type[0])
         {
@@ -86,12 +81,6 @@ namespace UnityEngine
             get { return m_ActiveSelf; }
         }
 
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
-        }
-
         public bool activeInHierarchy
         {
             get
@@ -103,11 +92,6 @@ namespace UnityEngine
                 Transform parent = m_Transform.parent;
                 return parent == null || parent.gameObject.activeInHierarchy;
             }
-        }
-
-        public Scene scene
-        {
-            get { return SceneManager.GetActiveScene(); }
         }
 
         public void SetActive(bool value)
@@ -246,11 +230,6 @@ namespace UnityEngine
             return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         }
 
-        public Component GetComponent(string type)
-        {
-            return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
-        }
-
         public T[] GetComponents<T>()
         {
             return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
@@ -278,12 +257,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
-        {
-            result.Clear();
-            CollectInChildren(result, includeInactive);
-        }
-
         private void CollectInChildren<T>(List<T> found, bool includeInactive)
         {
             found.AddRange(GetComponents<T>());
@@ -296,19 +269,6 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null)
-                {
-                    return c;
-                }
-            }
-            return default(T);
-        }
-
         public T[] GetComponentsInParent<T>()
         {
             var found = new List<T>();
@@ -319,7 +279,7 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName, object value = null)
         {
             foreach (Component c in components.ToList())
             {
@@ -353,29 +313,14 @@ namespace UnityEngine
 
         public static GameObject FindWithTag(string tag)
         {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindGameObjectsWithTag(tag).FirstOrDefault();
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.AllGameObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+            return Engine.AllGameObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         }
 
         public static GameObject CreatePrimitive(PrimitiveType type)
         {
             var go = new GameObject(type.ToString());
-            go.AddComponent<MeshFilter>().mesh = Mesh.Primitive(type);
+            go.AddComponent<MeshFilter>().mesh = new Mesh { name = type.ToString() };
             go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
-            if (type == PrimitiveType.Cube || type == PrimitiveType.Quad || type == PrimitiveType.Plane)
-            {
-                BoxCollider box = go.AddComponent<BoxCollider>();
-                box.size = type == PrimitiveType.Plane ? new Vector3(10, 0, 10) : type == PrimitiveType.Quad ? new Vector3(1, 1, 0) : Vector3.one;
-            }
             return go;
         }
     }
@@ -383,16 +328,6 @@ namespace UnityEngine
     public enum PrimitiveType
     {
         Sphere,
-        Capsule,
-        Cylinder,
-        Cube,
-        Plane,
-        Quad
-    }
-
-    public enum SendMessageOptions
-    {
-        RequireReceiver,
-        DontRequireReceiver
+        Cylinder
     }
 }

@@ -21,11 +21,6 @@ namespace UnityEngine
             fields.Add(new KeyValuePair<string, string>(fieldName, value));
         }
 
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString());
-        }
-
         public byte[] data
         {
             get { return Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(f.Value)))); }
@@ -53,10 +48,6 @@ namespace UnityEngine
         }
 
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers)
-        {
-        }
-
-        public WWW(string url, byte[] postData) : this(url, postData, null)
         {
         }
 
@@ -124,11 +115,6 @@ namespace UnityEngine
             get { return m_Task.IsCompleted; }
         }
 
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
-
         private void Wait()
         {
             m_Task.Wait();
@@ -181,11 +167,6 @@ namespace UnityEngine
             return System.Web.HttpUtility.UrlEncode(s, Encoding.UTF8);
         }
 
-        public static string UnEscapeURL(string s)
-        {
-            return System.Web.HttpUtility.UrlDecode(s, Encoding.UTF8);
-        }
-
         public void Dispose()
         {
         }
@@ -205,28 +186,15 @@ namespace UnityEngine.Networking
 
         public string url { get; private set; }
 
-        public string method { get; private set; }
-
-        private UnityWebRequest(string url, string method, byte[] body)
+        private UnityWebRequest(string url, byte[] body)
         {
             this.url = url;
-            this.method = method;
             m_Body = body;
-        }
-
-        public static UnityWebRequest Get(string uri)
-        {
-            return new UnityWebRequest(uri, "GET", null);
         }
 
         public static UnityWebRequest Post(string uri, List<IMultipartFormSection> multipartFormSections)
         {
-            return new UnityWebRequest(uri, "POST", new byte[0]);
-        }
-
-        public static UnityWebRequest Post(string uri, WWWForm formData)
-        {
-            return new UnityWebRequest(uri, "POST", formData.data);
+            return new UnityWebRequest(uri, new byte[0]);
         }
 
         public AsyncOperation Send()
@@ -235,34 +203,14 @@ namespace UnityEngine.Networking
             return new RequestOperation(m_Request);
         }
 
-        public AsyncOperation SendWebRequest()
-        {
-            return Send();
-        }
-
-        public bool isDone
-        {
-            get { return m_Request != null && m_Request.isDone; }
-        }
-
         public bool isError
         {
             get { return !string.IsNullOrEmpty(error); }
         }
 
-        public bool isNetworkError
-        {
-            get { return isError; }
-        }
-
         public string error
         {
             get { return m_Request == null ? null : m_Request.error; }
-        }
-
-        public string text
-        {
-            get { return m_Request.text; }
         }
 
         public void Dispose()

@@ -22,13 +22,6 @@ namespace UnityEngine
             set { m_Name = value; }
         }
 
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID()
-        {
-            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-        }
-
         public static bool operator ==(Object a, Object b)
         {
             bool aNull = ReferenceEquals(a, null) || a.destroyed;
@@ -124,35 +117,15 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)CloneObject(original, null, false, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)CloneObject(original, parent, false, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)CloneObject(original, parent, worldPositionStays, null, null);
+            return (T)CloneObject(original, null, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)CloneObject(original, null, false, position, rotation);
+            return (T)CloneObject(original, position, rotation);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)CloneObject(original, parent, false, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return CloneObject(original, null, false, position, rotation);
-        }
-
-        private static Object CloneObject(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+        private static Object CloneObject(Object original, Vector3? position, Quaternion? rotation)
         {
             if (original == null)
             {
@@ -168,10 +141,6 @@ namespace UnityEngine
                 {
                     CopyFields(from, (Component)pair.Value, map);
                 }
-            }
-            if (parent != null)
-            {
-                clone.transform.SetParent(parent, worldPositionStays);
             }
             if (position.HasValue)
             {
@@ -261,19 +230,5 @@ namespace UnityEngine
             }
             return value;
         }
-    }
-
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
     }
 }

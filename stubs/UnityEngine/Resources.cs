@@ -16,16 +16,6 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, GameObject> s_Loaded = new Dictionary<string, GameObject>();
 
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
-        }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path, typeof(T)) as T;
-        }
-
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (!s_Loaded.TryGetValue(path, out GameObject prefab))
