@@ -21,64 +21,9 @@ namespace UnityEngine
             get { return new Vector2(0, 0); }
         }
 
-        public static Vector2 one
-        {
-            get { return new Vector2(1, 1); }
-        }
-
-        public float magnitude
-        {
-            get { return (float)Math.Sqrt(x * x + y * y); }
-        }
-
-        public Vector2 normalized
-        {
-            get
-            {
-                float m = magnitude;
-                return m > 1e-5f ? new Vector2(x / m, y / m) : zero;
-            }
-        }
-
-        public static float Distance(Vector2 a, Vector2 b)
-        {
-            return (a - b).magnitude;
-        }
-
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-        }
-
-        public static Vector2 operator +(Vector2 a, Vector2 b)
-        {
-            return new Vector2(a.x + b.x, a.y + b.y);
-        }
-
         public static Vector2 operator -(Vector2 a, Vector2 b)
         {
             return new Vector2(a.x - b.x, a.y - b.y);
-        }
-
-        public static Vector2 operator *(Vector2 a, float d)
-        {
-            return new Vector2(a.x * d, a.y * d);
-        }
-
-        public static Vector2 operator /(Vector2 a, float d)
-        {
-            return new Vector2(a.x / d, a.y / d);
-        }
-
-        public static bool operator ==(Vector2 a, Vector2 b)
-        {
-            return (a - b).magnitude < 1e-5f;
-        }
-
-        public static bool operator !=(Vector2 a, Vector2 b)
-        {
-            return !(a == b);
         }
 
         public static implicit operator Vector3(Vector2 v)
@@ -152,11 +97,6 @@ namespace UnityEngine
             get { return new Vector3(0, 1, 0); }
         }
 
-        public static Vector3 down
-        {
-            get { return new Vector3(0, -1, 0); }
-        }
-
         public static Vector3 right
         {
             get { return new Vector3(1, 0, 0); }
@@ -208,18 +148,6 @@ namespace UnityEngine
             return m > 1e-5f ? v / m : zero;
         }
 
-        public void Normalize()
-        {
-            this = Normalize(this);
-        }
-
-        public void Set(float newX, float newY, float newZ)
-        {
-            x = newX;
-            y = newY;
-            z = newZ;
-        }
-
         public static float Dot(Vector3 a, Vector3 b)
         {
             return a.x * b.x + a.y * b.y + a.z * b.z;
@@ -250,31 +178,9 @@ namespace UnityEngine
             return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         }
 
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-        {
-            return LerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
         {
             return a + (b - a) * t;
-        }
-
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-        {
-            return Lerp(a, b, t);
-        }
-
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-        {
-            Vector3 d = target - current;
-            float m = d.magnitude;
-            return m <= maxDistanceDelta || m == 0f ? target : current + d / m * maxDistanceDelta;
-        }
-
-        public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
-        {
-            return vector - planeNormal * (Dot(vector, planeNormal) / Dot(planeNormal, planeNormal));
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b)
@@ -285,11 +191,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b)
         {
             return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        }
-
-        public static Vector3 operator -(Vector3 a)
-        {
-            return new Vector3(-a.x, -a.y, -a.z);
         }
 
         public static Vector3 operator *(Vector3 a, float d)
@@ -330,22 +231,6 @@ namespace UnityEngine
         public override string ToString()
         {
             return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z);
-        }
-    }
-
-    public struct Vector4
-    {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
-
-        public Vector4(float x, float y, float z, float w)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-            this.w = w;
         }
     }
 
@@ -421,54 +306,6 @@ namespace UnityEngine
             return dot > 0.999999f ? 0f : (float)(Math.Acos(dot) * 2.0 * Mathf.Rad2Deg);
         }
 
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            return SlerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-        {
-            return Slerp(a, b, t);
-        }
-
-        public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
-        {
-            float dot = Dot(a, b);
-            if (dot < 0)
-            {
-                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-                dot = -dot;
-            }
-            double wa, wb;
-            if (dot > 0.9995f)
-            {
-                wa = 1 - t;
-                wb = t;
-            }
-            else
-            {
-                double theta = Math.Acos(dot);
-                wa = Math.Sin((1 - t) * theta) / Math.Sin(theta);
-                wb = Math.Sin(t * theta) / Math.Sin(theta);
-            }
-            var q = new Quaternion((float)(a.x * wa + b.x * wb), (float)(a.y * wa + b.y * wb), (float)(a.z * wa + b.z * wb), (float)(a.w * wa + b.w * wb));
-            float m = (float)Math.Sqrt(Dot(q, q));
-            return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
-        }
-
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            return angle == 0f ? to : SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
-        }
-
-        public static Quaternion FromToRotation(Vector3 from, Vector3 to)
-        {
-            Vector3 axis = Vector3.Cross(from, to);
-            float angle = Vector3.Angle(from, to);
-            return axis.sqrMagnitude < 1e-10f ? identity : AngleAxis(angle, axis);
-        }
-
         public Vector3 eulerAngles
         {
             get
@@ -540,8 +377,6 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
-        public const float Infinity = float.PositiveInfinity;
-        public const float NegativeInfinity = float.NegativeInfinity;
         public static readonly float Epsilon = float.Epsilon;
 
         public static float Abs(float f)
@@ -549,49 +384,14 @@ namespace UnityEngine
             return Math.Abs(f);
         }
 
-        public static int Abs(int value)
-        {
-            return Math.Abs(value);
-        }
-
         public static float Sqrt(float f)
         {
             return (float)Math.Sqrt(f);
         }
 
-        public static float Sin(float f)
-        {
-            return (float)Math.Sin(f);
-        }
-
-        public static float Cos(float f)
-        {
-            return (float)Math.Cos(f);
-        }
-
-        public static float Tan(float f)
-        {
-            return (float)Math.Tan(f);
-        }
-
         public static float Asin(float f)
         {
             return (float)Math.Asin(f);
-        }
-
-        public static float Acos(float f)
-        {
-            return (float)Math.Acos(f);
-        }
-
-        public static float Atan(float f)
-        {
-            return (float)Math.Atan(f);
-        }
-
-        public static float Atan2(float y, float x)
-        {
-            return (float)Math.Atan2(y, x);
         }
 
         public static float Pow(float f, float p)
@@ -602,26 +402,6 @@ namespace UnityEngine
         public static float Min(float a, float b)
         {
             return a < b ? a : b;
-        }
-
-        public static int Min(int a, int b)
-        {
-            return a < b ? a : b;
-        }
-
-        public static float Max(float a, float b)
-        {
-            return a > b ? a : b;
-        }
-
-        public static int Max(int a, int b)
-        {
-            return a > b ? a : b;
-        }
-
-        public static float Sign(float f)
-        {
-            return f >= 0f ? 1f : -1f;
         }
 
         public static float Clamp(float value, float min, float max)
@@ -639,61 +419,9 @@ namespace UnityEngine
             return Clamp(value, 0f, 1f);
         }
 
-        public static float Lerp(float a, float b, float t)
-        {
-            return a + (b - a) * Clamp01(t);
-        }
-
         public static float LerpUnclamped(float a, float b, float t)
         {
             return a + (b - a) * t;
-        }
-
-        public static float InverseLerp(float a, float b, float value)
-        {
-            return a != b ? Clamp01((value - a) / (b - a)) : 0f;
-        }
-
-        public static float MoveTowards(float current, float target, float maxDelta)
-        {
-            return Math.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
-        }
-
-        public static float Repeat(float t, float length)
-        {
-            return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-        }
-
-        public static float PingPong(float t, float length)
-        {
-            t = Repeat(t, length * 2f);
-            return length - Math.Abs(t - length);
-        }
-
-        public static float DeltaAngle(float current, float target)
-        {
-            float delta = Repeat(target - current, 360f);
-            return delta > 180f ? delta - 360f : delta;
-        }
-
-        public static float LerpAngle(float a, float b, float t)
-        {
-            return a + DeltaAngle(a, b) * Clamp01(t);
-        }
-
-        public static float Floor(float f)
-        {
-            return (float)Math.Floor(f);
-        }
-
-        public static float Ceil(float f)
-        {
-            return (float)Math.Ceiling(f);
-        }
-
-        public static float Round(float f)
-        {
-            return (float)Math.Round(f, MidpointRounding.ToEven);
         }
 
         public static int FloorToInt(float f)
@@ -701,19 +429,9 @@ namespace UnityEngine
             return (int)Math.Floor(f);
         }
 
-        public static int CeilToInt(float f)
-        {
-            return (int)Math.Ceiling(f);
-        }
-
         public static int RoundToInt(float f)
         {
             return (int)Math.Round(f, MidpointRounding.ToEven);
-        }
-
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
         }
     }
 
@@ -756,30 +474,10 @@ namespace UnityEngine
             get { return new Color(0, 1, 0, 1); }
         }
 
-        public static Color blue
-        {
-            get { return new Color(0, 0, 1, 1); }
-        }
-
-        public static Color gray
-        {
-            get { return new Color(0.5f, 0.5f, 0.5f, 1); }
-        }
-
-        public static Color clear
-        {
-            get { return new Color(0, 0, 0, 0); }
-        }
-
         public static Color Lerp(Color a, Color b, float t)
         {
             t = Mathf.Clamp01(t);
             return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
-
-        public static Color operator *(Color c, float f)
-        {
-            return new Color(c.r * f, c.g * f, c.b * f, c.a * f);
         }
 
         public static bool operator ==(Color x, Color y)
@@ -808,27 +506,6 @@ namespace UnityEngine
         }
     }
 
-    public struct Color32
-    {
-        public byte r;
-        public byte g;
-        public byte b;
-        public byte a;
-
-        public Color32(byte r, byte g, byte b, byte a)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = a;
-        }
-
-        public static implicit operator Color(Color32 c)
-        {
-            return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-        }
-    }
-
     public struct Rect
     {
         public float x;
@@ -842,41 +519,6 @@ namespace UnityEngine
             this.y = y;
             this.width = width;
             this.height = height;
-        }
-
-        public Vector2 size
-        {
-            get { return new Vector2(width, height); }
-        }
-
-        public Vector2 center
-        {
-            get { return new Vector2(x + width / 2f, y + height / 2f); }
-        }
-
-        public float xMin
-        {
-            get { return x; }
-        }
-
-        public float yMin
-        {
-            get { return y; }
-        }
-
-        public float xMax
-        {
-            get { return x + width; }
-        }
-
-        public float yMax
-        {
-            get { return y + height; }
-        }
-
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= x && point.x < xMax && point.y >= y && point.y < yMax;
         }
     }
 
@@ -913,19 +555,9 @@ namespace UnityEngine
     {
         private static readonly System.Random s_Random = new System.Random();
 
-        public static float value
-        {
-            get { return (float)s_Random.NextDouble(); }
-        }
-
         public static float Range(float min, float max)
         {
             return min + (float)s_Random.NextDouble() * (max - min);
-        }
-
-        public static int Range(int min, int max)
-        {
-            return max <= min ? min : s_Random.Next(min, max);
         }
     }
 }
