@@ -188,7 +188,7 @@ namespace UnityEngine
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
-            invocations.Add(new Invocation { method = methodName, time = Time.time + time, rate = repeatRate });
+            invocations.Add(new Invocation { method = methodName, time = Time.timeAsDouble + time, rate = repeatRate });
         }
 
         public void CancelInvoke(string methodName)
