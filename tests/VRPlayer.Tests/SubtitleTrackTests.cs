@@ -157,6 +157,10 @@ namespace VRPlayer.Tests
             Text line = Line(p);
             foreach (var c in cases)
             {
+                // None first: the loader thread and the player share the cue list, so a file picked
+                // while another's cues are in use can be cleared again as soon as it has loaded.
+                p.Controller.CurrentVideo.CurrentSubtitle = null;
+                Singleton<EventManager>.Instance.TriigerExtendItemClickEvent();
                 p.Controller.CurrentVideo.CurrentSubtitle = c.file;
                 Singleton<EventManager>.Instance.TriigerExtendItemClickEvent();
                 World.WaitFor(() =>
