@@ -14,7 +14,6 @@ using VRPlayer.Constants;
 using VRPlayer.DataModels;
 using VRPlayer.GUIs;
 using VRPlayer.MedaiPlayer;
-using VRPlayer.Plugins;
 using VRStandardAssets.Utils;
 using Xunit;
 
@@ -232,13 +231,12 @@ namespace VRPlayer.Tests
         {
             BackendServer.Start();
             World.Reset();
-            DataServicePlugin.Instance.StopRefresh();
             string media = Directory.CreateTempSubdirectory("vrplayer-modes").FullName;
             foreach (string name in new[] { "a", "b", "c" })
             {
                 File.WriteAllText(Path.Combine(media, name + ".mp4"), BackendServer.Clip(name));
             }
-            Environment.SetEnvironmentVariable("VRPLAYER_MEDIA_DIR", media);
+            MainMenuBuilder.Media(media);
             PlayerPrefs.SetString(Path.Combine(media, "c.mp4") + ":RenderType", VideoRenderType.STEREO_OU);
             MainMenuBuilder.Build();
 

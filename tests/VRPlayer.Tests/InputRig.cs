@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using UnityEngine;
-using VRPlayer.Plugins;
 using VRPlayer.Scenes;
 using VRStandardAssets.Utils;
 
@@ -16,8 +14,7 @@ namespace VRPlayer.Tests
         /// </summary>
         public static MainMenuScene Scene()
         {
-            DataServicePlugin.Instance.StopRefresh();
-            Environment.SetEnvironmentVariable("VRPLAYER_MEDIA_DIR", Directory.CreateTempSubdirectory("vrplayer-media").FullName);
+            MainMenuBuilder.Media();
             Controller(new OVRInput.State());
             return MainMenuBuilder.Build().Scene;
         }

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using VRPlayer.DataModels;
 using VRPlayer.GUIs;
 using VRPlayer.MedaiPlayer;
-using VRPlayer.Plugins;
 using VRStandardAssets.Utils;
 using Xunit;
 
@@ -64,8 +63,7 @@ namespace VRPlayer.Tests
         private static MainMenuBuilder Open(string media, VideoBrowseStyle style = VideoBrowseStyle.FlatStyle)
         {
             World.Reset();
-            DataServicePlugin.Instance.StopRefresh();
-            Environment.SetEnvironmentVariable("VRPLAYER_MEDIA_DIR", media);
+            MainMenuBuilder.Media(media);
             VideoSourceManager.Instance.VideoBrowseStyle = style;
             return MainMenuBuilder.Build();
         }

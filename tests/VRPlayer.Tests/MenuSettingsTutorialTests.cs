@@ -8,7 +8,6 @@ using UnityEngine.UI;
 using VRPlayer.DataModels;
 using VRPlayer.GUIs;
 using VRPlayer.MedaiPlayer;
-using VRPlayer.Plugins;
 using VRStandardAssets.Utils;
 using Xunit;
 
@@ -24,8 +23,7 @@ namespace VRPlayer.Tests
         private static MainMenuBuilder Open(Action before = null, string media = null)
         {
             World.Reset();
-            DataServicePlugin.Instance.StopRefresh();
-            Environment.SetEnvironmentVariable("VRPLAYER_MEDIA_DIR", media ?? Directory.CreateTempSubdirectory("vrplayer-media").FullName);
+            MainMenuBuilder.Media(media);
             OVRInput.SetState(new OVRInput.State());
             before?.Invoke();
             return MainMenuBuilder.Build();
