@@ -132,9 +132,8 @@ namespace VRPlayer.Tests
             {
                 var m = Open();
                 AirPlayController panel = m.NavBar.AirPlayController;
-                // Five seconds of frames in real time, for the sockets: nothing is found.
-                int end = Time.frameCount + 300;
-                World.WaitFor(() => Time.frameCount >= end);
+                // Five seconds of frames for the sockets: nothing is found.
+                World.RunFramesInRealTime(300);
                 Assert.Empty(Rows(m));
                 Assert.False(panel.connectButton.GetComponent<BoxCollider>().enabled);
 
@@ -252,8 +251,7 @@ namespace VRPlayer.Tests
                 Assert.False(m.Top.breakAirPlay.activeSelf);
 
                 // The tab reloads its history, which holds this PC, and SSDP lists it again.
-                int end = Time.frameCount + 600;
-                World.WaitFor(() => Time.frameCount >= end);
+                World.RunFramesInRealTime(600);
                 Assert.Single(Rows(m));
                 Assert.False(AirPlay.AirPlayConnected());
 
@@ -300,8 +298,7 @@ namespace VRPlayer.Tests
                 Assert.Null(VideoSourceManager.Instance.ParseVideo);
 
                 // The link was given once: the next polls answer 5006.
-                int end = Time.frameCount + 420;
-                World.WaitFor(() => Time.frameCount >= end);
+                World.RunFramesInRealTime(420);
                 Assert.False(m.Scene.dialog.gameObject.activeSelf);
                 Assert.Null(VideoSourceManager.Instance.OutsideChain);
                 Assert.Null(VideoSourceManager.Instance.ParseVideo);

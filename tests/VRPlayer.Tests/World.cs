@@ -61,6 +61,13 @@ namespace VRPlayer.Tests
             Assert.True(condition(), "condition not met after " + seconds + " s");
         }
 
+        /// <summary>Runs the given number of frames in real time, for work on other threads that a test waits out.</summary>
+        public static void RunFramesInRealTime(int count)
+        {
+            int end = Time.frameCount + count;
+            WaitFor(() => Time.frameCount >= end);
+        }
+
         /// <summary>Gazes and clicks an object's interactive item, then runs frames.</summary>
         public static void Click(GameObject button, int frames = 1)
         {
