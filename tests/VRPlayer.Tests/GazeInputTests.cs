@@ -59,6 +59,13 @@ namespace VRPlayer.Tests
             Host.RunFrames(240);
             Assert.Equal(new[] { "over", "click", "out", "over", "out" }, log);
             Assert.Equal(0f, ring.fillAmount);
+
+            InputRig.Target("Next", new Vector3(5, 0, 0)).OnClick += () => log.Add("next click");
+            InputRig.Look(scene, Vector3.forward);
+            Host.RunFrames(60);
+            InputRig.Look(scene, Vector3.right); // straight on to the next target: its ring fills anew and ends full
+            World.Until(() => log.Contains("next click"), 200);
+            Assert.InRange(ring.fillAmount, 1f, 1.01f);
         }
 
         [Fact]
@@ -221,6 +228,20 @@ namespace VRPlayer.Tests
         }
 
         [Fact]
+        public void ControllerInUseAtStartThenDroppedLeavesTheReticleItsColour()
+        {
+            World.Reset();
+            PlayerPrefs.SetInt("SETTING_INTERACTION", 1);
+            MainMenuBuilder.Media();
+            OVRInput.SetState(new OVRInput.State { connected = OVRInput.Controller.RTrackedRemote });
+            Image reticle = CameraUI(MainMenuBuilder.Build().Scene, "GUIReticle").GetComponent<Image>();
+            Color shown = reticle.color;
+            Host.RunFrames(30);
+            InputRig.Controller(new OVRInput.State());
+            Assert.Equal(shown, reticle.color);
+        }
+
+        [Fact]
         public void RigRaycastersFollowTheHeadAndTheController()
         {
             World.Reset("VideoPlayer");
@@ -240,6 +261,7 @@ namespace VRPlayer.Tests
             Assert.Equal(4.5f, hand.transform.Find("Cylinder").localScale.z, 3);
             Assert.True(hand.transform.Find("Sphere").gameObject.activeSelf);
             Assert.Same(devices, VRDeviceManager.Instance);
+            Assert.Equal(1.4f, UnityEngine.VR.VRSettings.renderScale);
             Assert.True(duplicate == null);
 
             InputRig.Look(scene, Vector3.left);

@@ -141,8 +141,8 @@ namespace VRStandardAssets.Utils
                     break;
                 }
 
-                // The loop ends as soon as something else moves the state off PROGRESS, for
-                // example Reset setting CLEAR when OnOut is called.
+                // The loop ends as soon as the state is off PROGRESS, for example after a CLEAR
+                // finish below.
                 if (CurrentProgressState == ProgressState.CLEAR || CurrentProgressState == ProgressState.FULL || CurrentProgressState == ProgressState.DISABLE)
                 {
                     break;
@@ -216,16 +216,16 @@ namespace VRStandardAssets.Utils
         }
 
         /// <summary>
-        /// Returns the ring to CLEAR and empty, re-arms the page-end event and drops the
-        /// OnProgressFinish callback. Setting CLEAR also makes a running fill loop exit on its next
-        /// frame.
+        /// Returns the ring to CLEAR and empty, stops a running fill loop, re-arms the page-end
+        /// event and drops the OnProgressFinish callback.
         /// </summary>
         private void Reset()
         {
             IsExecEnd = false;
             CurrentProgressState = ProgressState.CLEAR;
             m_Image.fillAmount = 0;
-            StopCoroutine(UpdateProgressBar());
+            StopCoroutine("UpdateProgressBar");
+            m_CoroutineRunning = false;
             OnProgressFinish = null;
         }
 
@@ -285,7 +285,7 @@ namespace VRStandardAssets.Utils
             // its body up to the first yield at once, and the state check would otherwise end it
             // immediately.
             CurrentProgressState = ProgressState.PROGRESS;
-            StartCoroutine(UpdateProgressBar());
+            StartCoroutine("UpdateProgressBar");
             // In page mode, entering raises the next or previous event by IsPreNextPage; outside
             // page mode it raises OnPrePageOut.
             if (IsPageStatus)

@@ -3,7 +3,7 @@
  * on focus doubles its size and tints it. Every method returns early when HandleController reports
  * IsUseHandle, so the reticle is left untouched in handle mode. The transform, image, camera and
  * distance are plain properties that other code must assign. The baseline scale is captured lazily
- * in SetPosition when Start ran before they were set.
+ * in SetPosition, and the colour in SetFocusOn, when Start ran before they were set.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -42,8 +42,8 @@ namespace VRStandardAssets.Utils
         private void Start()                                
         {
             // When this returns early, originalScale stays zero, which SetPosition later treats as
-            // "not yet captured". originalColor keeps its default value, and SetFocusOn(false)
-            // would apply that value.
+            // "not yet captured". originalColor stays transparent black, which SetFocusOn treats
+            // the same way.
             if (VRPlayer.GUIs.HandleController.Instance.IsUseHandle || ReticleTransform == null || Image == null)
             {
                 return;
@@ -104,13 +104,17 @@ namespace VRStandardAssets.Utils
         /// <summary>
         /// Doubles the current scale on focus and keeps it on unfocus, so repeated focus calls
         /// compound until SetPosition rescales from the baseline. The colour switches between
-        /// FOCUS_ON_COLOR and the colour captured in Start.
+        /// FOCUS_ON_COLOR and the colour captured in Start or on the first call.
         /// </summary>
         public void SetFocusOn(bool focus)
         {
             if (IsPageStatus || VRPlayer.GUIs.HandleController.Instance.IsUseHandle || ReticleTransform == null || Image == null)
             {
                 return;
+            }
+            if (originalColor == new Color(0f, 0f, 0f, 0f))
+            {
+                originalColor = Image.color;
             }
             if (focus)
             {

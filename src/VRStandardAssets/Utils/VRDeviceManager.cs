@@ -1,7 +1,7 @@
 /*
- * Keeps one VRDeviceManager alive across scene loads and switches VR rendering on. Awake claims
- * the static instance or destroys a later duplicate's object. Instance falls back to a scene
- * search when it is read before any Awake has run.
+ * Keeps one VRDeviceManager alive across scene loads and switches VR rendering on at its render
+ * scale. Awake claims the static instance or destroys a later duplicate's object. Instance falls
+ * back to a scene search when it is read before any Awake has run.
  */
 using UnityEngine;
 using UnityEngine.VR;
@@ -61,16 +61,17 @@ namespace VRStandardAssets.Utils
             }
 
             // A duplicate also reaches this call, because Destroy is deferred to frame end, so
-            // VRSettings.enabled is set again on that path.
+            // VRSettings is set again on that path.
             SetupVR();
         }
 
         /// <summary>
-        /// Enable VR support.
+        /// Enable VR support and apply the render scale.
         /// </summary>
         private void SetupVR()
         {
             VRSettings.enabled = true;
+            VRSettings.renderScale = m_RenderScale;
         }
         #endregion
 
