@@ -83,9 +83,9 @@ namespace VRStandardAssets.Utils
             Ray raycast = new Ray(transform.position, transform.forward);
             RaycastHit hit;
 
-            // No length or layer mask is passed, so any collider at any range counts; maxDistance
-            // only sets the beam length on a miss.
-            bool bHit = Physics.Raycast(raycast, out hit);
+            // Any collider within maxDistance counts; beyond it, or on a miss, the beam is
+            // maxDistance long.
+            bool bHit = Physics.Raycast(raycast, out hit, maxDistance, Physics.DefaultRaycastLayers);
 
             float distance = maxDistance;
 
