@@ -144,6 +144,17 @@ namespace VRPlayer.Tests
             m.HotLinks.hotLinkMoreBtn.Click();
             World.WaitFor(() => Links(m).Length == 5 && !m.HotLinks.loading.activeSelf);
             Assert.Equal("Hot 1", Links(m)[0].title.text);
+            // Once the last answer's hide has run, More answered with no list keeps the links and
+            // hides the loading too.
+            Host.RunFrames(30);
+            BackendServer.Stop();
+            using (Garbage())
+            {
+                m.HotLinks.hotLinkMoreBtn.Click();
+                World.WaitFor(() => !m.HotLinks.loading.activeSelf);
+            }
+            BackendServer.Start();
+            Assert.Equal(5, Links(m).Length);
 
             ExpectToast(Links(m)[2].play);
             World.Click(Links(m)[1].play, 60);

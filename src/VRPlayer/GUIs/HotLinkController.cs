@@ -96,7 +96,11 @@ namespace VRPlayer.GUIs
 
     void OnHotLinkResult(HotLinkResult result)
     {
-      if(hotLinkItemPrefab == null || result == null){
+      if(hotLinkItemPrefab == null){
+        return;
+      }
+      StartCoroutine(DelayHideLoading());
+      if(result == null){
         return;
       }
       hotLinkResult = result;
@@ -124,7 +128,6 @@ namespace VRPlayer.GUIs
         item.UpdateUI(hotLink);
         hotLinkItems.Add(item);
       }
-      StartCoroutine(DelayHideLoading());
     }
     IEnumerator DelayHideLoading()
     {
