@@ -172,7 +172,9 @@ namespace VRPlayer.Tests
                     var m = Open(history);
                     World.WaitFor(() => AirPlay.AirPlayConnected() && Tiles<MainMenuVideoItem>(m).Length == 1);
                     Assert.Equal(pc.Location, AirPlay.ConnectedServer.address + "/config");
-                    Assert.Equal(history, PlayerPrefs.GetString("HISTORY_DEVICES_JSON"));
+                    // The PC used now moves to the end, as the most recent one.
+                    saved = HistoryDevices.CreateDevices(PlayerPrefs.GetString("HISTORY_DEVICES_JSON"));
+                    Assert.Equal(new[] { "http://127.0.0.1:20079/config", pc.Location }, saved.devices.Select(d => d.Location));
                 }
             }
         }
@@ -257,6 +259,14 @@ namespace VRPlayer.Tests
 
                 World.Click(m.NavBar.AirPlayController.connectButton.gameObject, 60);
                 World.WaitFor(() => AirPlay.AirPlayConnected() && Tiles<MainMenuVideoItem>(m).Length == 2);
+
+                // The panel, hidden and shown again meanwhile, takes the next break once.
+                var log = new StringWriter();
+                TextWriter console = Console.Out;
+                Console.SetOut(log);
+                World.Click(m.Top.breakAirPlay, 60);
+                Console.SetOut(console);
+                Assert.Single(log.ToString().Split('\n'), line => line.Trim() == "Umeng unity_airplay_break_connect");
             }
         }
 

@@ -103,6 +103,9 @@ namespace VRPlayer.GUIs
             // assigned in the inspector.
             this.httpUtil = GetComponent<HttpUtil>();
             this.ssdpUtil = GetComponent<SsdpUtil>();
+            VideoSourceManager.Instance.AirPlayDataService.OnMsgConnectSuccess += HandleConnectSuccess;
+            VideoSourceManager.Instance.AirPlayDataService.OnMsgConnectError += HandleConnectError;
+            VideoSourceManager.Instance.AirPlayDataService.OnBreakConnected += HandleBreakConnected;
         }
 
         void Start()
@@ -143,9 +146,6 @@ namespace VRPlayer.GUIs
             this.httpUtil.OnForceSearchProgress += HandleForceProgress;
             this.httpUtil.OnForceNewDevice += HandleForceNewDevice;
             this.httpUtil.OnHistoryDevice += HandleHistoryDevice;
-            VideoSourceManager.Instance.AirPlayDataService.OnMsgConnectSuccess += HandleConnectSuccess;
-            VideoSourceManager.Instance.AirPlayDataService.OnMsgConnectError += HandleConnectError;
-            VideoSourceManager.Instance.AirPlayDataService.OnBreakConnected += HandleBreakConnected;
 
             // A server the data service already knows about is selected and connected straight
             // away, before SSDP discovery begins.
@@ -175,6 +175,13 @@ namespace VRPlayer.GUIs
             this.httpUtil.OnForceNewDevice -= HandleForceNewDevice;
             this.httpUtil.OnHistoryDevice -= HandleHistoryDevice;
             ssdpUtil.StopSsdp();
+        }
+
+        private void OnDestroy()
+        {
+            VideoSourceManager.Instance.AirPlayDataService.OnMsgConnectSuccess -= HandleConnectSuccess;
+            VideoSourceManager.Instance.AirPlayDataService.OnMsgConnectError -= HandleConnectError;
+            VideoSourceManager.Instance.AirPlayDataService.OnBreakConnected -= HandleBreakConnected;
         }
 
         private void HandleBreakConnected(LocalStreamingServerConfig config)
@@ -224,11 +231,10 @@ namespace VRPlayer.GUIs
             }
             AirPlayDevice device = new AirPlayDevice();
             device.Location = selectedDeviceLocation;
-            // Contains keeps a device from being added twice, so reconnecting to a known server
-            // leaves the list unchanged.
-            if (!this.historyDevices.devices.Contains(device)) {
-                this.historyDevices.devices.Add(device);
-            }
+            // Removing it first keeps a device from being added twice, so reconnecting to a known
+            // server moves it to the end.
+            this.historyDevices.devices.Remove(device);
+            this.historyDevices.devices.Add(device);
             string json = HistoryDevices.ToJson(this.historyDevices);
             PlayerPrefs.SetString("HISTORY_DEVICES_JSON", json);
         }
