@@ -90,7 +90,7 @@ namespace VRPlayer.Constants{
 		//统计点击开关HotLInk次数
 		public const string UNITY_HOT_LINK_SWITCH= "unity_hot_link_switch";
 		//统计vr切换HotLink位置
-		public const string UNITY_HOT_LINK_POSITION = "unity_hot_link_switch";
+		public const string UNITY_HOT_LINK_POSITION = "unity_hot_link_position";
 		//打开中国地区
 		public const string UNITY_HOT_LINK_CHINA = "unity_hot_link_china";
 		public const string UNITY_HOT_LINK_NO_CHINA = "unity_hot_link_no_china";

@@ -92,6 +92,7 @@ namespace VRPlayer.GUIs
             } else {
                 Debug.Log(www.error);
             }
+            www.Dispose();
             yield break;
         }
 

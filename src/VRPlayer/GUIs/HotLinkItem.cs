@@ -107,7 +107,7 @@ namespace VRPlayer.GUIs
 
       var umeneMap = new Dictionary<string, string>();
       umeneMap.Add("position", Position + string.Empty);
-      Umeng.Event("unity_hot_link_switch", umeneMap);
+      Umeng.Event("unity_hot_link_position", umeneMap);
 
       if (LocaleLuaguageUtils.isCN())
       {

@@ -259,6 +259,18 @@ namespace VRPlayer.GUIs
 			if (switchInteractive != null) {
 				switchInteractive.OnClick -= HandleSwitchClick;
 			}
+			if (webHomeInteractive != null) {
+				webHomeInteractive.OnClick -= HandleWebHome;
+			}
+			if (webPrevInteractive != null) {
+				webPrevInteractive.OnClick -= HandleWebPrev;
+			}
+			if (webNextInteractive != null) {
+				webNextInteractive.OnClick -= HandleWebNext;
+			}
+			if (fileManagerInteractive != null) {
+				fileManagerInteractive.OnClick -= HandleFileManager;
+			}
 			if (Singleton<VideoSourceManager>.Instance != null && Singleton<VideoSourceManager>.Instance.AirPlayDataService != null) {
 				Singleton<VideoSourceManager>.Instance.AirPlayDataService.OnMsgConnectSuccess -= HandleConnectSuccess;
 			}
