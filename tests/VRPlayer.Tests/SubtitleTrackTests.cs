@@ -157,10 +157,6 @@ namespace VRPlayer.Tests
             Text line = Line(p);
             foreach (var c in cases)
             {
-                // None first: the loader thread and the player share the cue list, so a file picked
-                // while another's cues are in use can be cleared again as soon as it has loaded.
-                p.Controller.CurrentVideo.CurrentSubtitle = null;
-                Singleton<EventManager>.Instance.TriigerExtendItemClickEvent();
                 p.Controller.CurrentVideo.CurrentSubtitle = c.file;
                 Singleton<EventManager>.Instance.TriigerExtendItemClickEvent();
                 World.WaitFor(() =>
@@ -180,6 +176,23 @@ namespace VRPlayer.Tests
             Singleton<EventManager>.Instance.TriigerExtendItemClickEvent();
             World.WaitFor(() => Toast(p) == Translation.GetLanguage("SUBTITLE_LOAD_ERROR"));
             Assert.Equal("", line.text);
+        }
+
+        [Fact]
+        public void ASubtitlePickedWhileAnotherIsStillParsingStaysShown()
+        {
+            string slow = string.Concat(Enumerable.Range(1, 30000).Select(i => i + "\n00:00:00,000 --> 00:00:20,000\nSlow\n\n"));
+            Player p = Play(Folder(("slow.srt", Encoding.ASCII.GetBytes(slow)), ("quick.srt", Srt(Encoding.UTF8, "Quick", "00:00:00,000", "00:00:20,000"))));
+            p.Controller.Pause();
+            foreach (string file in new[] { "slow.srt", "quick.srt" })
+            {
+                p.Controller.CurrentVideo.CurrentSubtitle = file;
+                Singleton<EventManager>.Instance.TriigerExtendItemClickEvent();
+            }
+            Text line = Line(p);
+            World.WaitFor(() => line.text == "Quick");
+            World.RunFramesInRealTime(1200); // the slow file's parse ends meanwhile
+            Assert.Equal("Quick", line.text);
         }
 
         [Fact]

@@ -175,6 +175,7 @@ namespace VRPlayer.MedaiPlayer
                 }
                 isLoadSuccess = false;
                 isLoadError = false;
+                ResetSub();
                 thread = new Thread(LoadNetSubtitleImpl);
                 thread.Start(fileName);
             }
@@ -197,6 +198,7 @@ namespace VRPlayer.MedaiPlayer
                 {
                     return;
                 }
+                ResetSub();
                 thread = new Thread(LoadSubtitleImpl);
                 thread.Start(bytes);
             }
@@ -257,10 +259,16 @@ namespace VRPlayer.MedaiPlayer
             }
             try
             {
+                List<SubtitleItem> content;
                 using (Stream dStream = new MemoryStream(fileBytes))
                 {
-                    subTitleContent = subParser.ParseStream(dStream, detectedEncoding);
+                    content = subParser.ParseStream(dStream, detectedEncoding);
                 }
+                if (thread != Thread.CurrentThread)
+                {
+                    return;
+                }
+                subTitleContent = content;
                 isArbicSubtitle = IsArabicFixer();
             }
             catch
@@ -325,25 +333,38 @@ namespace VRPlayer.MedaiPlayer
             if (stream == null)
             {
                 isLoadError = true;
+                loadingSubtitle = false;
                 return;
             }
 
             Stream fileByteStream = new MemoryStream();
 
-            while ((nLen = stream.Read(buf, 0, buf.Length)) != 0)
+            try
             {
-                fileByteStream.Write(buf, 0, nLen);
-                if (isAscii)
+                while ((nLen = stream.Read(buf, 0, buf.Length)) != 0)
                 {
-                    isAscii = detector.isAscii(buf, nLen);
-                }
-                if (!isAscii && !hintDone)
-                {
-                    hintDone = detector.DoIt(buf, nLen, false);
+                    fileByteStream.Write(buf, 0, nLen);
+                    if (isAscii)
+                    {
+                        isAscii = detector.isAscii(buf, nLen);
+                    }
+                    if (!isAscii && !hintDone)
+                    {
+                        hintDone = detector.DoIt(buf, nLen, false);
+                    }
                 }
             }
-            stream.Close();
-            stream.Dispose();
+            catch
+            {
+                isLoadError = true;
+                loadingSubtitle = false;
+                return;
+            }
+            finally
+            {
+                stream.Close();
+                stream.Dispose();
+            }
 
             detector.DataEnd();
 
@@ -367,10 +388,16 @@ namespace VRPlayer.MedaiPlayer
 
             try
             {
+                List<SubtitleItem> content;
                 using (Stream dStream = fileByteStream)
                 {
-                    subTitleContent = subParser.ParseStream(dStream, detectedEncoding);
+                    content = subParser.ParseStream(dStream, detectedEncoding);
                 }
+                if (thread != Thread.CurrentThread)
+                {
+                    return;
+                }
+                subTitleContent = content;
                 isArbicSubtitle = IsArabicFixer();
             }
             catch
@@ -384,7 +411,7 @@ namespace VRPlayer.MedaiPlayer
                 return;
             }
             //Success here
-            FixSubtitleIndex();
+            needFixSubtitleIndex = true;
             loadingSubtitle = false;
         }
 
