@@ -185,6 +185,17 @@ namespace VRPlayer.Tests
         }
 
         [Fact]
+        public void OnTheWebTabWithNoParsedVideoThePlayerStartsWithNothingToPlay()
+        {
+            World.Reset("VideoPlayer");
+            VideoSourceManager.Instance.CurrentTabType = TabType.WEB;
+            Player p = Player.Build();
+            Host.RunFrames();
+            Assert.Null(p.Controller.CurrentVideo);
+            Assert.Equal(4.2f, p.Controller.dynamic2DVideoRender.transform.position.z);
+        }
+
+        [Fact]
         public void AFileThatCannotBeReadEndsInTheLoadFailedToast()
         {
             World.Reset("VideoPlayer");

@@ -218,8 +218,9 @@ namespace VRPlayer.Tests
             p.Press(p.Dark);
             World.Until(() => c.monoRenderer.activeSelf && !c.cinemaMonoRenderer.activeSelf, 20);
             Assert.Same(scenes.skybox[1], RenderSettings.skybox);
-            Assert.True(scenes.IsBlackType && scenes.darkSelected.activeSelf);
+            Assert.True(scenes.IsBlackType && scenes.darkSelected.activeSelf && c.recenterButton.activeSelf);
             Assert.False(scenes.cinema.activeSelf);
+            p.Press(p.Cinema);
             p.Press(p.Stars);
             Assert.Same(scenes.skybox[0], RenderSettings.skybox);
             Assert.True(scenes.starsSelected.activeSelf);
@@ -227,7 +228,7 @@ namespace VRPlayer.Tests
 
             p.Press(p.Home);
             Assert.False(scenes.gameObject.activeSelf || c.topSceneButton.IsShowSceensController);
-            Assert.True(c.topSceneButton.gameObject.activeSelf && c.lockButtons[0].activeSelf);
+            Assert.True(c.topSceneButton.gameObject.activeSelf && c.lockButtons[0].activeSelf && c.recenterButton.activeSelf);
         }
 
         [Fact]

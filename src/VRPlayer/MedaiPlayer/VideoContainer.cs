@@ -95,6 +95,7 @@ namespace VRPlayer.MedaiPlayer
 
         private void StartInvokeRepeatingShowHideHint()
         {
+            CancelInvoke("ShowHideHint");
             InvokeRepeating("ShowHideHint", 1, 0.2f);
         }
 

@@ -681,7 +681,7 @@ namespace VRPlayer.MedaiPlayer
             // update UI
             RenderUI();
 
-            if (lastRenderType != CurrentVideo.RenderType)
+            if (CurrentVideo != null && lastRenderType != CurrentVideo.RenderType)
             {
                 lastRenderType = CurrentVideo.RenderType;
                 playedSeconds = 0;
@@ -877,7 +877,7 @@ namespace VRPlayer.MedaiPlayer
                 return;
             }
 
-            if (CurrentVideo is LocalVideoMedia || (CurrentVideo is AirPlayVideoMedia) && !string.IsNullOrEmpty(CurrentVideo.HashValue))
+            if ((CurrentVideo is LocalVideoMedia || CurrentVideo is AirPlayVideoMedia) && !string.IsNullOrEmpty(CurrentVideo.HashValue))
             {
                 VideoMetadataWrapper.Instance.SendMetadata(CurrentVideo, playedSeconds);
             }
@@ -980,6 +980,7 @@ namespace VRPlayer.MedaiPlayer
             usedMonoRenderer = monoRenderer;
             usedStereoRendererSBS = stereoRenderer;
             usedStereoRendererOU = stereoRendererOU;
+            recenterButton.gameObject.SetActive(true);
             screenAdjustButton.SetActive(true);
             videoProjectionPanel.gameObject.SetActive(true);
         }
@@ -993,6 +994,7 @@ namespace VRPlayer.MedaiPlayer
             usedMonoRenderer = monoRenderer;
             usedStereoRendererSBS = stereoRenderer;
             usedStereoRendererOU = stereoRendererOU;
+            recenterButton.gameObject.SetActive(true);
             screenAdjustButton.SetActive(true);
             videoProjectionPanel.gameObject.SetActive(true);
         }
@@ -1080,7 +1082,7 @@ namespace VRPlayer.MedaiPlayer
         {
             if (CurrentVideo != null)
             {
-                double percent = playedSeconds / CurrentVideo.Duration * 1000;
+                double percent = playedSeconds / CurrentVideo.Duration * 1000 * 100;
 
                 string unity_play_video = "unity_player_video";
                 var parameters = new Dictionary<string, string>();

@@ -315,8 +315,8 @@ namespace VRPlayer.MedaiPlayer
             if (IsFlatStyle)
             {
                 VideoCategory currentCategory = this.GetCurrentVideoCategory;
-                // Only the upper bound is checked; an Index at or past the end yields null.
-                return (this.Index < currentCategory.Data.Count) ? currentCategory.Data[this.Index] : null;
+                // Only Index's upper bound is checked; no category, or an Index at or past the end, yields null.
+                return (currentCategory != null && this.Index < currentCategory.Data.Count) ? currentCategory.Data[this.Index] : null;
             }
             else
             {
@@ -529,7 +529,7 @@ namespace VRPlayer.MedaiPlayer
             get
             {
                 // In flat style, Index > 0 is the only test applied here.
-                if (IsExternalVideoType)
+                if (IsExternalVideoType || IsParseVideoType)
                 {
                     return false;
                 }
