@@ -166,7 +166,10 @@ namespace VRPlayer.MedaiPlayer
                 this.oldDevicesCount = this.devices.Count;
                 if (this.OnForceNewDevice != null)
                 {
-                    OnForceNewDevice(this.devices);
+                    lock (this.lockObj)
+                    {
+                        OnForceNewDevice(this.devices);
+                    }
                 }
             }
 
@@ -175,7 +178,10 @@ namespace VRPlayer.MedaiPlayer
                 this.isHistories = false;
                 if (this.OnHistoryDevice != null)
                 {
-                    OnHistoryDevice(this.devices);
+                    lock (this.lockObj)
+                    {
+                        OnHistoryDevice(this.devices);
+                    }
                 }
             }
         }
@@ -192,8 +198,7 @@ namespace VRPlayer.MedaiPlayer
                     HttpWebResponse response = request.GetResponse() as HttpWebResponse;
                     if (response == null)
                     {
-                        Interlocked.Increment(ref threadExecutedIndex);
-                        if (threadExecutedIndex == httpStep && eventX != null)
+                        if (Interlocked.Increment(ref threadExecutedIndex) == httpStep && eventX != null)
                         {
                             eventX.Set();
                         }
@@ -226,13 +231,13 @@ namespace VRPlayer.MedaiPlayer
                             }
                         }
                     }
+                    response.Close();
                 }
             }
             catch (Exception)
             {
             }
-            Interlocked.Increment(ref threadExecutedIndex);
-            if (threadExecutedIndex == httpStep && eventX != null)
+            if (Interlocked.Increment(ref threadExecutedIndex) == httpStep && eventX != null)
             {
                 eventX.Set();
             }
