@@ -129,8 +129,8 @@ namespace VRPlayer.MedaiPlayer
                 {
                     byte[] buffer = new byte[8000];
                     EndPoint ep = new IPEndPoint(IPAddress.Any, SsdpUtil.multicastPort);
-                    socket.ReceiveFrom(buffer, ref ep);
-                    string str = Encoding.UTF8.GetString(buffer);
+                    int count = socket.ReceiveFrom(buffer, ref ep);
+                    string str = Encoding.UTF8.GetString(buffer, 0, count);
                     string location = GetLocation(str);
                     Address(location);
                 }
@@ -154,12 +154,12 @@ namespace VRPlayer.MedaiPlayer
                         list.Add(location);
                     }
                 }
-                string resultLine = list.Where<string>((Func<string, bool>) (lin => lin.ToLower().StartsWith("location:"))).First<string>();
+                string resultLine = list.Where<string>((Func<string, bool>) (lin => lin.ToLower().StartsWith("location:"))).FirstOrDefault<string>();
                 if (!string.IsNullOrEmpty(resultLine))
                 {
                     if ((Devices.Count == 0 || Devices.Where<AirPlayDevice>(d => d.Location == resultLine).FirstOrDefault<AirPlayDevice>() == null))
                                         {
-                                            string str2 = resultLine.Replace("LOCATION: ", string.Empty);
+                                            string str2 = resultLine.Substring("location:".Length).Trim();
 
                                             return str2;
                                         }
