@@ -125,6 +125,38 @@ namespace VRPlayer.Tests
         }
 
         [Fact]
+        public void FeaturedPagesStayWithTheirTabWhenTabsChangeOrFailAndAFailedTabLoadsWhenPickedAgain()
+        {
+            var m = Open(1);
+            World.WaitFor(() => TabItems(m).Length == 2);
+            // While Nature's first page comes, the featured button asks for the same categories again.
+            TabCategories first = Samples.TabCategories;
+            World.Click(m.NavBar.local, 0);
+            World.Click(m.NavBar.sample, 0);
+            World.WaitFor(() => Samples.TabCategories != first && Tiles(m).Length == 12);
+            Assert.Equal(2, TabItems(m).Length);
+
+            // City's first page fails with the backend down, and loads when City is picked again.
+            BackendServer.Stop();
+            World.Click(TabItems(m)[1].gameObject, 0);
+            var clock = Stopwatch.StartNew();
+            World.WaitFor(() => clock.Elapsed.TotalSeconds > 1.5);
+            BackendServer.Start();
+            World.Click(TabItems(m)[0].gameObject, 0);
+            World.Click(TabItems(m)[1].gameObject, 0);
+            // City's first page, and then Nature's next page, come after the other tab is picked.
+            World.Click(TabItems(m)[0].gameObject, 0);
+            World.WaitFor(() => !m.NavBar.loadingArea.activeSelf);
+            Assert.Equal(36, Samples.CurrentCategory.Data.Count);
+            World.Click(m.Center.NextPage, 0);
+            World.Click(TabItems(m)[1].gameObject, 0);
+            World.WaitFor(() => !m.NavBar.loadingArea.activeSelf);
+            Assert.Equal(5, Samples.CurrentCategory.Data.Count);
+            World.Click(TabItems(m)[0].gameObject, 0);
+            Assert.Equal(40, Samples.CurrentCategory.Data.Count);
+        }
+
+        [Fact]
         public void FoundTabListsHotLinksPageByPageAndPlaysTheParsedOne()
         {
             Directory.CreateDirectory(BackendServer.TutorialMedia);
@@ -224,6 +256,23 @@ namespace VRPlayer.Tests
             Assert.Equal("HD", label.videoDefinitionButton.text);
             Assert.Equal(1f, right.buttonHD.GetComponentInChildren<CanvasGroup>().alpha);
             Assert.Equal(0.5f, right.buttonFHD.GetComponentInChildren<CanvasGroup>().alpha);
+        }
+
+        [Fact]
+        public void ATutorialWithOnly4KSourcesOpensThePlayerWhichReportsTheLoadFailure()
+        {
+            World.Reset();
+            var video = JsonUtility.FromJson<NoviceVideoMedia>("{\"title\":\"Guide\",\"duration\":120,\"render_type\":0,\"sources\":[{\"url\":\"" + BackendServer.Url + "g.mp4\",\"quality\":4,\"width\":3840,\"height\":2160}]}");
+            video.InitJsonConvertDefaultSource();
+            VideoSourceManager.Instance.NoviceHelpVideo = video;
+            PlayerPrefs.SetString("NOVICEING", "NOVICEING");
+            SceneManager.LoadScene("VideoPlayer");
+            Host.RunFrames();
+            Player p = Player.Build(x => Definitions(x, out _));
+            p.Load();
+            Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.ERROR, p.Media.GetCurrentState());
+            // The start goes on past the tutorial's definition and puts the screen at its distance.
+            Assert.Equal(4.2f, p.Controller.dynamic2DVideoRender.transform.position.z);
         }
 
         [Fact]

@@ -77,8 +77,8 @@ namespace VRPlayer.DataModels
             get
             {
                 // Follows whichever source is current, so the PlayerPrefs keys change when
-                // `SetDefinition` switches source.
-                return CurrentSource.url;
+                // `SetDefinition` switches source. Without a current source it is the stored path.
+                return CurrentSource != null ? CurrentSource.url : path;
             }
         }
 

@@ -127,6 +127,7 @@ namespace VRPlayer.DataModels {
             if (www.isError) {
                 Debug.Log(www.error);
             }
+            www.Dispose();
         }
 
         private string FEATURED_VIDEO {
@@ -147,6 +148,9 @@ namespace VRPlayer.DataModels {
 
             yield return www;
 
+            if (!String.IsNullOrEmpty(www.error) || String.IsNullOrEmpty(www.text)) {
+                yield break;
+            }
             var video = JsonUtility.FromJson<NoviceVideoMedia>(www.text);
             video.InitJsonConvertDefaultSource();
 
@@ -172,7 +176,8 @@ namespace VRPlayer.DataModels {
         }
 
         private IEnumerator _RequestNextPageData() {
-            if (SamplesDictionary[CurrentTabCatetory] == null || string.IsNullOrEmpty(SamplesDictionary[CurrentTabCatetory].Next)) {
+            var tab = CurrentTabCatetory;
+            if (SamplesDictionary[tab] == null || string.IsNullOrEmpty(SamplesDictionary[tab].Next)) {
                 yield break;
             }
 
@@ -180,11 +185,11 @@ namespace VRPlayer.DataModels {
                 OnMsgStartRefresh(MessageWrapper.Create(TabType.SAMPLE));
             }
 
-            var www = new WWW(SamplesDictionary[CurrentTabCatetory].Next);
+            var www = new WWW(SamplesDictionary[tab].Next);
             yield return www;
 
             var sampleVideos = SampleVideos.CreateFromJSON(www.text);
-            AddSampleVideosToCategory(CurrentTabCatetory, sampleVideos);
+            AddSampleVideosToCategory(tab, sampleVideos);
 
             if (null != OnMsgRefreshCompleted) {
                 OnMsgRefreshCompleted(MessageWrapper.Create(TabType.SAMPLE));
@@ -196,12 +201,13 @@ namespace VRPlayer.DataModels {
                 OnMsgStartLoad(MessageWrapper.Create(TabType.SAMPLE));
             }
 
-            if (CurrentTabCatetory == null || CurrentTabCatetory.ids == null || CurrentTabCatetory.ids.Count == 0) {
+            var tab = CurrentTabCatetory;
+            if (tab == null || tab.ids == null || tab.ids.Count == 0) {
                 yield break;
             }
 
             string ids = string.Empty;
-            foreach (var id in CurrentTabCatetory.ids) {
+            foreach (var id in tab.ids) {
                 ids = ids + id + ",";
             }
             ids = ids.Substring(0, ids.Length - 1);
@@ -210,13 +216,16 @@ namespace VRPlayer.DataModels {
             var www = new WWW(categoryVideosUri.AbsoluteUri);
             yield return www;
 
-            InitSamplesDictionary(CurrentTabCatetory);
-
             var sampleVideos = SampleVideos.CreateFromJSON(www.text);
-            var totalPage = (int)Math.Ceiling(Convert.ToDecimal(sampleVideos.count * 1.0f / PageCanvas.MAX_VIDEO_ITEM_COUNT));
-            SamplesDictionary[CurrentTabCatetory].PageCount = totalPage < TabCategories.max_page_num ? totalPage : TabCategories.max_page_num;
+            if (!String.IsNullOrEmpty(www.error) || sampleVideos == null) {
+                yield break;
+            }
+            InitSamplesDictionary(tab);
 
-            AddSampleVideosToCategory(CurrentTabCatetory, sampleVideos);
+            var totalPage = (int)Math.Ceiling(Convert.ToDecimal(sampleVideos.count * 1.0f / PageCanvas.MAX_VIDEO_ITEM_COUNT));
+            SamplesDictionary[tab].PageCount = totalPage < TabCategories.max_page_num ? totalPage : TabCategories.max_page_num;
+
+            AddSampleVideosToCategory(tab, sampleVideos);
 
             if (null != OnMsgLoadDataSuccess) {
                 OnMsgLoadDataSuccess(MessageWrapper.Create(TabType.SAMPLE));

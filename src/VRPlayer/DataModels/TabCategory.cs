@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System;
 
 namespace VRPlayer.DataModels {
@@ -12,7 +13,7 @@ namespace VRPlayer.DataModels {
 		public string category_name;
 
 		protected bool Equals(TabCategory other) {
-			return Equals(ids, other.ids) && string.Equals(category_name, other.category_name);
+			return (ids == null ? other.ids == null : other.ids != null && ids.SequenceEqual(other.ids)) && string.Equals(category_name, other.category_name);
 		}
 
 		public override bool Equals(object obj) {
@@ -30,7 +31,7 @@ namespace VRPlayer.DataModels {
 
 		public override int GetHashCode() {
 			unchecked {
-				return ((ids != null ? ids.GetHashCode() : 0) * 397) ^ (category_name != null ? category_name.GetHashCode() : 0);
+				return ((ids != null ? string.Join(",", ids).GetHashCode() : 0) * 397) ^ (category_name != null ? category_name.GetHashCode() : 0);
 			}
 		}
 	}

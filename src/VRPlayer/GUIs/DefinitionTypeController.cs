@@ -50,7 +50,7 @@ namespace VRPlayer.GUIs
         private void Update()
         {
             var video = videoPlayController.CurrentVideo;
-            if (video is NoviceVideoMedia && ((NoviceVideoMedia)video).Sources != null)
+            if (video is NoviceVideoMedia && ((NoviceVideoMedia)video).CurrentSource != null)
             {
                 var novice = (NoviceVideoMedia)video;
                 videoDefinitionButton.gameObject.SetActive(true);

@@ -790,7 +790,7 @@ namespace VRPlayer.MedaiPlayer
             mediaPlayCtrl.Play();
             RenderUI();
 
-            if (CurrentVideo is NoviceVideoMedia)
+            if (CurrentVideo is NoviceVideoMedia && ((NoviceVideoMedia)CurrentVideo).CurrentSource != null)
             {
                 lastDefinitionType = ((NoviceVideoMedia)CurrentVideo).CurrentSource.quality;
             }
