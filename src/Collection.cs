@@ -1,6 +1,6 @@
 /*
  * Keeps favourite video paths in a lazily created singleton that maps each path to 1 or 2. The map
- * is stored in a binary file under streamingAssetsPath: an Int32 count, then that many pairs of a
+ * is stored in a binary file under persistentDataPath: an Int32 count, then that many pairs of a
  * length-prefixed string and an Int32. The constructor loads the file once. Every Collect or
  * NotCollect rewrites the whole file, even when nothing changed.
  */
@@ -13,8 +13,8 @@ public class Collection {
     private Dictionary<string, int> collections;
     // 1 for local
     // 2 for remote
-    private string dirPath = Application.streamingAssetsPath;
-    private string filePath = Application.streamingAssetsPath + "/" + "collects";
+    private string dirPath = Application.persistentDataPath;
+    private string filePath = Application.persistentDataPath + "/" + "collects";
 
     public static Collection Instance
     {
@@ -100,9 +100,9 @@ public class Collection {
         }
         if (!this.collections.ContainsKey(path))
         {
-            // The kind is fixed when the path is collected: 1 if a file exists at that path then,
-            // otherwise 2. A duplicate path keeps its first value.
-            this.collections.Add(path, File.Exists(path) ? 1: 2);
+            // The kind is fixed when the path is collected: 1 if a file or folder exists at that path
+            // then, otherwise 2. A duplicate path keeps its first value.
+            this.collections.Add(path, File.Exists(path) || Directory.Exists(path) ? 1: 2);
         }
         this.Save();
     }

@@ -140,6 +140,11 @@ namespace UnityEngine
             get { return Folder("StreamingAssets"); }
         }
 
+        public static string persistentDataPath
+        {
+            get { return Folder("files"); }
+        }
+
         public static SystemLanguage systemLanguage
         {
             get

@@ -124,7 +124,8 @@ namespace VRPlayer.Tests
             Assert.Equal("NotCollected", scene.Row("Beta").Collect.sprite.name);
 
             FileManagerScene.ReloadCollection();
-            Assert.True(File.Exists(Path.Combine(dataDir, "StreamingAssets", "collects")));
+            // Kept with the app's own files, as the streaming assets are read-only on the device.
+            Assert.True(File.Exists(Path.Combine(dataDir, "files", "collects")));
             Assert.True(Collection.Instance.IsCollected(alpha));
 
             scene.ClickCollect("Alpha");
