@@ -60,6 +60,9 @@ namespace VRPlayer.DataModels{
 			this.ConnectedServer = LocalStreamingServerConfig.CreateFromJSON (www.text);
             if (this.ConnectedServer == null)
             {
+                if (OnMsgConnectError != null) {
+                    OnMsgConnectError (MessageWrapper.Create (TabType.AIRPLAY));
+                }
                 yield break;
             }
 			if (this.OnMsgConnectSuccess != null) {
@@ -429,7 +432,7 @@ namespace VRPlayer.DataModels{
             }
             set
             {
-                this.duration = value;
+                this.duration = value / 1000;
             }
         }
 

@@ -164,7 +164,7 @@ namespace VRPlayer.DataModels
             }
             //请求成功  解析JSON
             PlayModeResult playModeResult = PlayModeResult.CreateFromJSON(www.text);
-            if (playModeResult == null)
+            if (playModeResult == null || playModeResult.result.Count == 0)
             {
                 yield break;
             }

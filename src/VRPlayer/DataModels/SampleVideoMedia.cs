@@ -1,7 +1,7 @@
 /*
  * Sample video built from fields such as `title`, `thumb` and `url`. The name, thumbnail and path
  * map directly onto them, so PlayerPrefs keys and equality follow `url`. The duration is read
- * scaled by 1000 (95 reads as 95000), and the setter stores it unscaled.
+ * scaled by 1000 (95 reads as 95000), and the setter scales it back.
  */
 using System;
 using UnityEngine;
@@ -57,7 +57,7 @@ namespace VRPlayer.DataModels
             }
             set
             {
-                duration = value;
+                duration = value / 1000;
             }
         }
     }

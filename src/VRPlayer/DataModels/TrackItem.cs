@@ -28,6 +28,7 @@ namespace VRPlayer.DataModels {
 
                 int index = videoTrackInfo.Call<int>("getIndex");
                 string infoInline = videoTrackInfo.Call<string>("getInfoInline");
+                videoTrackInfo.Dispose();
 
                 TrackItem item = new TrackItem(index, infoInline);
                 items.Add(item);
