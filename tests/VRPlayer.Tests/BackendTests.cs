@@ -224,6 +224,11 @@ namespace VRPlayer.Tests
             Assert.Equal("HD", label.videoDefinitionButton.text);
             Assert.Equal(1f, right.buttonHD.GetComponentInChildren<CanvasGroup>().alpha);
             Assert.Equal(0.5f, right.buttonFHD.GetComponentInChildren<CanvasGroup>().alpha);
+
+            // A video with other definitions lists its own from the top.
+            p.Controller.CurrentVideo = JsonUtility.FromJson<NoviceVideoMedia>("{\"sources\":[{\"quality\":1},{\"quality\":0}]}");
+            right.ActiveDefinition();
+            Assert.Equal((0.1f, 0.05f), (right.buttonLD.transform.localPosition.y, right.buttonSD.transform.localPosition.y));
         }
 
         [Fact]

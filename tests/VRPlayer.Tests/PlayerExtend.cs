@@ -41,7 +41,7 @@ namespace VRPlayer.Tests
             extend.extendTitle = Add<Text>("Extend Title", panel);
             ExtendCanvas canvas = extend.extendCanvas;
             canvas.scrollCanvasGroup = Add<CanvasGroup>("Scroll", canvas.gameObject);
-            canvas.scrollbarImage = Add<Image>("Scrollbar", canvas.scrollCanvasGroup.gameObject);
+            canvas.scrollbarImage = Add<Image>("Scrollbar", canvas.scrollCanvasGroup.gameObject, true, typeof(RectTransform));
             canvas.listItemPrefab = ListItemPrefab();
 
             Subtitles.subtitleButton.gameObject.AddComponent<CanvasGroup>();

@@ -189,6 +189,15 @@ namespace VRPlayer.Tests
             Assert.Equal((int)RENDER_LAYER.BOTH, left.layer);
             Assert.False(right.activeSelf || down.activeSelf);
             Assert.True(rig.LeftOnBothEyes);
+            // Single eye off keeps the swap; swap off keeps single eye on both eyes.
+            p.Press(p.Single);
+            Assert.Equal(((int)RENDER_LAYER.RIGHT, (int)RENDER_LAYER.LEFT, true), (left.layer, right.layer, right.activeSelf));
+            Assert.True(rig.usePerEyeCameras);
+            p.Press(p.Single);
+            p.Press(p.Swap);
+            Assert.Equal((int)RENDER_LAYER.BOTH, left.layer);
+            Assert.True(rig.usePerEyeCameras && !rig.EyesSwapped);
+            p.Press(p.Swap);
 
             p.Press(p.VRReset);
             Assert.Equal(1f, c.monoRenderer.transform.localScale.x);

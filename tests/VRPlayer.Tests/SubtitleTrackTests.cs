@@ -6,6 +6,7 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using VRPlayer.GUIs;
 using VRPlayer.i18n;
 using Xunit;
 
@@ -123,6 +124,19 @@ namespace VRPlayer.Tests
             Assert.False(p.ExtendPanel.gameObject.activeSelf);
             Assert.True(p.ControllerUI.activeSelf);
             Assert.False(p.Controller.IsSecondMenu);
+        }
+
+        [Fact]
+        public void ALongListShowsSixItemsAndLookingDownScrollsToTheRest()
+        {
+            Player p = Play(Folder(Enumerable.Range(1, 7).Select(i => ("s" + i + ".srt", Srt(Encoding.UTF8, "Line"))).ToArray()));
+            p.ShowControls();
+            p.Press(p.CC);
+            World.Until(() => p.Subtitles.subtitleCanvas.GetComponentsInChildren<ExtendListItem>(true).Length == 8, 20);
+            Assert.Equal("None|s1.srt|s2.srt|s3.srt|s4.srt|s5.srt", Names(p));
+            p.Head(60, 0);
+            Host.RunFrames(10);
+            Assert.Equal("s2.srt|s3.srt|s4.srt|s5.srt|s6.srt|s7.srt", Names(p));
         }
 
         [Fact]

@@ -226,7 +226,7 @@ namespace VRPlayer.GUIs {
 			item.SetTrackIndex(trackIndex);
 			item.gameObject.transform.SetParent(gameObject.transform, false);
 			item.gameObject.transform.localPosition = ComputeItemPosition(computeItemPositionIndex);
-			item.gameObject.SetActive(true);
+			item.gameObject.SetActive(m_OldLowerIndex <= computeItemPositionIndex && computeItemPositionIndex <= m_OldUpperIndex);
 			itemList.Add(item);
 		}
 

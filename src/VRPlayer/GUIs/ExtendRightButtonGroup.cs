@@ -157,6 +157,8 @@ using PluginUtils;
 					button4k.gameObject.SetActive (true);
 				}
 			}
+			mLocaiton = new Vector3 (0, 0.1f);
+			ldTransform = sdTransform = hdTransform = fhdTransform = _4kTransform = false;
 			if (buttonLD.IsActive () && !ldTransform) {
 				buttonLD.gameObject.transform.SetParent(gameObject.transform, false);
 				buttonLD.gameObject.transform.localPosition = mLocaiton;

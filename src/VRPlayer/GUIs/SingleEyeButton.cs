@@ -73,7 +73,7 @@ namespace VRPlayer.GUIs
 
         private void SwapLayer(GameObject left, GameObject right)
         {
-            left.layer = IsNowSingle? (int)RENDER_LAYER.BOTH : (int)RENDER_LAYER.LEFT;
+            left.layer = IsNowSingle? (int)RENDER_LAYER.BOTH : SwapEyeButton.IsNowSwaped ? (int)RENDER_LAYER.RIGHT : (int)RENDER_LAYER.LEFT;
             right.SetActive(!IsNowSingle);
         }
 
@@ -117,7 +117,7 @@ namespace VRPlayer.GUIs
 
             SwapLayer(dLeft, dRight);
 
-            cameraRig.usePerEyeCameras = IsNowSingle;
+            cameraRig.usePerEyeCameras = IsNowSingle || SwapEyeButton.IsNowSwaped;
             cameraRig.ChangeToLeft(IsNowSingle);
             Select.SetActive(IsNowSingle);
             Notice.SetActive(!IsNowSingle);

@@ -66,7 +66,7 @@ namespace VRPlayer.GUIs
         private void SwapLayer(GameObject left,GameObject right) 
         {
             right.layer = IsNowSwaped ? (int)RENDER_LAYER.LEFT : (int)RENDER_LAYER.RIGHT;
-            left.layer = IsNowSwaped ?  (int)RENDER_LAYER.RIGHT : (int)RENDER_LAYER.LEFT;
+            left.layer = SingleEyeButton.IsNowSingle ? (int)RENDER_LAYER.BOTH : IsNowSwaped ?  (int)RENDER_LAYER.RIGHT : (int)RENDER_LAYER.LEFT;
         }
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace VRPlayer.GUIs
 
             SwapLayer(dLeft, dRight);
 
-            cameraRig.usePerEyeCameras = IsNowSwaped;
+            cameraRig.usePerEyeCameras = IsNowSwaped || SingleEyeButton.IsNowSingle;
 
             cameraRig.ChangeLeftAndRight(IsNowSwaped);
             Select.SetActive(IsNowSwaped);
