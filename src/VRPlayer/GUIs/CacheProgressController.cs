@@ -90,6 +90,8 @@ namespace VRPlayer.GUIs
         private void CompletedLoaded()
         {
             StopCoroutine("UpdatePercent");
+            StopCoroutine("ShowToast");
+            isLoadFailed = false;
             loadingPercent = 100;
             UpdateHint(loadingPercent);
             loadingPercent = 0;

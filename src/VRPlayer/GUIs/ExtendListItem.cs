@@ -50,6 +50,7 @@ namespace VRPlayer.GUIs {
 
 		void Start() {
 			nameText.text = Name;
+			m_TextWidth = nameText.preferredWidth;
 		}
 
 		void OnEnable () {

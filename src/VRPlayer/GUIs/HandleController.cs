@@ -58,9 +58,7 @@ namespace VRPlayer.GUIs {
                 PlayerPrefs.SetInt("FIRST_HANDLE_MODE", 1);
                 PlayerPrefs.SetInt("SETTING_INTERACTION", 1);
                 HandleCanBeUsed();
-            }
-
-            if (isUseHandle && PlayerPrefs.GetInt("SETTING_INTERACTION", 0) == 1) {
+            } else if (isUseHandle && PlayerPrefs.GetInt("SETTING_INTERACTION", 0) == 1) {
                 HandleCanBeUsed();
             }
 

@@ -21,6 +21,7 @@ namespace VRPlayer.GUIs
         {
             canvas.alpha = 1;
             text.text = content;
+            StopAllCoroutines();
             StartCoroutine(FadeOut());
         }
 

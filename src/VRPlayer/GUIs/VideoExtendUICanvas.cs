@@ -175,6 +175,9 @@ namespace VRPlayer.GUIs
 			
 			renderExtRightActivate = false;
 			renderExtBottomActivate = false;
+			extendingRightRenderPanel = false;
+			extendingBottomRenderPanel = false;
+			extendControllerUIFinish = false;
 			
 			extendRightUIPanel.ResetAll();
 			extendBottomUIPanel.ResetAll();

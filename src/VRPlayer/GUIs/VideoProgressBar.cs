@@ -45,7 +45,7 @@ namespace VRPlayer.GUIs
 		private void RenderUI()
 		{
 			// Progress bar change according to seekPosition
-			float progress = ((float)seekPosition / (float)videoDuration);
+			float progress = videoDuration > 0 ? ((float)seekPosition / (float)videoDuration) : 0f;
 			if (progress > 1.0f) {
 				progress = 1.0f;
 			}

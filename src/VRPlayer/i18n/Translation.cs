@@ -446,7 +446,7 @@ namespace VRPlayer.i18n
         {
             {"TAP_TO_REPOSITION", "Tap to Reposition"},
             {"LOAD_FAILED", "Le chargement a échoué. Vérifiez le réseau et réessayez"},
-            {"AUDIO_TRACK_LOAD_SUCCESS", "Untertitel erfolgreich geladen"},
+            {"AUDIO_TRACK_LOAD_SUCCESS", "Changement réussi"},
             {"SUBTITLE_LOAD_SUCCESS", "Sous-titre chargé avec succès"},
             {"SUBTITLE_LOAD_ERROR", "Le chargement a échoué"},
             {"SUBTITLES", "Sous-titre"},
