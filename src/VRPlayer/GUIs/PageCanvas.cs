@@ -263,7 +263,7 @@ namespace VRPlayer.GUIs
                 VideoFolder videoFolder = GetFolderAtIndex(outerDataIndex);
                 if (videoFolder == null)
                 {
-                    Destroy(folderItem);
+                    Destroy(folderItem.gameObject);
                     return;
                 }
                 folderItem.PopupPosition = PageInfo.ItemTransform.PopupPositionItems[innerItemIndex];
@@ -276,7 +276,7 @@ namespace VRPlayer.GUIs
                 BaseVideoMedia videoMedia = GetVideoAtIndex(outerDataIndex);
                 if (videoMedia == null)
                 {
-                    Destroy(videoItem);
+                    Destroy(videoItem.gameObject);
                     return;
                 }
                 videoItem.SetMediaVideo(videoMedia);
