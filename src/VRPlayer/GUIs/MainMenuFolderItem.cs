@@ -109,6 +109,7 @@ namespace VRPlayer.GUIs {
 
 		public void SetVideoFolder(VideoFolder folder) {
 			this.videoFolder = folder;
+			loadedIndex = 0;
 			nameTitle.text = StringUtils.GetTitleAbbreviate(Uri.UnescapeDataString(videoFolder.FolderName), FOLDER_TITLE_MAX_LENGTH);
 		}
 

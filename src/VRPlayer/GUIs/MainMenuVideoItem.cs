@@ -68,6 +68,7 @@ namespace VRPlayer.GUIs {
 				return;
 			}
 			this.videoMedia = video;
+			isRendered = false;
 
 			nameTitle.text = StringUtils.GetTitleAbbreviateForTwoLines(Uri.UnescapeDataString(video.Name), 
 			                                                           VIDEO_TITLE_MAX_LENGTH_IN_ONE_LINE, 
@@ -77,6 +78,9 @@ namespace VRPlayer.GUIs {
 
 		public void StopUpdateThumbnail() {
 			StopCoroutine("UpdateThumbnailAndDuration");
+			if (www != null) {
+				www.Dispose();
+			}
 			www = null;
 		}
 
@@ -95,16 +99,17 @@ namespace VRPlayer.GUIs {
 				yield return null;
 			}
 
-			Texture2D tex = new Texture2D (4, 4, TextureFormat.DXT1, false);
 			if (www == null) {
 				yield break;
 			}
+			Texture2D tex = new Texture2D (4, 4, TextureFormat.DXT1, false);
 			if (String.IsNullOrEmpty(www.error)) {
 				www.LoadImageIntoTexture(tex);
 			}
 			if((!String.IsNullOrEmpty(www.error)) || ((path.StartsWith("http://") || path.StartsWith("https://")) && 
 			                      (!www.responseHeaders.ContainsKey("STATUS") || !www.responseHeaders["STATUS"].Contains("200")))
 			   || (tex.width == 8 && tex.height == 8)) {
+				Destroy(tex);
 				yield return videoMedia.Thumbnail = null;
 			} else {
 				yield return videoMedia.Thumbnail = tex;
@@ -165,6 +170,9 @@ namespace VRPlayer.GUIs {
 		}
 
 		public override void OnItemEnable() {
+			if (www != null) {
+				www.Dispose();
+			}
 			www = null;
 			base.OnItemEnable();
 			playButton.gameObject.SetActive(false);
