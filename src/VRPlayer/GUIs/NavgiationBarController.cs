@@ -553,6 +553,8 @@ namespace VRPlayer.GUIs
 				HandleFeature();
 			} else if (tabType == TabType.AIRPLAY) {
 				HandleAirPlay();
+			} else if (tabType == TabType.WEB) {
+				HandleWeb();
 			} else if (tabType == TabType.SETTING) {
 				HandleSetting();
 			}

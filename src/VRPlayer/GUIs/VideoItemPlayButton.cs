@@ -131,6 +131,9 @@ namespace VRPlayer.GUIs
 			if (outsideChain.result.urls != null && outsideChain.result.urls.Count > 0) {
 				sampleVideo.Path = outsideChain.result.urls[0];
 				sampleVideo.IsParsed = true;
+			} else {
+				OnParseError(outsideChain.message);
+				return;
 			}
 			openDialog.SetActive(false);
 			Singleton<VideoSourceManager>.Instance.Index = videoIndex;
@@ -153,14 +156,14 @@ namespace VRPlayer.GUIs
     		float newY = this.transform.localScale.y;
 			if (vrInteractiveItem.IsOver) {
 				if (newX <= SCALE_MAX_VALUE && newY <= SCALE_MAX_VALUE) {
-					newX += SCALE_CHANGE_SPEED;
-    				newY += SCALE_CHANGE_SPEED;
+					newX = Mathf.Clamp(newX + SCALE_CHANGE_SPEED, SCALE_ORG_VALUE, SCALE_MAX_VALUE);
+    				newY = Mathf.Clamp(newY + SCALE_CHANGE_SPEED, SCALE_ORG_VALUE, SCALE_MAX_VALUE);
     				this.transform.localScale = new Vector3(newX, newY, 1.0f);
 				}
 			} else {
 				if (newX >= SCALE_ORG_VALUE && newY >= SCALE_ORG_VALUE) {
-					newX -= SCALE_CHANGE_SPEED;
-    				newY -= SCALE_CHANGE_SPEED;
+					newX = Mathf.Clamp(newX - SCALE_CHANGE_SPEED, SCALE_ORG_VALUE, SCALE_MAX_VALUE);
+    				newY = Mathf.Clamp(newY - SCALE_CHANGE_SPEED, SCALE_ORG_VALUE, SCALE_MAX_VALUE);
     				this.transform.localScale = new Vector3(newX, newY, 1.0f);
 				}
 			}
