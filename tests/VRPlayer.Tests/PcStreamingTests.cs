@@ -10,6 +10,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using VRPlayer.DataModels;
 using VRPlayer.GUIs;
+using VRPlayer.i18n;
 using VRPlayer.MedaiPlayer;
 using VRStandardAssets.Utils;
 using Xunit;
@@ -236,6 +237,11 @@ namespace VRPlayer.Tests
                 p.Press(p.ListItems[1]);
                 Assert.Equal("http://127.0.0.1:20081/files/Sub/my%20clip.srt", video.CurrentSubtitle);
                 World.WaitFor(() => p.Subtitles.GetComponentInChildren<UnityEngine.UI.Text>().text == "Hello from the PC");
+
+                // A subtitle from the PC that does not parse gives the error toast.
+                File.WriteAllText(Path.Combine(share, "Sub/my clip.srt"), "no subtitles here\n");
+                Singleton<EventManager>.Instance.TriigerExtendItemClickEvent();
+                World.WaitFor(() => p.Toast.GetComponentInChildren<UnityEngine.UI.Text>().text == Translation.GetLanguage("SUBTITLE_LOAD_ERROR"));
             }
         }
 

@@ -402,6 +402,7 @@ namespace VRPlayer.MedaiPlayer
             }
             catch
             {
+                isLoadError = true;
                 loadingSubtitle = false;
                 return;
             }
