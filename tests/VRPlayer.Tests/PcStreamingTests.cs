@@ -236,6 +236,15 @@ namespace VRPlayer.Tests
                 p.Press(p.ListItems[1]);
                 Assert.Equal("http://127.0.0.1:20081/files/Sub/my%20clip.srt", video.CurrentSubtitle);
                 World.WaitFor(() => p.Subtitles.GetComponentInChildren<UnityEngine.UI.Text>().text == "Hello from the PC");
+
+                // Home rebuilds the menu with the panel hidden: its disconnect does not reconnect to this PC.
+                p.Press(p.Home);
+                World.Until(() => SceneManager.GetActiveScene().name == "MainMenu", 120);
+                m = MainMenuBuilder.Build();
+                World.WaitFor(() => Tiles<MainMenuVideoItem>(m).Length == 1);
+                World.Click(m.Top.breakAirPlay, 60);
+                World.RunFramesInRealTime(600);
+                Assert.False(AirPlay.AirPlayConnected());
             }
         }
 

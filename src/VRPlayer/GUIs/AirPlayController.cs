@@ -105,7 +105,6 @@ namespace VRPlayer.GUIs
             this.ssdpUtil = GetComponent<SsdpUtil>();
             VideoSourceManager.Instance.AirPlayDataService.OnMsgConnectSuccess += HandleConnectSuccess;
             VideoSourceManager.Instance.AirPlayDataService.OnMsgConnectError += HandleConnectError;
-            VideoSourceManager.Instance.AirPlayDataService.OnBreakConnected += HandleBreakConnected;
         }
 
         void Start()
@@ -181,10 +180,9 @@ namespace VRPlayer.GUIs
         {
             VideoSourceManager.Instance.AirPlayDataService.OnMsgConnectSuccess -= HandleConnectSuccess;
             VideoSourceManager.Instance.AirPlayDataService.OnMsgConnectError -= HandleConnectError;
-            VideoSourceManager.Instance.AirPlayDataService.OnBreakConnected -= HandleBreakConnected;
         }
 
-        private void HandleBreakConnected(LocalStreamingServerConfig config)
+        public void HandleBreakConnected(LocalStreamingServerConfig config)
         {
             // The address plus "/config" forms a location in the same format as discovered
             // devices, so HandleHistoryDevice's Contains check can match it.

@@ -74,6 +74,7 @@ namespace VRPlayer.GUIs
             pageHintArea.SetActive (false);
             airplayArea.SetActive (true);
 			loadingArea.SetActive (false);
+			AirPlayController.HandleBreakConnected (config);
         }
 		
 		private void OnMsgConnectSuccess(MessageWrapper messageWrapper)
