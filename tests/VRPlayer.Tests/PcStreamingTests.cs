@@ -242,6 +242,15 @@ namespace VRPlayer.Tests
                 File.WriteAllText(Path.Combine(share, "Sub/my clip.srt"), "no subtitles here\n");
                 Singleton<EventManager>.Instance.TriigerExtendItemClickEvent();
                 World.WaitFor(() => p.Toast.GetComponentInChildren<UnityEngine.UI.Text>().text == Translation.GetLanguage("SUBTITLE_LOAD_ERROR"));
+
+                // Home rebuilds the menu with the panel hidden: its disconnect does not reconnect to this PC.
+                p.Press(p.Home);
+                World.Until(() => SceneManager.GetActiveScene().name == "MainMenu", 120);
+                m = MainMenuBuilder.Build();
+                World.WaitFor(() => Tiles<MainMenuVideoItem>(m).Length == 1);
+                World.Click(m.Top.breakAirPlay, 60);
+                World.RunFramesInRealTime(600);
+                Assert.False(AirPlay.AirPlayConnected());
             }
         }
 
