@@ -216,8 +216,11 @@ namespace VRPlayer.DataModels {
             var www = new WWW(categoryVideosUri.AbsoluteUri);
             yield return www;
 
+            if (!String.IsNullOrEmpty(www.error)) {
+                yield break;
+            }
             var sampleVideos = SampleVideos.CreateFromJSON(www.text);
-            if (!String.IsNullOrEmpty(www.error) || sampleVideos == null) {
+            if (sampleVideos == null) {
                 yield break;
             }
             InitSamplesDictionary(tab);
