@@ -101,7 +101,7 @@ public static class OVRInput
 
     public static bool GetUp(RawButton button)
     {
-        return GetUp((Button)(int)button);
+        return GetUp((Button)button);
     }
 
     public static bool GetDown(Touch touch)

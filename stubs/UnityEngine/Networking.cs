@@ -142,8 +142,7 @@ namespace UnityEngine
         {
             get
             {
-                byte[] data = bytes;
-                return Encoding.UTF8.GetString(data);
+                return Encoding.UTF8.GetString(bytes);
             }
         }
 
