@@ -3,18 +3,20 @@
  * loader calls SceneManager.LoadScene by name, which replaces the current scene, so each name must
  * match a scene included in the build.
  */
+using VRPlayer.Constants;
+
 namespace VRPlayer.Utils
 {
     public class ClientDeviceUtils
     {
         public static string GetVRSDKType()
         {
-            return "ovr";
+            return VRSDKType.OVR;
         }
 
         public static string GetDeviceType()
         {
-            return "android";
+            return ClientDeviceType.ANDROID;
         }
     }
 
@@ -22,22 +24,22 @@ namespace VRPlayer.Utils
     {
         public static void NoviceHelpScene() 
         {       
-        	UnityEngine.SceneManagement.SceneManager.LoadScene("NoviceHelp");
+        	UnityEngine.SceneManagement.SceneManager.LoadScene(SceneType.NOVICE_HELP);
         }
         
         public static void LoadLoading()
         {
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Loading");
+            UnityEngine.SceneManagement.SceneManager.LoadScene(SceneType.LOADING);
         }
         
         public static void LoadMainMenu()
         {
-            UnityEngine.SceneManagement.SceneManager.LoadScene("MainMenu");
+            UnityEngine.SceneManagement.SceneManager.LoadScene(SceneType.MAIN_MENU);
         }
         
         public static void LoadVideoPlayer() 
         {       
-        	UnityEngine.SceneManagement.SceneManager.LoadScene("VideoPlayer");
+        	UnityEngine.SceneManagement.SceneManager.LoadScene(SceneType.VIDEO_PLAYER);
         }
     }
 }
