@@ -3,6 +3,7 @@ using System.Collections;
 using VRPlayer.MedaiPlayer;
 using VRPlayer.Utils;
 using VRPlayer;
+using VRPlayer.Constants;
 using System.Collections.Generic;
 using UnityEngine.UI;
 
@@ -32,13 +33,13 @@ namespace VRPlayer.Scenes
         {
             base.Start();
             // restore browse style.
-            if (PlayerPrefs.HasKey("BROWSE_STYLE_PREF_KEY"))
+            if (PlayerPrefs.HasKey(PlayerPrefKey.BROWSE_STYLE_PREF_KEY))
             {
-                string savedStyle = PlayerPrefs.GetString("BROWSE_STYLE_PREF_KEY");
+                string savedStyle = PlayerPrefs.GetString(PlayerPrefKey.BROWSE_STYLE_PREF_KEY);
                 VideoBrowseStyle style = EnumUtils.TryParseEnum<VideoBrowseStyle>(savedStyle, VideoBrowseStyle.FlatStyle);
                 Singleton<VideoSourceManager>.Instance.VideoBrowseStyle = style;
             }
-			PlayerPrefs.DeleteKey("NOVICEING");
+			PlayerPrefs.DeleteKey(PlayerPrefKey.NOVICEING);
 
             StartCoroutine(EnterMainMenu());
 
@@ -60,22 +61,22 @@ namespace VRPlayer.Scenes
             Dictionary<string, string> state = new Dictionary<string, string>();
 
             state.Add("GearVR", "" + Application.systemLanguage.ToString());
-            PluginUtils.Umeng.Event("unity_multi_language", state);
+            PluginUtils.Umeng.Event(UmengEventType.UNITY_MULTI_LANGUAGE, state);
 
             /* 用户喜好播廊格式 */
-            string browseStyleName = "browse_style";
+            string browseStyleName = TrackingDataEventType.BROWSE_STYLE;
             Dictionary <string, object> browseStyle = new Dictionary<string, object>();
             browseStyle.Add("style", Singleton<VideoSourceManager>.Instance.VideoBrowseStyle.ToString());
             UnityEngine.Analytics.Analytics.CustomEvent(browseStyleName, browseStyle);
 
-            string loginName = "user_login";
+            string loginName = TrackingDataEventType.USER_LOGIN;
             Dictionary<string, object> login = new Dictionary<string, object>();
-            login.Add("store", "oculus_gear");
+            login.Add("store", Config.CurrentPublisherStore);
             login.Add("sdk", ClientDeviceUtils.GetVRSDKType());
             login.Add("device", ClientDeviceUtils.GetDeviceType());
             UnityEngine.Analytics.Analytics.CustomEvent(loginName, login);
 
-            PluginUtils.Umeng.Event("unity_launch_vr");
+            PluginUtils.Umeng.Event(UmengEventType.UNITY_LAUNCH_VR);
 
         }
     }

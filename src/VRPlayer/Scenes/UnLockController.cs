@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using VRStandardAssets.Utils;
 using VRPlayer.GUIs;
 using VRPlayer.Utils;
+using VRPlayer.Constants;
 
 namespace VRPlayer.Scenes
 {
@@ -47,7 +48,7 @@ namespace VRPlayer.Scenes
         public void UnLock()
         {
             
-			PluginUtils.Umeng.Event("unity_unlock_mode");
+			PluginUtils.Umeng.Event(UmengEventType.UNITY_UNLOCK_MODE);
             LockButton.UnLock();
             unlockHint.SetActive(false);
         }
