@@ -4,6 +4,6 @@ using VRPlayer.i18n;
 
 public class ChangDisLanguage : MonoBehaviour {
     void Awake() {
-        GetComponent<Text>().text = Translation.GetLanguage("SCREEN_DIS");
+        GetComponent<Text>().text = Translation.GetLanguage(Languages.SCREEN_DIS);
     }
 }

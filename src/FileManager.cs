@@ -5,6 +5,7 @@ using NChardet;
 using PluginUtils;
 using UnityEngine;
 using UnityEngine.UI;
+using VRPlayer.Constants;
 using VRPlayer.MedaiPlayer;
 using VRPlayer.Scenes;
 using VRStandardAssets.Utils;
@@ -75,12 +76,12 @@ public class FileManager : MonoBehaviour
 
 	private void SaveWorkingPath()
 	{
-		PlayerPrefs.SetString("FILE_MANAGER_WORKING_PATH", workingPath);
+		PlayerPrefs.SetString(PlayerPrefKey.FILE_MANAGER_WORKING_PATH, workingPath);
 	}
 
 	private String LoadWorkingPath()
 	{
-		var savePath = PlayerPrefs.GetString("FILE_MANAGER_WORKING_PATH");
+		var savePath = PlayerPrefs.GetString(PlayerPrefKey.FILE_MANAGER_WORKING_PATH);
 
 		if (String.IsNullOrEmpty(savePath))
 			return null;
@@ -94,7 +95,7 @@ public class FileManager : MonoBehaviour
 	private void UpdateAddress()
 	{
 		if (string.IsNullOrEmpty(workingPath))
-			this.Address.text = VRPlayer.i18n.Translation.GetLanguage("PC_ROOT_DIRECTORY");
+			this.Address.text = VRPlayer.i18n.Translation.GetLanguage(VRPlayer.i18n.Languages.PC_ROOT_DIRECTORY);
 		else
 			this.Address.text = workingPath;
 	}
@@ -273,8 +274,8 @@ public class FileManager : MonoBehaviour
 
 	private ListOrder LoadOrder()
 	{
-		if (PlayerPrefs.HasKey("FILE_MANAGER_LIST_ORDER")
-			 && PlayerPrefs.GetString("FILE_MANAGER_LIST_ORDER").Equals(Enum.GetName(typeof(ListOrder), ListOrder.time)))
+		if (PlayerPrefs.HasKey(PlayerPrefKey.FILE_MANAGER_LIST_ORDER)
+			 && PlayerPrefs.GetString(PlayerPrefKey.FILE_MANAGER_LIST_ORDER).Equals(Enum.GetName(typeof(ListOrder), ListOrder.time)))
 			return ListOrder.time;
 
 		return ListOrder.alphabet;
@@ -282,7 +283,7 @@ public class FileManager : MonoBehaviour
 
 	private void SaveOrder()
 	{
-		PlayerPrefs.SetString("FILE_MANAGER_LIST_ORDER", Enum.GetName(typeof(ListOrder), order));
+		PlayerPrefs.SetString(PlayerPrefKey.FILE_MANAGER_LIST_ORDER, Enum.GetName(typeof(ListOrder), order));
 	}
 
 	private void SortAsFileCreationTime(ref FileInfo[] array)

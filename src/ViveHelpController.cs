@@ -20,7 +20,7 @@ public class ViveHelpController : MonoBehaviour
             throw new MissingComponentException("Video Play Sence not attached!");
         }
 
-        this.viveHelpText.text = Translation.GetLanguage("VIVE_CONTROLLER_HELP");
+        this.viveHelpText.text = Translation.GetLanguage(Languages.VIVE_CONTROLLER_HELP);
     }
 
     private void OnEnable()
