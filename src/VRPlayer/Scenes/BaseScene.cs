@@ -97,7 +97,7 @@ namespace VRPlayer.Scenes
         private void CreateOvrComponent()
         {
             GameObject ovrCameraRigPrefab = Resources.Load(PREFABS_OVR_CAMERA_RIG, typeof(GameObject)) as GameObject;
-            GameObject cameraHolder = Instantiate(ovrCameraRigPrefab) as GameObject;
+            GameObject cameraHolder = Instantiate(ovrCameraRigPrefab);
 
             GameObject ovrCameraUIPrefab = Resources.Load(PREFABS_VRCAMERAUI, typeof(GameObject)) as GameObject;
             GameObject cameraUI = Instantiate(ovrCameraUIPrefab);
@@ -136,8 +136,7 @@ namespace VRPlayer.Scenes
 
             hintPanel = usedCameraUI.transform.Find("HintPanel").gameObject;
 
-            Transform cameraTransform = null;
-            cameraTransform = usedCameraHolder.transform.Find("TrackingSpace/CenterEyeAnchor");
+            Transform cameraTransform = usedCameraHolder.transform.Find("TrackingSpace/CenterEyeAnchor");
 
             leftHandAnchor = usedCameraHolder.transform.Find("TrackingSpace/LeftHandAnchor");
             rightHandAnchor = usedCameraHolder.transform.Find("TrackingSpace/RightHandAnchor");
@@ -204,10 +203,10 @@ namespace VRPlayer.Scenes
 
             if (this is VideoPlayScene)
             {
-                GameObject gameObject = GameObject.FindWithTag(TAG_VIDEO_CONTROLLER);
-                VideoContainer videoContainer = gameObject.GetComponent<VideoContainer>();
+                GameObject videoControllerObject = GameObject.FindWithTag(TAG_VIDEO_CONTROLLER);
+                VideoContainer videoContainer = videoControllerObject.GetComponent<VideoContainer>();
 
-                VideoPlayController videoPlayController = gameObject.GetComponent<VideoPlayController>();
+                VideoPlayController videoPlayController = videoControllerObject.GetComponent<VideoPlayController>();
 
                 videoPlayController.ReticleImage = guiReticle;
 
