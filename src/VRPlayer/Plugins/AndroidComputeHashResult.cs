@@ -18,10 +18,10 @@ namespace VRPlayer.Plugins
         public AndroidComputeHashResult(string path)
         {
             // 通过java类得到HashV1ResultUtil中的异步Hash任务并启动
-            var javaHashResult = new AndroidJavaClass("com.vallanor.moonplayer.dataservice.HashV1ResultUtil");
-            if (javaHashResult != null)
+            var hashResultUtil = new AndroidJavaClass("com.vallanor.moonplayer.dataservice.HashV1ResultUtil");
+            if (hashResultUtil != null)
             {
-                m_javaHashResult = javaHashResult.GetStatic<AndroidJavaObject>("AsyncHashV1ResultTask");
+                m_javaHashResult = hashResultUtil.GetStatic<AndroidJavaObject>("AsyncHashV1ResultTask");
                 // The task starts as soon as this wrapper is constructed; nothing starts it later.
                 m_javaHashResult.Call("start");
             }

@@ -42,10 +42,10 @@ namespace VRPlayer.Plugins
         {
             // UnityPlayer.currentActivity is the standard way for Unity to reach the running
             // Android activity.
-            AndroidJavaClass activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            if (activity != null)
+            AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            if (unityPlayer != null)
             {
-                mActivityContext = activity.GetStatic<AndroidJavaObject>("currentActivity");
+                mActivityContext = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
                 // The activity is passed as the Java constructor's argument; if this object is
                 // missing, every method below silently does nothing.
                 mDataServiceMediumPlugin = new AndroidJavaObject("com.vallanor.moonplayer.dataservice.DataServiceMedium", mActivityContext);
