@@ -299,10 +299,10 @@ namespace VRPlayer.DataModels
         /// </summary>
         public void SetStereo(VideoStereoType stereo)
         {
-            Dictionary<string, string> ProjectionMap = null;
+            Dictionary<string, string> StereoMap = null;
             if (stereo == VideoStereoType.NONE)
             {
-                ProjectionMap = new Dictionary<string, string>()
+                StereoMap = new Dictionary<string, string>()
                 {
                     {VideoRenderType.MONO, VideoRenderType.MONO},
                     {VideoRenderType.STEREO_SBS, VideoRenderType.MONO},
@@ -317,7 +317,7 @@ namespace VRPlayer.DataModels
             }
             if (stereo == VideoStereoType.LeftRight)
             {
-                ProjectionMap = new Dictionary<string, string>()
+                StereoMap = new Dictionary<string, string>()
                 {
                     {VideoRenderType.MONO, VideoRenderType.STEREO_SBS},
                     {VideoRenderType.STEREO_SBS, VideoRenderType.STEREO_SBS},
@@ -332,7 +332,7 @@ namespace VRPlayer.DataModels
             }
             if (stereo == VideoStereoType.UpDown)
             {
-                ProjectionMap = new Dictionary<string, string>()
+                StereoMap = new Dictionary<string, string>()
                 {
                     {VideoRenderType.MONO, VideoRenderType.STEREO_OU},
                     {VideoRenderType.STEREO_SBS, VideoRenderType.STEREO_OU},
@@ -347,9 +347,9 @@ namespace VRPlayer.DataModels
             }
             // An unhandled stereo value leaves the render type as it was. The new value goes
             // through the validating `RenderType` setter.
-            if (ProjectionMap != null)
+            if (StereoMap != null)
             {
-                RenderType = ProjectionMap[RenderType];
+                RenderType = StereoMap[RenderType];
             }
         }
 

@@ -258,8 +258,7 @@ namespace VRPlayer.DataModels {
         private void AddSampleVideosToCategory(TabCategory tab, SampleVideos sampleVideos) {
             if (SamplesDictionary.ContainsKey(tab) && sampleVideos != null) {
                 var category = SamplesDictionary[tab];
-                var temp = new List<BaseVideoMedia>(sampleVideos.Transform());
-                category.Data.AddRange(temp);
+                category.Data.AddRange(sampleVideos.Transform());
                 category.Next = sampleVideos.next;
                 category.Previous = sampleVideos.previous;
             }
