@@ -45,7 +45,7 @@ namespace VRPlayer.GUIs
 		private void RenderUI()
 		{
 			// Progress bar change according to seekPosition
-			float progress = videoDuration > 0 ? ((float)seekPosition / (float)videoDuration) : 0f;
+			float progress = videoDuration > 0 ? ((float)seekPosition / videoDuration) : 0f;
 			if (progress > 1.0f) {
 				progress = 1.0f;
 			}
@@ -96,13 +96,13 @@ namespace VRPlayer.GUIs
 		private void SetVideoTime(int millisecond)
 		{
 			videoCurrentTime.text = StringUtils.GetMinSecFromSecondsFiveChar ((int)((float)millisecond/MILLISECONDS_IN_SECOND));
-			videoTotalTime.text = StringUtils.GetMinSecFromSecondsFiveChar ((int)((float)((float)videoDuration/MILLISECONDS_IN_SECOND)));
+			videoTotalTime.text = StringUtils.GetMinSecFromSecondsFiveChar ((int)((float)videoDuration/MILLISECONDS_IN_SECOND));
 		}
 
 
 		protected override void ProcessClick(float progress)
 		{
-			int toPosition = (int)((float)videoDuration * progress);
+			int toPosition = (int)(videoDuration * progress);
 
 			videoController.SeekTo (toPosition);
 

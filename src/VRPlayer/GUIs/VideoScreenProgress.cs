@@ -95,7 +95,7 @@ namespace VRPlayer.GUIs
 
         public static float GetRatio(float value, float maxValue, float minValue)
         {
-            return (value - minValue) * 1F / (maxValue - minValue);
+            return (value - minValue) / (maxValue - minValue);
         }
 
         public static float GetDistance(float progress, float maxValue, float minValue)

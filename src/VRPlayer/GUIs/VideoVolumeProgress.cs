@@ -20,7 +20,7 @@ namespace VRPlayer.GUIs
                 volume = nativeAudioVolume;
                 PlayerPrefs.SetFloat("VOLUME_VALUE", volume);
                 
-                progressBarImage.fillAmount = ((volume * 1f) / maxVolume);
+                progressBarImage.fillAmount = (volume / maxVolume);
             }
             if (vrInteractiveItem.IsOver)
             {
@@ -41,9 +41,9 @@ namespace VRPlayer.GUIs
 
         protected override void ProcessClick(float progress)
         {
-            int volume = (int) (maxVolume * 1f * progress);
+            int volume = (int) (maxVolume * progress);
             VolumeUtil.setStreamVolume(volume);
-            PlayerPrefs.SetFloat("VOLUME_VALUE", (float) volume);
+            PlayerPrefs.SetFloat("VOLUME_VALUE", volume);
             Umeng.Event("unity_volume");
         }
     }
