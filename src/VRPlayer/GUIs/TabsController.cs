@@ -136,10 +136,10 @@ namespace VRPlayer.GUIs
                 var z = Mathf.Sqrt(radius * radius - x * x) - originOffset;
                 tab.gameObject.transform.localPosition = new Vector3(x, 0, z);
 
-                var tempDst = Mathf.Sqrt((Mathf.Abs(x * x) + (radius - (z + originOffset)) * (radius - (z + originOffset))));
+                var chord = Mathf.Sqrt((Mathf.Abs(x * x) + (radius - (z + originOffset)) * (radius - (z + originOffset))));
 
-                var temp = Mathf.Asin((tempDst / 2) / radius);
-                var angelY = temp* 2f * Mathf.Rad2Deg * ((index < tabs.Count / 2) ? -1 : 1) ;
+                var halfAngle = Mathf.Asin((chord / 2) / radius);
+                var angelY = halfAngle* 2f * Mathf.Rad2Deg * ((index < tabs.Count / 2) ? -1 : 1) ;
                 tab.gameObject.transform.localRotation = Quaternion.Euler(0, angelY, 0);
                 index++;
             }
