@@ -119,28 +119,28 @@ namespace VRPlayer.GUIs {
 			));
 		}
 
-		protected void OnPopUpUpdatePosition(Vector3 z) {
-			transform.localPosition = z;
+		protected void OnPopUpUpdatePosition(Vector3 position) {
+			transform.localPosition = position;
 		}
 
-		protected void OnPopBackUpdatePosition(Vector3 z) {
-			transform.localPosition = z;
+		protected void OnPopBackUpdatePosition(Vector3 position) {
+			transform.localPosition = position;
 		}
 
-		protected void OnPopUp(GameObject targetObj, Vector3 sourceZ, Vector3 targetZ) {
+		protected void OnPopUp(GameObject targetObj, Vector3 sourcePosition, Vector3 targetPosition) {
 			iTween.ValueTo (targetObj, iTween.Hash (
-					"from", sourceZ,
-					"to", targetZ,
+					"from", sourcePosition,
+					"to", targetPosition,
 					"easetype", iTween.EaseType.easeOutExpo,
 					"time", POP_ANIMATION_TIME,
 					"onupdate", "OnPopUpUpdatePosition"
 			));
 		}
 		
-		protected void OnPopBack(GameObject targetObj, Vector3 sourceZ, Vector3 targetZ) {
+		protected void OnPopBack(GameObject targetObj, Vector3 sourcePosition, Vector3 targetPosition) {
 			iTween.ValueTo (targetObj, iTween.Hash (
-					"from", sourceZ,
-					"to", targetZ,
+					"from", sourcePosition,
+					"to", targetPosition,
 					"easetype", iTween.EaseType.easeOutExpo,
 					"time", POP_ANIMATION_TIME,
 					"onupdate", "OnPopBackUpdatePosition"
