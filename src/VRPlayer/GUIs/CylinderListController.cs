@@ -406,7 +406,7 @@ namespace VRPlayer.GUIs
             }
             else
             {
-                dequePage = OfferLast(listInfo.PageDeque);
+                dequePage = PollLast(listInfo.PageDeque);
                 if (dequePage != null)
                 {
                     dequePage.DestroyItems();
@@ -421,7 +421,7 @@ namespace VRPlayer.GUIs
             }
 
             //清除队列中新页面引起的溢出<first page can cause list is full>
-            dequePage = OfferLast(listInfo.PageDeque);
+            dequePage = PollLast(listInfo.PageDeque);
             if (dequePage != null)
             {
                 dequePage.DestroyItems();
@@ -1028,7 +1028,7 @@ namespace VRPlayer.GUIs
         /// get last page of queue
         /// </summary>
         /// <param name="pageCanvasDeque"></param>
-        private PageCanvas OfferLast(Queue<PageCanvas> pageCanvasDeque)
+        private PageCanvas PollLast(Queue<PageCanvas> pageCanvasDeque)
         {
             var list = new Queue<PageCanvas>();
             var i = 0;
