@@ -189,12 +189,12 @@ namespace VRPlayer.MedaiPlayer
         {
             get
             {
-                var inertCaster = videoPlayScene.SampleVREyeRaycaster.CurrentInteractible;
-                if (inertCaster == null)
+                var interactiveItem = videoPlayScene.SampleVREyeRaycaster.CurrentInteractible;
+                if (interactiveItem == null)
                 {
                     return false;
                 }
-                var gameObject = inertCaster.gameObject;
+                var gameObject = interactiveItem.gameObject;
                 var parents = gameObject.GetComponentsInParent<UnityEngine.Transform>();
                 foreach (var p in parents)
                 {

@@ -194,8 +194,8 @@ namespace VRStandardAssets.Utils
             // Do the raycast forweards to see if we hit an interactive item
             if (Physics.Raycast(ray, out hit, m_RayLength, ~m_ExclusionLayers))
             {
-                var vrPlayer = hit.collider.gameObject.GetComponent<NextPageButton>();
-                var vrPrePlayer = hit.collider.gameObject.GetComponent<PrePageButton>();
+                var nextPageButton = hit.collider.gameObject.GetComponent<NextPageButton>();
+                var prevPageButton = hit.collider.gameObject.GetComponent<PrePageButton>();
                 // If a collider carries both page button components, this keeps it in the
                 // next-page state instead of flipping to previous-page in the same frame.
                 bool switchedToNextPage = false;
@@ -203,7 +203,7 @@ namespace VRStandardAssets.Utils
                 // Each Switch*HintPoint call happens only on a change of state, not on every frame
                 // the button stays under the gaze. For example, normal to next page calls
                 // SwitchNextPageHintPoint once, and later frames on the same button do nothing.
-                if( vrPlayer != null && VrInteractionScene != null)
+                if( nextPageButton != null && VrInteractionScene != null)
                 {
                     if(hitPointSwitch == HIT_POINT_PREV_PAGE || hitPointSwitch == HIT_POINT_NORMAL)
                     {
@@ -216,7 +216,7 @@ namespace VRStandardAssets.Utils
                     }
                 }
 
-                if( !switchedToNextPage && vrPrePlayer != null && VrInteractionScene != null)
+                if( !switchedToNextPage && prevPageButton != null && VrInteractionScene != null)
                 {
                     if(hitPointSwitch == HIT_POINT_NORMAL || hitPointSwitch == HIT_POINT_NEXT_PAGE)
                     {
@@ -230,7 +230,7 @@ namespace VRStandardAssets.Utils
 
                 // A hit on anything that is not a page button returns the hint to normal; a
                 // complete miss does the same in NothingHit.
-                if(vrPrePlayer == null && vrPlayer == null && VrInteractionScene != null)
+                if(prevPageButton == null && nextPageButton == null && VrInteractionScene != null)
                 {
                     if(hitPointSwitch == HIT_POINT_PREV_PAGE || hitPointSwitch == HIT_POINT_NEXT_PAGE)
                     {
