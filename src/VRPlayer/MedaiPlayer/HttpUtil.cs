@@ -14,7 +14,7 @@ namespace VRPlayer.MedaiPlayer
         private List<AirPlayDevice> devices = new List<AirPlayDevice>();
         
         private readonly object lockObj = new object();
-        private ManualResetEvent eventX;
+        private ManualResetEvent batchDoneEvent;
         private int threadExecutedIndex = 0;
         private readonly int httpStep = 4;
         private readonly int httpCount = 255;
@@ -99,7 +99,7 @@ namespace VRPlayer.MedaiPlayer
                     AndroidJNI.DetachCurrentThread();
                     int last = ip.LastIndexOf(".", StringComparison.Ordinal);
                     string sub = ip.Substring(0, last + 1);
-                    eventX = new ManualResetEvent(false);
+                    batchDoneEvent = new ManualResetEvent(false);
                     isForceStart = true;
                     this.searchedIndex = 0;
                     while (searchedIndex <= httpCount)
@@ -110,13 +110,13 @@ namespace VRPlayer.MedaiPlayer
                             ThreadPool.QueueUserWorkItem(new WaitCallback(request), url);
                         }
 
-                        eventX.WaitOne(-1, false);
+                        batchDoneEvent.WaitOne(-1, false);
                         if (this.isStoped)
                         {
                             break;
                         }
 
-                        eventX.Reset();
+                        batchDoneEvent.Reset();
                         threadExecutedIndex = 0;
                         searchedIndex += httpStep;
                     }
@@ -198,9 +198,9 @@ namespace VRPlayer.MedaiPlayer
                     HttpWebResponse response = request.GetResponse() as HttpWebResponse;
                     if (response == null)
                     {
-                        if (Interlocked.Increment(ref threadExecutedIndex) == httpStep && eventX != null)
+                        if (Interlocked.Increment(ref threadExecutedIndex) == httpStep && batchDoneEvent != null)
                         {
-                            eventX.Set();
+                            batchDoneEvent.Set();
                         }
                         return;
                     }
@@ -237,18 +237,18 @@ namespace VRPlayer.MedaiPlayer
             catch (Exception)
             {
             }
-            if (Interlocked.Increment(ref threadExecutedIndex) == httpStep && eventX != null)
+            if (Interlocked.Increment(ref threadExecutedIndex) == httpStep && batchDoneEvent != null)
             {
-                eventX.Set();
+                batchDoneEvent.Set();
             }
         }
 
         public void StopSearching()
         {
-            if (eventX != null)
+            if (batchDoneEvent != null)
             {
                 this.isStoped = true;
-                eventX.Set();
+                batchDoneEvent.Set();
             }
         }
     }

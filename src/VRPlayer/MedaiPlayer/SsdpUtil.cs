@@ -132,7 +132,7 @@ namespace VRPlayer.MedaiPlayer
                     int count = socket.ReceiveFrom(buffer, ref ep);
                     string str = Encoding.UTF8.GetString(buffer, 0, count);
                     string location = GetLocation(str);
-                    Address(location);
+                    AddDevice(location);
                 }
             }
             catch
@@ -154,14 +154,12 @@ namespace VRPlayer.MedaiPlayer
                         list.Add(location);
                     }
                 }
-                string resultLine = list.Where<string>((Func<string, bool>) (lin => lin.ToLower().StartsWith("location:"))).FirstOrDefault<string>();
+                string resultLine = list.Where<string>(lin => lin.ToLower().StartsWith("location:")).FirstOrDefault<string>();
                 if (!string.IsNullOrEmpty(resultLine))
                 {
                     if ((Devices.Count == 0 || Devices.Where<AirPlayDevice>(d => d.Location == resultLine).FirstOrDefault<AirPlayDevice>() == null))
                                         {
-                                            string str2 = resultLine.Substring("location:".Length).Trim();
-
-                                            return str2;
+                                            return resultLine.Substring("location:".Length).Trim();
                                         }
                 }
             }
@@ -171,7 +169,7 @@ namespace VRPlayer.MedaiPlayer
 
         }
 
-        private void Address(string location)
+        private void AddDevice(string location)
         {
             lock (this.lockObj)
             {
