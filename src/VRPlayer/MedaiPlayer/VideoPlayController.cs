@@ -1084,35 +1084,31 @@ namespace VRPlayer.MedaiPlayer
             {
                 double percent = playedSeconds / CurrentVideo.Duration * 1000 * 100;
 
-                string unity_play_video = "unity_player_video";
                 var parameters = new Dictionary<string, string>();
 
                 parameters.Add("video_path", CurrentVideo.Path);
 
-                PluginUtils.Umeng.Event(unity_play_video, parameters);
+                PluginUtils.Umeng.Event("unity_player_video", parameters);
 
                 if (CurrentVideo is LocalVideoMedia)
                 {
-                    string key = "unity_play_local_time";
                     parameters = new Dictionary<string, string>();
                     parameters.Add("totalTime", playedSeconds + string.Empty);
-                    PluginUtils.Umeng.Event(key, parameters);
+                    PluginUtils.Umeng.Event("unity_play_local_time", parameters);
                     PluginUtils.Umeng.Event("unity_local_plays");
                 }
                 else if (CurrentVideo is AirPlayVideoMedia)
                 {
-                    string key2 = "unity_play_airplay_time";
                     parameters = new Dictionary<string, string>();
                     parameters.Add("totalTime", playedSeconds + string.Empty);
-                    PluginUtils.Umeng.Event(key2, parameters);
+                    PluginUtils.Umeng.Event("unity_play_airplay_time", parameters);
                     PluginUtils.Umeng.Event("unity_airplay_plays");
                 }
                 else if (CurrentVideo is NoviceVideoMedia)
                 {
-                    string key3 = "unity_play_sample_time";
                     parameters = new Dictionary<string, string>();
                     parameters.Add("totalTime", playedSeconds + string.Empty);
-                    PluginUtils.Umeng.Event(key3, parameters);
+                    PluginUtils.Umeng.Event("unity_play_sample_time", parameters);
                     PluginUtils.Umeng.Event("unity_smaple_plays");
                 }
 
@@ -1237,21 +1233,21 @@ namespace VRPlayer.MedaiPlayer
                 return;
             }
             Vector3 currentTranlate = GetCurrentVideoRender().transform.localPosition;
-            var isMin2DRenderValue = VideoRenderType.Is2DRenderType(CurrentVideo.RenderType);
-            var isMin180RenderValue = VideoRenderType.Is180RenderType(CurrentVideo.RenderType);
+            var is2DRender = VideoRenderType.Is2DRenderType(CurrentVideo.RenderType);
+            var is180Render = VideoRenderType.Is180RenderType(CurrentVideo.RenderType);
 
-            var isNearest = isMin2DRenderValue ? currentTranlate.z > -0.4f :
-                                                        isMin180RenderValue ?
+            var isNearest = is2DRender ? currentTranlate.z > -0.4f :
+                                                        is180Render ?
                                                         currentTranlate.z > -1.8f :
                                                         currentTranlate.z > -3f;
             if (delta > 0 && isNearest)
             {
                 float translateValue = currentTranlate.z - 1f * TRANSLATE_RENDER_VALUE;
-                if (isMin2DRenderValue)
+                if (is2DRender)
                 {
                     AdjustDistance(VideoScreenProgress.Get2DRenderRatio(translateValue));
                 }
-                else if (isMin180RenderValue)
+                else if (is180Render)
                 {
                     AdjustDistance(VideoScreenProgress.Get180RenderRatio(translateValue));
                 }
@@ -1261,16 +1257,16 @@ namespace VRPlayer.MedaiPlayer
                 }
             }
 
-            var isFarMost = isMin2DRenderValue ? currentTranlate.z < 8f :
-                                                    isMin180RenderValue ? currentTranlate.z < 3f : currentTranlate.z < 3f;
+            var isFarMost = is2DRender ? currentTranlate.z < 8f :
+                                                    is180Render ? currentTranlate.z < 3f : currentTranlate.z < 3f;
             if (delta < 0 && isFarMost)
             {
                 float translateValue = currentTranlate.z + 1f * TRANSLATE_RENDER_VALUE;
-                if (isMin2DRenderValue)
+                if (is2DRender)
                 {
                     AdjustDistance(VideoScreenProgress.Get2DRenderRatio(translateValue));
                 }
-                else if (isMin180RenderValue)
+                else if (is180Render)
                 {
                     AdjustDistance(VideoScreenProgress.Get180RenderRatio(translateValue));
                 }
