@@ -64,7 +64,7 @@ namespace VRPlayer.GUIs {
 					return 0f;
 				}
 
-				float pieceHeight = SCROLLBAR_HEIGHT / ((float)(itemList.Count) / (float)(MAX_SHOW_NUM - 1));
+				float pieceHeight = SCROLLBAR_HEIGHT / ((float)itemList.Count / (MAX_SHOW_NUM - 1));
 				return pieceHeight;
 			}
 		}
