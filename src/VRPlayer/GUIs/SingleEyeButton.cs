@@ -73,7 +73,7 @@ namespace VRPlayer.GUIs
 
         private void SwapLayer(GameObject left, GameObject right)
         {
-            left.layer = IsNowSingle? (int)RENDER_LAYER.BOTH : SwapEyeButton.IsNowSwaped ? (int)RENDER_LAYER.RIGHT : (int)RENDER_LAYER.LEFT;
+            left.layer = SwapEyeButton.LeftLayer;
             right.SetActive(!IsNowSingle);
         }
 

@@ -66,7 +66,15 @@ namespace VRPlayer.GUIs
         private void SwapLayer(GameObject left,GameObject right) 
         {
             right.layer = IsNowSwaped ? (int)RENDER_LAYER.LEFT : (int)RENDER_LAYER.RIGHT;
-            left.layer = SingleEyeButton.IsNowSingle ? (int)RENDER_LAYER.BOTH : IsNowSwaped ?  (int)RENDER_LAYER.RIGHT : (int)RENDER_LAYER.LEFT;
+            left.layer = LeftLayer;
+        }
+
+        /// <summary>
+        /// 左侧渲染层，单眼时两眼都显示，交换时显示在右眼
+        /// </summary>
+        public static int LeftLayer
+        {
+            get { return SingleEyeButton.IsNowSingle ? (int)RENDER_LAYER.BOTH : IsNowSwaped ? (int)RENDER_LAYER.RIGHT : (int)RENDER_LAYER.LEFT; }
         }
 
         /// <summary>
