@@ -177,6 +177,28 @@ namespace VRPlayer.Tests
                     saved = HistoryDevices.CreateDevices(PlayerPrefs.GetString("HISTORY_DEVICES_JSON"));
                     Assert.Equal(new[] { "http://127.0.0.1:20079/config", pc.Location }, saved.devices.Select(d => d.Location));
                 }
+
+                // The tab is picked again and probes a history whose last PC holds its answer until a
+                // connect, made meanwhile from the SSDP row, has moved the PC used to the end.
+                World.Reset();
+                using (var held = new TcpListener(IPAddress.Loopback, 20070))
+                {
+                    held.Start();
+                    var m = Open();
+                    World.WaitFor(() => Rows(m).Length == 1 && Rows(m)[0].isSelected);
+                    saved.devices.Add(new AirPlayDevice { Location = "http://127.0.0.1:20070/config" });
+                    PlayerPrefs.SetString("HISTORY_DEVICES_JSON", HistoryDevices.ToJson(saved));
+                    World.Click(m.NavBar.airplay, 60);
+                    World.WaitFor(() => held.Pending());
+                    TcpClient probe = held.AcceptTcpClient();
+                    World.Click(m.NavBar.AirPlayController.connectButton.gameObject, 60);
+                    string[] order = { "http://127.0.0.1:20079/config", "http://127.0.0.1:20070/config", pc.Location };
+                    World.WaitFor(() => HistoryDevices.CreateDevices(PlayerPrefs.GetString("HISTORY_DEVICES_JSON")).devices.Select(d => d.Location).SequenceEqual(order));
+                    probe.Close();
+                    World.RunFramesInRealTime(600);
+                    Assert.True(AirPlay.AirPlayConnected());
+                    Assert.Equal(order, HistoryDevices.CreateDevices(PlayerPrefs.GetString("HISTORY_DEVICES_JSON")).devices.Select(d => d.Location));
+                }
             }
         }
 

@@ -59,6 +59,7 @@ namespace VRPlayer.MedaiPlayer
             {
                 return;         
             }
+            histories = new List<AirPlayDevice>(histories);
             try
             {
                 Thread ipThread = new Thread(new ThreadStart(() =>
