@@ -84,6 +84,12 @@ namespace VRPlayer.Tests
             return m;
         }
 
+        /// <summary>The PCs' history as the panel last saved it.</summary>
+        private static HistoryDevices SavedHistory()
+        {
+            return HistoryDevices.CreateDevices(PlayerPrefs.GetString("HISTORY_DEVICES_JSON"));
+        }
+
         private static AirPlayComputerItem[] Rows(MainMenuBuilder m)
         {
             return m.NavBar.AirPlayController.deviceList.GetComponentsInChildren<AirPlayComputerItem>();
@@ -161,7 +167,7 @@ namespace VRPlayer.Tests
             using (var pc = PcServerProcess.Start(Share("a.mp4"), 20072))
             {
                 Connect(1);
-                HistoryDevices saved = HistoryDevices.CreateDevices(PlayerPrefs.GetString("HISTORY_DEVICES_JSON"));
+                HistoryDevices saved = SavedHistory();
                 Assert.Equal(new[] { pc.Location }, saved.devices.Select(d => d.Location));
 
                 // A second PC saved later is switched off now: the probe skips it.
@@ -174,7 +180,7 @@ namespace VRPlayer.Tests
                     World.WaitFor(() => AirPlay.AirPlayConnected() && Tiles<MainMenuVideoItem>(m).Length == 1);
                     Assert.Equal(pc.Location, AirPlay.ConnectedServer.address + "/config");
                     // The PC used now moves to the end, as the most recent one.
-                    saved = HistoryDevices.CreateDevices(PlayerPrefs.GetString("HISTORY_DEVICES_JSON"));
+                    saved = SavedHistory();
                     Assert.Equal(new[] { "http://127.0.0.1:20079/config", pc.Location }, saved.devices.Select(d => d.Location));
                 }
 
@@ -193,11 +199,11 @@ namespace VRPlayer.Tests
                     TcpClient probe = held.AcceptTcpClient();
                     World.Click(m.NavBar.AirPlayController.connectButton.gameObject, 60);
                     string[] order = { "http://127.0.0.1:20079/config", "http://127.0.0.1:20070/config", pc.Location };
-                    World.WaitFor(() => HistoryDevices.CreateDevices(PlayerPrefs.GetString("HISTORY_DEVICES_JSON")).devices.Select(d => d.Location).SequenceEqual(order));
+                    World.WaitFor(() => SavedHistory().devices.Select(d => d.Location).SequenceEqual(order));
                     probe.Close();
                     World.RunFramesInRealTime(600);
                     Assert.True(AirPlay.AirPlayConnected());
-                    Assert.Equal(order, HistoryDevices.CreateDevices(PlayerPrefs.GetString("HISTORY_DEVICES_JSON")).devices.Select(d => d.Location));
+                    Assert.Equal(order, SavedHistory().devices.Select(d => d.Location));
                 }
             }
         }
